@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Linq;
+
+public class Web_RegistNormalRanking : NetworkBase
+{
+	LanviRex.NetworkCallBack callback;
+	public int nScore = 0;
+	public string mNickName;
+	public Web_RegistNormalRanking(LanviRex.NetworkCallBack del)
+	{
+		callback = del;
+	}
+	
+	public override string GetURL()
+	{
+		return CommonHeader.rURL + "normal";
+	}
+	
+	public override string Request()
+	{
+		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		LitJson.JsonWriter writer = new LitJson.JsonWriter(sb);
+		writer.WriteObjectStart();
+		writer.WritePropertyName("uuid");
+		writer.Write(DataManager.instance.UniqueID);
+		writer.WritePropertyName("score");
+		writer.Write(DataManager.instance.m_nLastPlayWave);
+		writer.WriteObjectEnd();		
+		return sb.ToString();
+	}
+	
+	public override void Receive(int nResultCode, string strResult, string strError)
+	{
+		if (nResultCode == -1) return;
+
+		LitJson.JsonData responseDatas = LitJson.JsonMapper.ToObject(strResult);
+		if ((!responseDatas.Keys.Contains("result"))) {
+			return;
+		}
+		int nResult = int.Parse (responseDatas ["result"].ToString ());
+
+		if ((responseDatas.Keys.Contains("worldranking"))) {
+			DataManager.instance.mNowRanking = (int.Parse(responseDatas["worldranking"].ToString()) + 1);
+			if (callback != null) {
+				callback (true);
+			}
+		}
+	}
+
+}
