@@ -15,9 +15,7 @@ using LitJson;
 using System;
 using UnityEngine;
 using HDSocial;
-using UnityEngine.UI;
 using SA.Common.Pattern;
-using GameAnalyticsSDK;
 using UnityEngine.Advertisements;
 using HDTextLanguage;
 
@@ -29,6 +27,7 @@ public partial class DataManager : MonoBehaviour
     /// </summary>
     public void LocalDataRead()
     {
+        ReadTextData();
         ReadHeroData();
         ReadMonsterData();
         ReadWaveData();
@@ -757,7 +756,7 @@ public partial class DataManager : MonoBehaviour
     }
 
     //젬
-    public void AddMagicStone(int stone, bool AchievementFlag)
+    public void AddMagicStone(int stone, bool AchievementFlag = false)
     {
         // Increases both the current gem balance and the lifetime total.
         m_nMagicStone += stone;

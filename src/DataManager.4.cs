@@ -985,11 +985,6 @@ public partial class DataManager : MonoBehaviour
 
 	#region ti
 	/// <summary>
-	/// Format for the extend-popup label in BuffItemActive, with the extension minutes as its
-	/// argument.
-	/// </summary>
-	private string buffStringFormat;
-	/// <summary>
 	/// Adds time to a store buff. With adFlag, the time also includes AddBuffTime multiplied by the
 	/// stored add count, and that count rises to at most 1. The first ad extension therefore adds
 	/// only the time, and later ones add the time plus AddBuffTime until the buff expires.

@@ -1,7 +1,5 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using DefineEnum;
 using DefineStruct;
-using GlobalDefine;
 using DormeBex;
 using HDSound;
 using HDTextLanguage;
@@ -10,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public partial class DataManager : MonoBehaviour
 {
@@ -299,7 +296,7 @@ public partial class DataManager : MonoBehaviour
 		return this.m_vSpecialMissionList[0];
 	}
 
-	public void AddSpecialMissionValue(DefineEnum.SpecialMissionType eType, int value)
+	public void AddSpecialMissionValue(DefineEnum.SpecialMissionType eType, int value = 1)
 	{
 		if (CommonHeader.GetInstance().WaveLockLimit[5] >= this.m_nLastPlayWave)
 		{
@@ -512,7 +509,7 @@ public partial class DataManager : MonoBehaviour
 			{
 				DefineStruct.WaveData waveData = default(DefineStruct.WaveData);
 				waveData = this.vWaveData[i];
-				if (waveData.eStrongType != DefineEnum.StrongType.Normal)
+				if (waveData.eStrongType != DefineEnum.MonsterStrongType.Normal)
 				{
 					return this.vMonsterStat[waveData.nMonsterIndex];
 				}

@@ -13,11 +13,6 @@ using LitJson;
 
 public partial class DataManager : MonoBehaviour
 {
-	public delegate void AchievementTitleDelegate();
-	public delegate void WaveButtonDelegate();
-	public delegate void SkillButtonDelegate();
-	public delegate void SpecialMissionDelegate();
-	public delegate void SuperAttackSkillDelegate();
 	
 	public void ReadAchievementTitleData()
 	{

@@ -10,8 +10,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using EvriRen;
-using GameSDK;
-using SA.Android.AndroidUltilities;
 using SA.Common.Pattern;
 
 
@@ -142,7 +140,7 @@ public partial class DataManager : MonoBehaviour
         }
 
         // The ad buff time is 180 for the KR country code and 120 for every other code.
-        if (m_eCountryCode == DefineEnum.BrabeRa.KR)
+        if (m_eCountryCode == DefineEnum.HDCountryCode.KR)
         {
             CommonHeader.GetInstance().AdBuffTime = 180;
         }

@@ -16,7 +16,6 @@ using System.Runtime.Serialization;           // 바이너리 Serialize 사용�
 using System.Runtime.Serialization.Formatters.Binary;
 using EvriRen;
 
-using Purchaser;
 
 public partial class DataManager : MonoBehaviour
 {
@@ -252,8 +251,7 @@ public partial class DataManager : MonoBehaviour
     public Dictionary<int, DefineStruct.RuneData> m_vRuneHealDataList = new Dictionary<int, DefineStruct.RuneData>();              // 힐 퍼센트 정보.
 
     /// <summary>
-    /// Purchases are keyed by int. The IAPProduct type comes from the Purchaser namespace imported
-    /// at the top.
+    /// Purchases are keyed by int. The IAPProduct type is nested in the Purchaser class.
     /// </summary>
     public Dictionary<int, Purchaser.IAPProduct> m_vBuyList = new Dictionary<int, Purchaser.IAPProduct>();
 

@@ -5,7 +5,6 @@ using HDSound;
 using UnityEngine;
 using Spine;
 using DefineStruct;
-using HDPath;
 using HDStore;
 using DefineEnum;
 using SA.Common.Pattern;
@@ -13,7 +12,6 @@ using System.Linq;
 using DormeBex;
 using UnityEngine.SceneManagement;
 using LanviRex;
-using UnityEngine.UI;
 using GameLabsInc;
 
 public class GameMain : MonoBehaviour {

@@ -603,6 +603,8 @@ public class Purchaser: MonoBehaviour
     public abstract class IAPProductDesc
     {
         public abstract string GetMarketID(IAPProduct product);
+        // Tuple here is DefineStruct.Tuple, not System.Tuple.
+        private class Tuple<T1, T2> : DefineStruct.Tuple<T1, T2> { public Tuple(T1 first, T2 second) : base(first, second) { } }
 
         /// <summary>
         /// Builds a fresh array on every call, so each lookup is a linear scan over all pairs.

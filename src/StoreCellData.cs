@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.UI;
 using DefineStruct;
 using DefineEnum;
 using HDTextLanguage;

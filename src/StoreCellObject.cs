@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Text;
 #if UNITY_ANALYTICS
-using UnityEngine.Analytics;
 #endif
-using HDGameVC;
 using DormeBex;
 using UnityEngine.Advertisements;
 using HDStore;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Text;
-using HDGameVC;
 using DormeBex;
 using UnityEngine.Advertisements;
 using HDStore;

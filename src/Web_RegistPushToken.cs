@@ -53,31 +53,31 @@ public class Web_RegistPushToken : NetworkBase
 		{
 			switch(DataManager.instance.m_eCountryCode)
 			{
-			case DefineEnum.BrabeRa.KR:
+			case DefineEnum.HDCountryCode.KR:
 				writer.WritePropertyName("country");
 				writer.Write("ko");
 				break;
-			case DefineEnum.BrabeRa.CN:
+			case DefineEnum.HDCountryCode.CN:
 				writer.WritePropertyName("country");
 				writer.Write("cn");
 				break;
-			case DefineEnum.BrabeRa.ES:
+			case DefineEnum.HDCountryCode.ES:
 				writer.WritePropertyName("country");
 				writer.Write("es");
 				break;
-			case DefineEnum.BrabeRa.FR:
+			case DefineEnum.HDCountryCode.FR:
 				writer.WritePropertyName("country");
 				writer.Write("fr");
 				break;
-			case DefineEnum.BrabeRa.JP:
+			case DefineEnum.HDCountryCode.JP:
 				writer.WritePropertyName("country");
 				writer.Write("jp");
 				break;
-			case DefineEnum.BrabeRa.TW:
+			case DefineEnum.HDCountryCode.TW:
 				writer.WritePropertyName("country");
 				writer.Write("tw");
 				break;
-			case DefineEnum.BrabeRa.US:
+			case DefineEnum.HDCountryCode.US:
 				writer.WritePropertyName("country");
 				writer.Write("us");
 				break;

@@ -14,7 +14,7 @@ namespace EvriRen
 {
     public class PostParameter
     {
-        private StringBuilder m_sb;
+        protected StringBuilder m_sb;
         private JsonWriter m_json;
 
         public PostParameter()

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using EvriRen;
-using Purchaser;
+using static Purchaser;
 using Model.IAP;
 using System;
 

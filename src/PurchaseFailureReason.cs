@@ -1,0 +1,6 @@
+/*
+ * Why a store purchase failed (Purchaser.PurchaseFailedDelegator).
+ */
+public enum PurchaseFailureReason
+{
+}

@@ -1,0 +1,73 @@
+// Stand-in for UnityEngine.MonoBehaviour, Coroutine and the yield instructions (Unity engine).
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool m_Awoken, m_OnEnableCalled, m_Started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = Engine.FindMethod(GetType(), methodName);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
+			return Engine.StartCoroutine(this, routine, methodName);
+		}
+		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_Routine == routine); }
+		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_Method == methodName); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+
+		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			Engine.s_Invokes.Add(new Engine.InvokeEntry { m_Owner = this, m_Method = methodName, m_Time = Time.s_Time + time, m_Repeat = repeatRate });
+		}
+		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.m_Owner == (object)this); }
+		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => i.m_Owner == (object)this && i.m_Method == methodName); }
+		public bool IsInvoking() { return Engine.s_Invokes.Exists(i => i.m_Owner == (object)this); }
+		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(i => i.m_Owner == (object)this && i.m_Method == methodName); }
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour m_Owner;
+		internal IEnumerator m_Routine;
+		internal string m_Method;
+		internal System.Collections.Generic.List<IEnumerator> m_Stack = new System.Collections.Generic.List<IEnumerator>();
+		internal object m_Wait;
+		internal double m_WaitUntil;
+		internal int m_StepFrame;
+		internal bool m_Done;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float m_Seconds;
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public void Reset() { }
+	}
+
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		double m_Until;
+		public WaitForSecondsRealtime(float time) { m_Until = Time.s_Realtime + time; }
+		public override bool keepWaiting { get { return Time.s_Realtime < m_Until; } }
+	}
+}
