@@ -2,7 +2,7 @@
  * The start: does the Unity player's part. Loads the main scene, runs frames, and reads commands
  * on standard input, one a line:
  *   wait SECONDS                 run the frames of that much game time
- *   call TYPE[#N].METHOD [ARG]   a tapped button: call a public method of the N-th live TYPE
+ *   call TYPE[#N].METHOD [ARG...] a tapped button: call a public method of the N-th live TYPE
  *   press TYPE[#N]               OnPress(true) then OnPress(false) on it
  *   key NAME                     a key (ESCAPE: the back key) down during the next frame
  *   screen                       the text of every active label, and the open popups
@@ -108,20 +108,27 @@ public class GameHost
 		int dot = parts[0].LastIndexOf('.');
 		Component target = Find(parts[0].Substring(0, dot));
 		string methodName = parts[0].Substring(dot + 1);
-		int count = parts.Length > 1 ? 1 : 0;
-		MethodInfo method = target.GetType().GetMethods().First(m => m.Name == methodName && m.GetParameters().Length >= count && m.GetParameters().Count(p => !p.IsOptional) <= count);
+		// 인자 여럿은 빈칸으로 나눈다 (NGUI가 인스펙터에 적힌 인자로 부르듯); 맞는 메서드가 없으면 통째로 한 인자.
+		string[] args = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
+		Func<int, MethodInfo> find = count => target.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= count && m.GetParameters().Count(p => !p.IsOptional) <= count);
+		MethodInfo method = find(args.Length);
+		if (method == null)
+		{
+			args = new string[] { parts[1] };
+			method = find(1);
+		}
 
 		ParameterInfo[] parameters = method.GetParameters();
 		object[] values = new object[parameters.Length];
 		for (int i = 0; i < values.Length; ++i)
 		{
 			Type type = parameters[i].ParameterType;
-			if (i >= count)
+			if (i >= args.Length)
 				values[i] = Type.Missing;
 			else if (type.IsEnum)
-				values[i] = Enum.Parse(type, parts[1], true);
+				values[i] = Enum.Parse(type, args[i], true);
 			else
-				values[i] = System.Convert.ChangeType(parts[1], type, CultureInfo.InvariantCulture);
+				values[i] = System.Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
 		}
 		method.Invoke(target, values);
 	}

@@ -1,8 +1,9 @@
 /*
  * One achievement row (one AchievementConditionType): the current achievement of that chain, its
  * progress and reward, and a reward button once the count reaches the goal. Every row joins the
- * AchievementRefresh list of ListManager, which sets m_bRefreshFlag when the tab opens; the row
- * redraws on its next LateUpdate.
+ * AchievementRefresh list of ListManager, which sets m_bRefreshFlag when the tab opens, and the
+ * AchievementSolo list (rows in condition order), which flags a row when its count or claim
+ * changes; the row redraws on its next LateUpdate.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -34,6 +35,7 @@ public class AchievementCellObject : MonoBehaviour
 	{
 		m_vCellList.Add(this);
 		ListManager.GetInstance().addList(DefineEnum.ListViewType.AchievementRefresh, m_vCellList);
+		ListManager.GetInstance().addList(DefineEnum.ListViewType.AchievementSolo, m_vCellList);
 	}
 
 	void OnDestroy()

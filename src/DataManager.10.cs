@@ -37,11 +37,6 @@ public partial class DataManager : MonoBehaviour
 				bw.Write(m_nFreeRevivalCount);
 				bw.Write(BossTicket);
 				bw.Write(EmergencyEscapeTicket);
-				bw.Write(EmergencyEscapePlusTicket);
-				bw.Write(HeadShotCount);
-				bw.Write(DroneSpeedUpCount);
-				bw.Write(HandGrenadeCount);
-				bw.Write(FlashBangCount);
 				bw.Write(SkillItemWeaponMaterial);
 				bw.Write(SkillItemArmorMaterial);
 				bw.Write(SkillItemShieldMaterial);
@@ -226,11 +221,6 @@ public partial class DataManager : MonoBehaviour
 				m_nFreeRevivalCount = br.ReadInt32();
 				BossTicket = br.ReadInt32();
 				EmergencyEscapeTicket = br.ReadInt32();
-				EmergencyEscapePlusTicket = br.ReadInt32();
-				HeadShotCount = br.ReadInt32();
-				DroneSpeedUpCount = br.ReadInt32();
-				HandGrenadeCount = br.ReadInt32();
-				FlashBangCount = br.ReadInt32();
 				SkillItemWeaponMaterial = br.ReadInt32();
 				SkillItemArmorMaterial = br.ReadInt32();
 				SkillItemShieldMaterial = br.ReadInt32();
@@ -440,11 +430,6 @@ public partial class DataManager : MonoBehaviour
 			// 새 게임: DataAllReset 이 처음 값으로 되돌리지 않는 진행 값 (DataManager 는 씬을 다시 읽어도 남는다).
 			BossTicket = 0;
 			EmergencyEscapeTicket = 0;
-			EmergencyEscapePlusTicket = 0;
-			HeadShotCount = 0;
-			DroneSpeedUpCount = 0;
-			HandGrenadeCount = 0;
-			FlashBangCount = 0;
 			SkillItemWeaponMaterial = 0;
 			SkillItemArmorMaterial = 0;
 			SkillItemShieldMaterial = 0;

@@ -550,12 +550,13 @@ public partial class DataManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets Boss mode and the LoadingFadeIn state before loading starts. Boss mode also stops
+	/// Sets Boss mode, the boss stage of that wave and the LoadingFadeIn state before loading starts. Boss mode also stops
 	/// AddMonsterKill from counting kills.
 	/// </summary>
 	public void GoBossWave(int bossWave)
 	{
 		eGameMode = DefineEnum.GameMode.Boss;
+		BossStageIndex = Mathf.CeilToInt((float)bossWave / CommonHeader.WorldGap);
 		m_eGameState = DefineEnum.GameState.LoadingFadeIn;
 		GM.LoadingPageStart();
 	}

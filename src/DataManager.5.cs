@@ -310,6 +310,16 @@ public partial class DataManager : MonoBehaviour
         int GoldCreateCount = 0;
         HDSound.SoundManager.instance.SoundPlay(HDSound.eSound.Sound_GoldGet);
         GoldCreateCount = (Gold / 50) > 3 ? 3 : Mathf.CeilToInt(Gold / 50.0f);
+        for (int i = 0; i < GoldCreateCount; i++)
+        {
+            CoinObject CoinObjects = GetNowCoin();
+            CoinObjects.gameObject.SetActive(true);
+            CoinObjects.Init(DefineEnum.CoinGetType.TreasureBox, false);
+            CoinObjects.m_fGold = ((float)Gold) / ((float)GoldCreateCount);
+            CoinObjects.transform.parent = CoinParent;
+            CoinObjects.transform.localScale = new Vector3(0.18f, 0.18f);
+            CoinObjects.transform.localPosition = new Vector3(StartPosition.x, StartPosition.y, 0);
+        }
     }
     /// <summary>
     /// Starts a series of field coin bursts for a boss kill; the work runs in BossCreateCoinCo so

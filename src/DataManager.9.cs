@@ -166,7 +166,7 @@ public partial class DataManager : MonoBehaviour
 		AddSpecialMissionValue(DefineEnum.SpecialMissionType.Rune, count);
 	}
 
-	Dictionary<int, DefineStruct.RuneData> GetRuneDataList(DefineEnum.RuneType type)
+	public Dictionary<int, DefineStruct.RuneData> GetRuneDataList(DefineEnum.RuneType type)
 	{
 		switch (type)
 		{

@@ -159,7 +159,7 @@ namespace DefineEnum
 	{
 		Single = 0,
 		Boss,
-		Normal,
+		Normal = Single,	// 스킬 버튼의 시간은 일반 웨이브에서 흐른다.
 	}
 
 	public enum GameNewButtonUIType

@@ -778,6 +778,8 @@ public class GameMain : MonoBehaviour {
 
 		ConnectButtonObject.SetActive(false);
 
+		NetworkManager.instance.Web_Request( new Web_RegistPushToken( null ) );
+
 		if ( !string.IsNullOrEmpty(DM.UniqueID) )
 		{
 			Web_AutoReward web = new Web_AutoReward();
@@ -1405,7 +1407,7 @@ public class GameMain : MonoBehaviour {
 			}
 			yield return null;
 		}
-		else if ( InitTickCount == 1 )
+		if ( InitTickCount == 1 )
 		{
 			InitTickCount++;
 			for ( int i = 1; i < TabObjects.Length; ++i )
@@ -1549,6 +1551,9 @@ public class GameMain : MonoBehaviour {
 			Util.instance.WaitAfterCallback( 1.0f, OpenShutter );
 			break;
 		case DefineEnum.GameState.SingleLoading:
+			break;
+		case GameState.RESTART:
+			DM.m_eGameState = GameState.INIT;
 			break;
 		case GameState.INIT:
 
@@ -2046,6 +2051,7 @@ public class GameMain : MonoBehaviour {
 			if ( !PopupManager.instance.IsActivePopup(DefineEnum.PopupType.BossResultPopup) )
 			{
 				PopupManager.instance.CreatePopup(DefineEnum.PopupType.BossResultPopup);
+				NetworkManager.instance.Web_Request( new Web_RegistBossRanking( null ), true );
 			}
 
 			DM.ListRefresh();
@@ -4235,7 +4241,7 @@ public class GameMain : MonoBehaviour {
 		{
 			if ( best - now > 0 )
 			{
-				StageRankingNavigatorLabel.text = string.Format("{0:#,##0} ([FF0000]▲{1:#,##0}[-])", (best == 0 ? now : best), best - now) ; 
+				StageRankingNavigatorLabel.text = string.Format("{0:#,##0} ([FF0000]▲{1:#,##0}[-])", now, best - now) ; 
 			}
 			else if ( best == now )
 			{

@@ -64,6 +64,10 @@ public class MonsterObject : MonoBehaviour
 	public void BossSpriteOn()
 	{
 		BossSprite.SetActive(true);
+
+		// 보스전의 보스가 나타나면 이름과 한마디를 알린다.
+		WorldBossMonsterInfo info = DataManager.instance.GetBossMonsterStat();
+		DormeBex.PopupManager.instance.CreateBossToast(HDTextLanguage.TextManager.instance.GetText(info.strMonsterName), HDTextLanguage.TextManager.instance.GetText(info.strComment));
 	}
 
 	void PlayRun()

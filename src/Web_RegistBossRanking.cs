@@ -15,7 +15,7 @@ public class Web_RegistBossRanking : NetworkBase
 	
 	public override string GetURL()
 	{
-		return CommonHeader.rURL + "normal";
+		return CommonHeader.rURL + "boss";
 	}
 	
 	public override string Request()
@@ -27,7 +27,7 @@ public class Web_RegistBossRanking : NetworkBase
 		writer.WritePropertyName("uuid");
 		writer.Write(DataManager.instance.UniqueID);
 		writer.WritePropertyName("score");
-		writer.Write(Convert.ToInt64(DataManager.instance.m_nLastPlayWave));
+		writer.Write(Convert.ToInt64(DataManager.instance.BossStageScore));
 		writer.WriteObjectEnd();
 		
 		return sb.ToString();

@@ -23,7 +23,7 @@ namespace HDSocial
 			}
 		}
 
-		public bool m_bLoginFlag = false;
+		public bool m_bLoginFlag { get { return GooglePlayManager.Instance.player != null; } }
 
 		public void SetLeaderBoardScore(string leaderboardId, int score)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets Google Play billing (AndroidInAppPurchaseManager, AndroidInventory, GoogleProductTemplate, GooglePurchaseTemplate, BillingResult): connects, lists the added products, and answers every purchase as a payment the user cancelled; only test code may set PurchaseAnswer to answer paid.
+// Stand-in for Stan's Assets Google Play billing (AndroidInAppPurchaseManager, AndroidInventory, GoogleProductTemplate, GooglePurchaseTemplate, BillingResult): connects, lists the added products, and answers every purchase as a payment the user cancelled (the purchase screen pausing and resuming the game); only test code may set PurchaseAnswer to answer paid.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -88,7 +88,8 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
 		BillingResult result = PurchaseAnswer != null ? PurchaseAnswer(sku) : null;
 		if (result == null) result = new BillingResult(BillingResult.RESULT_USER_CANCELED, "User canceled.", new GooglePurchaseTemplate { SKU = sku });
 		if (result.IsSuccess && result.Purchase != null && mInventory != null) mInventory.Purchases.Add(result.Purchase);
-		Later(() => { if (ActionProductPurchased != null) ActionProductPurchased(result); });
+		// 결제 화면은 다른 액티비티라 게임은 그동안 멈췄다가 돌아온다.
+		Later(() => { Engine.Pause(true); Engine.Pause(false); if (ActionProductPurchased != null) ActionProductPurchased(result); });
 	}
 
 	public void Consume(string sku)

@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets Google Play games services (GooglePlayManager, GooglePlayerTemplate, GooglePlaySavedGamesManager): nobody is signed in (player is null); what the game sends is written under Application.persistentDataPath: achievements and scores as lines of GooglePlayGames.txt, snapshots as GooglePlaySnapshots/<name>.bytes.
+// Stand-in for Stan's Assets Google Play games services (GooglePlayManager, GooglePlayerTemplate, GooglePlaySavedGamesManager): a local player is signed in while the network is reachable (else player is null); what the game sends is written under Application.persistentDataPath: achievements and scores as lines of GooglePlayGames.txt, snapshots as GooglePlaySnapshots/<name>.bytes.
 using System.IO;
 using UnityEngine;
 
@@ -9,9 +9,9 @@ public class GooglePlayerTemplate
 
 public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
 {
-	GooglePlayerTemplate mPlayer;
+	GooglePlayerTemplate mPlayer = new GooglePlayerTemplate { playerId = "local" };
 
-	public GooglePlayerTemplate player { get { return mPlayer; } }
+	public GooglePlayerTemplate player { get { return Application.internetReachability == NetworkReachability.NotReachable ? null : mPlayer; } }
 
 	public void UnlockAchievementById(string achievementId)
 	{

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Advertisements (Unity Ads): an ad is always ready, and showing one reports it watched on the next frame.
+// Stand-in for UnityEngine.Advertisements (Unity Ads): an ad is ready once initialised, and showing one reports it watched on the next frame.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -15,8 +15,8 @@ namespace UnityEngine.Advertisements
 		public static bool isInitialized { get; private set; }
 		public static bool isSupported { get { return true; } }
 		public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
-		public static bool IsReady() { return true; }
-		public static bool IsReady(string placementId) { return true; }
+		public static bool IsReady() { return isInitialized; }
+		public static bool IsReady(string placementId) { return isInitialized; }
 		public static void Show() { Show(null, null); }
 		public static void Show(string placementId, ShowOptions showOptions)
 		{

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static List<string> OpenedURLs = new List<string>();
 		public static DateTime Now() { return DateTime.Now + ClockOffset; }
 
-		internal class InvokeEntry { internal MonoBehaviour m_Owner; internal string m_Method; internal double m_Time; internal float m_Repeat; }
+		internal class InvokeEntry { internal MonoBehaviour m_Owner; internal string m_Method; internal double m_Time; }
 
 		internal static List<GameObject> s_Objects = new List<GameObject>();
 		internal static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -29,7 +29,7 @@ namespace UnityEngine
 		internal static string s_PendingScene;
 		static HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
 		internal static List<BoxCollider2D> s_Colliders = new List<BoxCollider2D>();
-		static Dictionary<long, BoxCollider2D[]> s_Touching = new Dictionary<long, BoxCollider2D[]>();
+		static HashSet<long> s_Touching = new HashSet<long>();
 		static string s_SceneFile;
 		static double s_FixedAccum;
 
@@ -69,9 +69,8 @@ namespace UnityEngine
 			s_NextFrame.Clear();
 			foreach (Action a in later) Guard(a);
 			RunInvokes();
-			RunCoroutines(false);
+			RunCoroutines();
 			Each("LateUpdate");
-			RunCoroutines(true);
 
 			for (int i = 0; i < s_DestroyQueue.Count; ++i)
 				if (s_DestroyQueue[i].Value <= Time.time)
@@ -95,8 +94,15 @@ namespace UnityEngine
 
 		public static void Run(float seconds)
 		{
-			double end = Time.s_Unscaled + seconds;
-			while (Time.s_Unscaled < end - 1e-6) Frame(1f / 30f);
+			// Frames keep step with the wall clock: the game also times flights with DateTime.UtcNow.
+			double start = Time.s_Unscaled, end = start + seconds;
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+			while (Time.s_Unscaled < end - 1e-6)
+			{
+				Frame(1f / 30f);
+				double ahead = Time.s_Unscaled - start - clock.Elapsed.TotalSeconds;
+				if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+			}
 		}
 
 		public static void Pause(bool paused)
@@ -403,15 +409,14 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
 			{
 				if (co.m_Done) continue;
 				if (co.m_Owner.m_Destroyed) { Finish(co); continue; }
 				object w = co.m_Wait;
-				if ((w is WaitForEndOfFrame) != endOfFrame) continue;
-				if (co.m_StepFrame == Time.frameCount && !endOfFrame) continue;
+				if (co.m_StepFrame == Time.frameCount) continue;
 				if (w is WaitForSeconds && Time.s_Time < co.m_WaitUntil) continue;
 				if (w is WWW && !((WWW)w).isDone) continue;
 				if (w is Coroutine && !((Coroutine)w).m_Done) continue;
@@ -425,7 +430,7 @@ namespace UnityEngine
 			{
 				if (i.m_Time > Time.s_Time || !s_Invokes.Contains(i)) continue;
 				if (i.m_Owner.m_Destroyed) { s_Invokes.Remove(i); continue; }
-				if (i.m_Repeat > 0) i.m_Time += i.m_Repeat; else s_Invokes.Remove(i);
+				s_Invokes.Remove(i);
 				Call(i.m_Owner, i.m_Method);
 			}
 		}
@@ -438,7 +443,7 @@ namespace UnityEngine
 			s_Colliders.RemoveAll(c => c.m_Destroyed);
 			foreach (BoxCollider2D c in s_Colliders)
 				if (c.m_Enabled && c.m_GameObject.m_Active) { cols.Add(c); anyTrigger |= c.isTrigger; }
-			if (!anyTrigger && s_Touching.Count == 0) return;
+			if (!anyTrigger) { s_Touching.Clear(); return; }
 			int n = cols.Count;
 			float[] minX = new float[n], maxX = new float[n], minY = new float[n], maxY = new float[n];
 			BoxCollider2D[] sorted = cols.ToArray();
@@ -455,7 +460,7 @@ namespace UnityEngine
 			int[] order = new int[n];
 			for (int i = 0; i < n; ++i) order[i] = i;
 			Array.Sort((float[])minX.Clone(), order);
-			Dictionary<long, BoxCollider2D[]> now = new Dictionary<long, BoxCollider2D[]>();
+			HashSet<long> now = new HashSet<long>();
 			List<BoxCollider2D[]> entered = new List<BoxCollider2D[]>();
 			for (int oi = 0; oi < n; ++oi)
 			{
@@ -468,16 +473,11 @@ namespace UnityEngine
 					if (minY[i] >= maxY[j] || minY[j] >= maxY[i]) continue;
 					if (a.m_Id > b.m_Id) { a = sorted[j]; b = sorted[i]; }
 					long key = ((long)a.m_Id << 32) | (uint)b.m_Id;
-					now[key] = new BoxCollider2D[] { a, b };
-					if (!s_Touching.ContainsKey(key)) entered.Add(now[key]);
+					if (now.Add(key) && !s_Touching.Contains(key)) entered.Add(new BoxCollider2D[] { a, b });
 				}
 			}
-			List<BoxCollider2D[]> exited = new List<BoxCollider2D[]>();
-			foreach (KeyValuePair<long, BoxCollider2D[]> kv in s_Touching)
-				if (!now.ContainsKey(kv.Key) && kv.Value[0] && kv.Value[1] && kv.Value[0].m_GameObject.m_Active && kv.Value[1].m_GameObject.m_Active) exited.Add(kv.Value);
 			s_Touching = now;
 			foreach (BoxCollider2D[] p in entered) { SendTrigger(p[0], "OnTriggerEnter2D", p[1]); SendTrigger(p[1], "OnTriggerEnter2D", p[0]); }
-			foreach (BoxCollider2D[] p in exited) { SendTrigger(p[0], "OnTriggerExit2D", p[1]); SendTrigger(p[1], "OnTriggerExit2D", p[0]); }
 		}
 
 		static void SendTrigger(Collider2D self, string method, Collider2D other)

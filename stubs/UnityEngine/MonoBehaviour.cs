@@ -23,10 +23,9 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_Method == methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			Engine.s_Invokes.Add(new Engine.InvokeEntry { m_Owner = this, m_Method = methodName, m_Time = Time.s_Time + time, m_Repeat = repeatRate });
+			Engine.s_Invokes.Add(new Engine.InvokeEntry { m_Owner = this, m_Method = methodName, m_Time = Time.s_Time + time });
 		}
 		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.m_Owner == (object)this); }
 		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => i.m_Owner == (object)this && i.m_Method == methodName); }
@@ -53,8 +52,6 @@ namespace UnityEngine
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{

@@ -89,7 +89,7 @@ namespace UnityEngine
 		public static int height { get { return 1280; } }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static class Input
 	{
@@ -101,18 +101,14 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message)
 		{
 			Engine.Errors.Add(message == null ? "Null" : message.ToString());
 			Console.Error.WriteLine("Error: " + message);
 		}
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Engine.LogException(exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 	}
 
 	public static class PlayerPrefs

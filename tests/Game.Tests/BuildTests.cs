@@ -156,10 +156,7 @@ public class PostParameterTests
 
 			Task<HttpListenerContext> request = server.GetContextAsync();
 			parameter.MakeRequest("http://game.invalid/api/log");
-			for (int i = 0; i < 300 && !request.Wait(30); ++i)
-			{
-				Engine.Frame(1f / 30f);
-			}
+			Assert.True(request.Wait(10000));
 
 			HttpListenerRequest received = request.Result.Request;
 			Assert.Equal("POST", received.HttpMethod);

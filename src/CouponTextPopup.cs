@@ -1,0 +1,5 @@
+/*
+ * 쿠폰 안내. 확인과 닫기는 닫는다 (MessagePopup).
+ */
+public class CouponTextPopup : MessagePopup {
+}

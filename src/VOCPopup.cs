@@ -1,0 +1,5 @@
+/*
+ * 고객의 소리 안내. 확인과 닫기는 닫는다 (MessagePopup).
+ */
+public class VOCPopup : MessagePopup {
+}

@@ -1,0 +1,351 @@
+/*
+ * [growth] tests: each growth job pressed through the host from its button (hero stats, auto
+ * upgrade, skills, drones, equipment, fairies, runes, tabs, world map, stage missions,
+ * achievements, story quests, tutorial), then the rules under them.
+ */
+using System;
+using System.Linq;
+using System.Reflection;
+using DefineEnum;
+using UnityEngine;
+using Xunit;
+
+public class GrowthTests
+{
+	static string Text(string key) { return HDTextLanguage.TextManager.instance.GetText(key); }
+
+	// Taps METHOD on the first live T that pick chooses, through the host; returns what it printed.
+	static string Tap<T>(TestGame game, Func<T, bool> pick, string method) where T : Component
+	{
+		int index = Array.FindIndex(UnityEngine.Object.FindObjectsOfType<T>(), c => pick(c));
+		Assert.True(index >= 0, typeof(T).Name);
+		return game.Do("call " + typeof(T).Name + "#" + index + "." + method);
+	}
+
+	static T Cell<T>(Func<T, bool> pick) where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().First(pick);
+	}
+
+	// A held button: OnPress(true), that much time, OnPress(false).
+	static void Hold(TestGame game, Component button, float seconds)
+	{
+		MethodInfo press = button.GetType().GetMethod("OnPress", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		press.Invoke(button, new object[] { true });
+		game.Do("wait " + seconds);
+		press.Invoke(button, new object[] { false });
+	}
+
+	static bool PopupOpen(string name)
+	{
+		return UnityEngine.Object.FindObjectsOfType<DormeBex.PopupBase>().Any(p => p.gameObject.name == name + "(Clone)");
+	}
+
+	[Fact]
+	public void J26_StatUpgradeRaisesTheLevelForGoldAndRefusesWhenShort()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			game.Do("call GameMain.ClickCharacterStatButton");
+			int cost = dm.GetHeroStatToUpgradeCostData(HeroStatType.Att, 0);
+			long gold = dm.m_nGold;
+			Tap<CharacterStatCellObject>(game, c => c.eStatType == HeroStatType.Att, "UpgradeButtonClick");
+			string screen = game.Do("screen");
+			Assert.Contains("LevelLabel: LV.2", screen);
+			Assert.Contains("m_GoldCountLabel: " + string.Format(CommonHeader.GoldFormat, gold - cost), screen);
+			Assert.Equal(dm.GetHeroStatToLevel(HeroStatType.Att), dm.HeroManager[0].Stat.Att);
+
+			dm.m_nGold = 10;
+			Tap<CharacterStatCellObject>(game, c => c.eStatType == HeroStatType.Hp, "UpgradeButtonClick");
+			Assert.Equal(1, dm.m_nHeroHpLevel);
+			Assert.Equal(10, dm.m_nGold);
+		}
+	}
+
+	[Fact]
+	public void J27_AutoUpgradeSpendsGoldOnTheCheapestStats()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			game.Do("call GameMain.ClickCharacterStatButton");
+			game.Do("call GameMain.AutoUpgradeButtonClick");
+			game.Do("wait 0.1");
+			Assert.False(dm.isUpgradePossible());
+			Assert.True(dm.m_nHeroAttLevel > 1 && dm.m_nHeroHpLevel > 1 && dm.m_nHeroDefLevel > 1);
+			Assert.Equal("LV." + dm.m_nHeroAttLevel, Cell<CharacterStatCellObject>(c => c.eStatType == HeroStatType.Att).LevelLabel.text);
+			Assert.Contains("m_GoldCountLabel: " + string.Format(CommonHeader.GoldFormat, dm.m_nGold), game.Do("screen"));
+		}
+	}
+
+	[Fact]
+	public void J28_SkillsUnlockUpgradeAndRepeatWhileHeld()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			dm.m_nLastPlayWave = 40;
+			dm.m_nGold = 1000000;
+			game.Do("call GameMain.ClickSkillStatButton");
+			Func<SkillCellObject, bool> headshot = c => c.m_SkilLiveData.nIndex == (int)SkillType.SuperAttack;
+			Tap(game, headshot, "SkillUpgrade");
+			Assert.True(dm.m_vHeroSkillData[(int)SkillType.SuperAttack].bSkillUnlockStateFlag);
+			Tap(game, headshot, "SkillUpgrade");
+			int level = dm.m_vHeroSkillData[(int)SkillType.SuperAttack].nSkillLevel;
+			Assert.Equal("LV." + (level + 1), Cell(headshot).LevelLabel.text);
+
+			Hold(game, Cell(headshot).UpgradeButton.GetComponent<SkillUpButtonAnim>(), 1.2f);
+			Assert.True(dm.m_vHeroSkillData[(int)SkillType.SuperAttack].nSkillLevel >= level + 2);
+			Assert.True(dm.m_nGold < 1000000);
+
+			// 아이템 탭의 흑요석 스킬: 흑요석이 없으면 상점으로 가는 팝업.
+			game.Do("call SkillTabScript.ItemTab");
+			Tap<SkillCellObject>(game, c => c.m_SkillInfo.nSkillUnlockType == 1 && c.gameObject.activeInHierarchy, "SkillUpgrade");
+			game.Do("wait 0.1");
+			Assert.Contains("popup GotoStorePopup(Clone)", game.Do("screen"));
+			game.Do("call SkillTabScript.PassiveTab");
+			Assert.True(Cell<SkillTabScript>(s => true).MenuPanels[2].activeSelf);
+		}
+	}
+
+	[Fact]
+	public void J29_DronesOpenInOrderAndPlusDronesCostGems()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			dm.m_nGold = 1000000;
+			game.Do("call GameMain.ClickSkillStatButton");
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
+			Assert.True(dm.GetMiniDroneUnlockFlag((MiniDroneType)0));
+			Assert.True(dm.GM.MiniDroneObjects[0].activeSelf);
+			long gold = dm.m_nGold;
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
+			Assert.Equal(2, dm.GetMiniDroneInfo((MiniDroneType)0).nDroneLevel);
+			Assert.True(dm.m_nGold < gold);
+
+			// 앞 드론 레벨이 모자라면 토스트로 거절.
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)1, "DroneUpgrade");
+			game.Do("wait 0.1");
+			Assert.False(dm.GetMiniDroneUnlockFlag((MiniDroneType)1));
+			Assert.Contains("popup ToastPopup(Clone)", game.Do("screen"));
+
+			dm.m_nMagicStone = 1000;
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)10, "DroneUpgrade");
+			Assert.Equal(1000 - CommonHeader.MiniDronePlusCostValue[0], dm.m_nMagicStone);
+		}
+	}
+
+	[Fact]
+	public void J30_EquipmentUpgradesWithMaterialsAndOffersAnAdWhenShort()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			game.Do("call GameMain.ClickEquipmentButton");
+			dm.SetDropItem(0, 100);
+			int need = dm.GetEquipToIndex(0).nMaterialNeedCount;
+			Tap<EquipmentCellObject>(game, c => c.eEquipType == EquipmentType.Weapon, "UpgradeButtonClick");
+			EquipmentCellObject weapon = Cell<EquipmentCellObject>(c => c.eEquipType == EquipmentType.Weapon);
+			Assert.Equal("LV.2", weapon.LevelLabel.text);
+			Assert.Equal((100 - need) + "/" + dm.GetEquipToIndex(0).nMaterialNeedCount, weapon.MaterialCountLabel.text);
+			Assert.Equal(dm.GetEquipAbility(0), (dm.HeroManager[0].Stat.Att - dm.HeroManager[0].Stat.BasicAtt) / (float)dm.HeroManager[0].Stat.BasicAtt, 2);
+			Assert.Contains("StatLabelList[1]: " + string.Format(Text("CharacterInfo_Equip"), (long)(dm.GetHeroStatToLevel(HeroStatType.Att) * dm.GetEquipAbility(0))), game.Do("screen"));
+
+			Tap<EquipmentCellObject>(game, c => c.eEquipType == EquipmentType.Helmet, "UpgradeButtonClick");
+			game.Do("wait 0.1");
+			Assert.Equal(0, dm.m_vEquipStorage[EquipmentType.Helmet]);
+			Assert.Contains("popup EquipAdPopup(Clone)", game.Do("screen"));
+		}
+	}
+
+	[Fact]
+	public void J31_FairiesAreBoughtUpgradedHeldAndSwapped()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			game.Do("call GameMain.ClickSkillStatButton");
+			game.Do("call SkillTabScript.PassiveTab");
+			DefineStruct.FairyInfo second = dm.vAttackerFairyInfo[1];
+			Func<FairyCellObject, bool> secondCell = c => c.NameLabel.text == Text(second.strName);
+
+			Tap(game, secondCell, "BuyButtonClick");
+			game.Do("wait 0.1");
+			Assert.Equal(FairyState.Purchase, second.ePurchaseState);
+			Assert.Contains("popup GotoStorePopup(Clone)", game.Do("screen"));
+
+			dm.m_nMagicStone = second.nFairyPrice;
+			Tap(game, secondCell, "BuyButtonClick");
+			Assert.Equal(FairyState.Use, second.ePurchaseState);
+			Assert.Equal(0, dm.m_nMagicStone);
+			Assert.Equal("helicopter2", dm.GM.AttackerFairy.GetComponent<UISprite>().spriteName);
+
+			dm.m_nGold = 1000000;
+			Tap(game, secondCell, "UpgradeButtonClick");
+			Assert.Equal("LV.2", Cell(secondCell).LevelLabel.text);
+			Hold(game, Cell(secondCell).UpgradeButton.GetComponent<PetStatupButtonAnim>(), 1.2f);
+			Assert.True(dm.GetFairyNowLevel(FairyType.Attaker, 1) >= 4);
+
+			Tap<FairyCellObject>(game, c => c.NameLabel.text == Text(dm.vAttackerFairyInfo[0].strName), "UseButtonClick");
+			Assert.Equal(FairyState.Use, dm.vAttackerFairyInfo[0].ePurchaseState);
+			Assert.Equal(FairyState.Open, second.ePurchaseState);
+			Assert.True(Cell(secondCell).UseButton.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void J32_RunesLevelUpWithCollectedRunes()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			dm.AddRune(RuneType.Speed, 12);
+			game.Do("call PopupManager.CreatePopup RunePopup Overlap");
+			game.Do("call RunePopup.LevelUpClick Speed");
+			string screen = game.Do("screen");
+			Assert.Contains("RuneLevelLabels[0]: LV.1 +" + dm.GetRuneAbillityValue(RuneType.Speed, 0) + "%", screen);
+			Assert.Contains("RuneCountLabels[0]: 7/10", screen);
+
+			game.Do("call RunePopup.LevelUpClick Heal");
+			Assert.Equal(0, dm.m_vRuneInfoList[RuneType.Heal].nRuneLevel);
+			Assert.False(Cell<RunePopup>(p => true).LevelUpButtons[(int)RuneType.Heal].activeSelf);
+		}
+	}
+
+	[Fact]
+	public void J33_TabsSetTheActiveTabAndTheHideButtonSlidesThePanel()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			string[] buttons = { "ClickCharacterStatButton", "ClickSkillStatButton", "ClickEquipmentButton", "ClickStoryButton", "ClickAchievementButton" };
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				game.Do("call GameMain." + buttons[i]);
+				Assert.Equal((ActiveTabType)i, dm.m_eActiveTabType);
+			}
+			game.Do("call GameMain.ClickHideTab");
+			Assert.True(dm.m_bHideFlag);
+			game.Do("call GameMain.ClickCharacterStatButton");
+			Assert.False(dm.m_bHideFlag);
+			Assert.Equal(ActiveTabType.Character, dm.m_eActiveTabType);
+		}
+	}
+
+	[Fact]
+	public void J09_WorldMapPagesMoveAndAnOpenStageIsChosen()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			for (int i = 0; i < 3; i++)
+			{
+				game.Do("call GameMain.ClickNextWorldMap");
+				game.Do("wait 0.3");
+			}
+			Assert.Equal(-716 * 3, dm.GM.WorldmapTrans.localPosition.x, 1);
+			Assert.Contains("StageLabel: 50", game.Do("screen"));
+			game.Do("call GameMain.ClickPrevWorldMap");
+			game.Do("wait 0.3");
+			Assert.Equal(-716 * 2, dm.GM.WorldmapTrans.localPosition.x, 1);
+
+			dm.m_nLastPlayWave = 15;
+			Tap<StageObject>(game, s => s.mStageIndex == 20, "StageClick");
+			Assert.Equal(1, dm.m_nSelectWave);
+			Tap<StageObject>(game, s => s.mStageIndex == 12, "StageClick");
+			Assert.Equal(12, dm.m_nSelectWave);
+			Assert.Contains("m_WaveCountLabel: 12WAVE", game.Do("screen"));
+		}
+	}
+
+	[Fact]
+	public void J39_StageMissionRewardIsClaimedOnce()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			DefineStruct.StageInfo stage = dm.GetWorldMapStageInfo(0);
+			stage.nStageClearCount = stage.StageRewardCondition[0];
+			Tap<StageObject>(game, s => s.mStageIndex == 1, "StageClick");
+			StageMissionObject mission = dm.GM.StageMissionObjects[0];
+			Assert.True(mission.RewardButton.activeSelf);
+
+			long gold = dm.m_nGold, stone = dm.m_nMagicStone;
+			game.Do("call StageMissionObject#0.RewardButtonClick");
+			Assert.Equal(stage.StageRewardValue[0], (stage.StageRewardType[0] == StageRewardType.Gold) ? dm.m_nGold - gold : dm.m_nMagicStone - stone);
+			Assert.True(mission.CompleteObject.activeSelf && !mission.RewardButton.activeSelf);
+			game.Do("call StageMissionObject#0.RewardButtonClick");
+			Assert.Equal(gold + stone + stage.StageRewardValue[0], dm.m_nGold + dm.m_nMagicStone);
+		}
+	}
+
+	[Fact]
+	public void J41_AchievementIsToastedClaimedAndMovesToItsNextOrder()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			dm.m_nLastPlayWave = 10;
+			DefineStruct.AchievementInfo first = dm.m_vAchievementData[AchievementConditionType.CharacterUpgrade];
+			dm.m_nCharacterUpgradeCount = (int)first.nRewardConditionCountMax - 1;
+			game.Do("call GameMain.ClickCharacterStatButton");
+			Tap<CharacterStatCellObject>(game, c => c.eStatType == HeroStatType.Att, "UpgradeButtonClick");
+			game.Do("wait 0.1");
+			Assert.Contains("\"" + Text(first.strName) + "\" " + Text("Common_Complete"), game.Do("screen"));
+
+			game.Do("call GameMain.ClickAchievementButton");
+			game.Do("wait 0.1");
+			Func<AchievementCellObject, bool> trainee = c => c.eConditionType == AchievementConditionType.CharacterUpgrade;
+			Assert.True(Cell(trainee).RewardButton.activeSelf);
+			long gold = dm.m_nGold, stone = dm.m_nMagicStone;
+			Tap(game, trainee, "RewardButtonClick");
+			Assert.Equal(first.nRewardCount, first.eRewardType == AchievementRewardType.MAGICSTONE ? dm.m_nMagicStone - stone : dm.m_nGold - gold);
+			DefineStruct.AchievementInfo next = dm.m_vAchievementData[AchievementConditionType.CharacterUpgrade];
+			Assert.Equal(first.nOrder + 1, next.nOrder);
+			game.Do("wait 0.1");
+			Assert.Equal(first.nRewardConditionCountMax + "/" + next.nRewardConditionCountMax, Cell(trainee).CountLabel.text);
+			Assert.False(Cell(trainee).RewardButton.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void J44_StoryQuestCompletesIntoTheGoldBonusAndGoesToItsWave()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			game.Do("call GameMain.ClickStoryButton");
+			game.Do("call StoryTabScript.AddList");
+			dm.m_vStoryData[0].nWantedNowCount = dm.m_vStoryData[0].nWantedMaxCount;
+			game.Do("wait 0.1");
+			Assert.True(dm.m_vStoryData[0].bCompleteFlag);
+			Assert.Equal(dm.m_vStoryData[0].nBonusGold, dm.StoryGoldBonus(), 3);
+			Assert.Contains("ConditionCountLabel: " + Text("StoryCompleteMent2"), game.Do("screen"));
+			game.Do("call GameMain.ClickEquipmentButton");
+			Assert.Contains("StoryCompleteAccPercentLabel: " + dm.m_vStoryData[0].nBonusGold + "%", game.Do("screen"));
+
+			dm.m_nNowWave = 5;
+			game.Do("call StoryCellObject.GoWave");
+			Assert.Equal(1, dm.m_nNowWave);
+			Assert.Equal(GameResultType.TELEPORT, dm.m_eGameResultType);
+		}
+	}
+
+	[Fact]
+	public void J45_TutorialStartsAfterTheWelcomeStoryOfANewGame()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.Do("wait 9");
+			game.Do("call StoryPopup.NextStory");
+			game.Do("wait 0.3");
+			Assert.Contains("TextLabel: " + Text("Tutorial_Step0"), game.Do("screen"));
+			Assert.True(TutorialManager.instance.TutorialFlag);
+			game.Do("call GameMain.ClickPlayStart");
+			Assert.False(TutorialManager.instance.TutorialFlag);
+			Assert.Equal(1, DataManager.instance.m_nTutorialProgress);
+		}
+	}
+}
