@@ -84,7 +84,8 @@ public class GameHost
 			m_Out.WriteLine("bad command: " + line + " (" + e.Message + ")");
 		}
 		PrintErrors();
-		return true;
+		// Application.Quit (the exit popup's yes) ends the run as the player would.
+		return !Engine.QuitRequested;
 	}
 
 	// TYPE or TYPE#N: the N-th live component of that type (active objects, as a tap finds them).
@@ -145,7 +146,10 @@ public class GameHost
 	{
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 		{
-			if (!string.IsNullOrEmpty(label.text))
+			Transform t = label.transform;
+			while (t != null && t.GetComponent<UIPanel>() == null)
+				t = t.parent;
+			if (!string.IsNullOrEmpty(label.text) && (t == null || t.GetComponent<UIPanel>().alpha > 0))
 				m_Out.WriteLine(label.gameObject.name + ": " + label.text.Replace("\n", "\\n"));
 		}
 		foreach (DormeBex.PopupBase popup in UnityEngine.Object.FindObjectsOfType<DormeBex.PopupBase>())

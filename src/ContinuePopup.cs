@@ -1,5 +1,5 @@
 /*
- * 부활 안내: 버튼들은 GameMain.RevivalToAdWatchButtonClick / RevivalToMagicStoneButtonClick 을 부른다. 확인과 닫기는 닫는다 (MessagePopup).
+ * 부활 안내 (여는 곳은 코드에 없다; 부활은 GameMain.RevivalToAdWatchButtonClick, RevivalToMagicStoneButtonClick). 확인과 닫기는 닫는다 (MessagePopup).
  */
 public class ContinuePopup : MessagePopup {
 }

@@ -587,7 +587,7 @@ public partial class DataManager : MonoBehaviour
     // 국가 코드 열거형.
     public DefineEnum.HDCountryCode m_eCountryCode;                                      // 국가코드.
 
-    public bool m_bMarketGoFlag = true;
+    public bool m_bMarketGoFlag = false;
 
     #region 미사일 발사 비트 생성
     /// <summary>

@@ -97,13 +97,6 @@ namespace HDStore
 				DM.AddEmergencyEscapeTicket(value);
 				DM.EmergencyEscapeRefesh();
 				break;
-			case PackageProductType.EquipGacha:
-				// 네 부위 모두 value 등급의 장비 중 하나로 바꾼다.
-				for (int i = 0; i < 4; ++i)
-				{
-					DM.SetEquip((EquipmentType)i, DM.GetEquipLocalDataToGade((EquipmentType)i, value));
-				}
-				break;
 			}
 		}
 	}

@@ -76,9 +76,18 @@ public class UIToggle : MonoBehaviour
 {
 	static List<UIToggle> list = new List<UIToggle>();
 
+	public static UIToggle current;		// onChange 를 부르는 동안 바뀐 토글
 	public int group;
+	public bool startsActive;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool mIsActive;
+
+	public bool value { get { return mIsActive; } }
+
+	void Start()
+	{
+		if (startsActive) Set(true, true);
+	}
 
 	protected virtual void Awake()
 	{
@@ -91,7 +100,7 @@ public class UIToggle : MonoBehaviour
 	}
 
 	// 같은 그룹(0 이 아닌)의 다른 토글은 꺼진다.
-	public void Set(bool state, bool notify)
+	public void Set(bool state, bool notify = true)
 	{
 		if (state && group != 0)
 		{
@@ -100,6 +109,12 @@ public class UIToggle : MonoBehaviour
 		}
 		if (mIsActive == state) return;
 		mIsActive = state;
-		if (notify) EventDelegate.Execute(onChange);
+		if (notify)
+		{
+			UIToggle prev = current;
+			current = this;
+			EventDelegate.Execute(onChange);
+			current = prev;
+		}
 	}
 }

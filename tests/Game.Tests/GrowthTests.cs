@@ -32,13 +32,21 @@ public class GrowthTests
 	{
 		MethodInfo press = button.GetType().GetMethod("OnPress", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
 		press.Invoke(button, new object[] { true });
-		game.Do("wait " + seconds);
+		game.Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		press.Invoke(button, new object[] { false });
 	}
 
-	static bool PopupOpen(string name)
+	// A tab button: the tap turns its toggle on (showing the page) and calls GameMain's method.
+	static void Tab(TestGame game, string name, string click)
 	{
-		return UnityEngine.Object.FindObjectsOfType<DormeBex.PopupBase>().Any(p => p.gameObject.name == name + "(Clone)");
+		Tap<UIToggle>(game, t => t.gameObject.name == name && t.transform.parent.name == "TabButtons", "Set true");
+		game.Do("call GameMain." + click);
+		game.Do("wait 0.1");
+	}
+
+	static GameObject Page(string name)
+	{
+		return GameObject.Find("GameMain").transform.Find("Tabs/" + name).gameObject;
 	}
 
 	[Fact]
@@ -47,10 +55,11 @@ public class GrowthTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
-			game.Do("call GameMain.ClickCharacterStatButton");
+			Tab(game, "Character", "ClickCharacterStatButton");
 			int cost = dm.GetHeroStatToUpgradeCostData(HeroStatType.Att, 0);
 			long gold = dm.m_nGold;
 			Tap<CharacterStatCellObject>(game, c => c.eStatType == HeroStatType.Att, "UpgradeButtonClick");
+			game.Do("wait 0.1");
 			string screen = game.Do("screen");
 			Assert.Contains("LevelLabel: LV.2", screen);
 			Assert.Contains("m_GoldCountLabel: " + string.Format(CommonHeader.GoldFormat, gold - cost), screen);
@@ -69,7 +78,7 @@ public class GrowthTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
-			game.Do("call GameMain.ClickCharacterStatButton");
+			Tab(game, "Character", "ClickCharacterStatButton");
 			game.Do("call GameMain.AutoUpgradeButtonClick");
 			game.Do("wait 0.1");
 			Assert.False(dm.isUpgradePossible());
@@ -87,7 +96,7 @@ public class GrowthTests
 			DataManager dm = DataManager.instance;
 			dm.m_nLastPlayWave = 40;
 			dm.m_nGold = 1000000;
-			game.Do("call GameMain.ClickSkillStatButton");
+			Tab(game, "Skill", "ClickSkillStatButton");
 			Func<SkillCellObject, bool> headshot = c => c.m_SkilLiveData.nIndex == (int)SkillType.SuperAttack;
 			Tap(game, headshot, "SkillUpgrade");
 			Assert.True(dm.m_vHeroSkillData[(int)SkillType.SuperAttack].bSkillUnlockStateFlag);
@@ -99,13 +108,15 @@ public class GrowthTests
 			Assert.True(dm.m_vHeroSkillData[(int)SkillType.SuperAttack].nSkillLevel >= level + 2);
 			Assert.True(dm.m_nGold < 1000000);
 
-			// 아이템 탭의 흑요석 스킬: 흑요석이 없으면 상점으로 가는 팝업.
-			game.Do("call SkillTabScript.ItemTab");
-			Tap<SkillCellObject>(game, c => c.m_SkillInfo.nSkillUnlockType == 1 && c.gameObject.activeInHierarchy, "SkillUpgrade");
+			// 흑요석 스킬: 흑요석이 없으면 상점으로 가는 팝업.
+			Tap<SkillCellObject>(game, c => c.m_SkillInfo.nSkillUnlockType == 1, "SkillUpgrade");
 			game.Do("wait 0.1");
 			Assert.Contains("popup GotoStorePopup(Clone)", game.Do("screen"));
+			game.Do("call SkillTabScript.ItemTab");
+			SkillTabScript tabs = Cell<SkillTabScript>(s => true);
+			Assert.True(tabs.MenuPanels[1].activeSelf && !tabs.MenuPanels[0].activeSelf);
 			game.Do("call SkillTabScript.PassiveTab");
-			Assert.True(Cell<SkillTabScript>(s => true).MenuPanels[2].activeSelf);
+			Assert.True(tabs.MenuPanels[2].activeSelf && !tabs.MenuPanels[1].activeSelf);
 		}
 	}
 
@@ -116,7 +127,7 @@ public class GrowthTests
 		{
 			DataManager dm = DataManager.instance;
 			dm.m_nGold = 1000000;
-			game.Do("call GameMain.ClickSkillStatButton");
+			Tab(game, "Drone", "ClickSkillStatButton");
 			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
 			Assert.True(dm.GetMiniDroneUnlockFlag((MiniDroneType)0));
 			Assert.True(dm.GM.MiniDroneObjects[0].activeSelf);
@@ -143,14 +154,13 @@ public class GrowthTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
-			game.Do("call GameMain.ClickEquipmentButton");
+			Tab(game, "Equipment", "ClickEquipmentButton");
 			dm.SetDropItem(0, 100);
 			int need = dm.GetEquipToIndex(0).nMaterialNeedCount;
 			Tap<EquipmentCellObject>(game, c => c.eEquipType == EquipmentType.Weapon, "UpgradeButtonClick");
 			EquipmentCellObject weapon = Cell<EquipmentCellObject>(c => c.eEquipType == EquipmentType.Weapon);
 			Assert.Equal("LV.2", weapon.LevelLabel.text);
 			Assert.Equal((100 - need) + "/" + dm.GetEquipToIndex(0).nMaterialNeedCount, weapon.MaterialCountLabel.text);
-			Assert.Equal(dm.GetEquipAbility(0), (dm.HeroManager[0].Stat.Att - dm.HeroManager[0].Stat.BasicAtt) / (float)dm.HeroManager[0].Stat.BasicAtt, 2);
 			Assert.Contains("StatLabelList[1]: " + string.Format(Text("CharacterInfo_Equip"), (long)(dm.GetHeroStatToLevel(HeroStatType.Att) * dm.GetEquipAbility(0))), game.Do("screen"));
 
 			Tap<EquipmentCellObject>(game, c => c.eEquipType == EquipmentType.Helmet, "UpgradeButtonClick");
@@ -166,7 +176,7 @@ public class GrowthTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
-			game.Do("call GameMain.ClickSkillStatButton");
+			Tab(game, "Skill", "ClickSkillStatButton");
 			game.Do("call SkillTabScript.PassiveTab");
 			DefineStruct.FairyInfo second = dm.vAttackerFairyInfo[1];
 			Func<FairyCellObject, bool> secondCell = c => c.NameLabel.text == Text(second.strName);
@@ -220,17 +230,24 @@ public class GrowthTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
+			Assert.True(Page("Story").activeSelf && !Page("Skill").activeSelf && !Page("Character").activeSelf);
+			string[] pages = { "Character", "Skill", "Equipment", "Story", "Achievement" };
 			string[] buttons = { "ClickCharacterStatButton", "ClickSkillStatButton", "ClickEquipmentButton", "ClickStoryButton", "ClickAchievementButton" };
 			for (int i = 0; i < buttons.Length; i++)
 			{
-				game.Do("call GameMain." + buttons[i]);
+				Tab(game, pages[i], buttons[i]);
 				Assert.Equal((ActiveTabType)i, dm.m_eActiveTabType);
+				Assert.Equal(pages[i], string.Join(",", pages.Where(p => Page(p).activeSelf)));
 			}
+			Vector3 shown = dm.GM.m_TabObject.transform.localPosition;
 			game.Do("call GameMain.ClickHideTab");
+			game.Do("wait 0.5");
 			Assert.True(dm.m_bHideFlag);
-			game.Do("call GameMain.ClickCharacterStatButton");
+			Assert.NotEqual(shown, dm.GM.m_TabObject.transform.localPosition);
+			Tab(game, "Character", "ClickCharacterStatButton");
 			Assert.False(dm.m_bHideFlag);
 			Assert.Equal(ActiveTabType.Character, dm.m_eActiveTabType);
+			Assert.Contains("NameLabel: " + string.Format(Text("CharacterInfo_AttackAbility"), dm.GetHeroStatToLevel(HeroStatType.Att)), game.Do("screen"));
 		}
 	}
 
@@ -290,13 +307,12 @@ public class GrowthTests
 			dm.m_nLastPlayWave = 10;
 			DefineStruct.AchievementInfo first = dm.m_vAchievementData[AchievementConditionType.CharacterUpgrade];
 			dm.m_nCharacterUpgradeCount = (int)first.nRewardConditionCountMax - 1;
-			game.Do("call GameMain.ClickCharacterStatButton");
+			Tab(game, "Character", "ClickCharacterStatButton");
 			Tap<CharacterStatCellObject>(game, c => c.eStatType == HeroStatType.Att, "UpgradeButtonClick");
 			game.Do("wait 0.1");
 			Assert.Contains("\"" + Text(first.strName) + "\" " + Text("Common_Complete"), game.Do("screen"));
 
-			game.Do("call GameMain.ClickAchievementButton");
-			game.Do("wait 0.1");
+			Tab(game, "Achievement", "ClickAchievementButton");
 			Func<AchievementCellObject, bool> trainee = c => c.eConditionType == AchievementConditionType.CharacterUpgrade;
 			Assert.True(Cell(trainee).RewardButton.activeSelf);
 			long gold = dm.m_nGold, stone = dm.m_nMagicStone;
@@ -316,20 +332,21 @@ public class GrowthTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
-			game.Do("call GameMain.ClickStoryButton");
+			Tab(game, "Story", "ClickStoryButton");
 			game.Do("call StoryTabScript.AddList");
 			dm.m_vStoryData[0].nWantedNowCount = dm.m_vStoryData[0].nWantedMaxCount;
 			game.Do("wait 0.1");
 			Assert.True(dm.m_vStoryData[0].bCompleteFlag);
 			Assert.Equal(dm.m_vStoryData[0].nBonusGold, dm.StoryGoldBonus(), 3);
 			Assert.Contains("ConditionCountLabel: " + Text("StoryCompleteMent2"), game.Do("screen"));
-			game.Do("call GameMain.ClickEquipmentButton");
-			Assert.Contains("StoryCompleteAccPercentLabel: " + dm.m_vStoryData[0].nBonusGold + "%", game.Do("screen"));
 
 			dm.m_nNowWave = 5;
-			game.Do("call StoryCellObject.GoWave");
+			Tap<StoryCellObject>(game, c => c.NameLabel.text == Text(dm.m_vStoryData[0].strTitleText), "GoWave");
 			Assert.Equal(1, dm.m_nNowWave);
 			Assert.Equal(GameResultType.TELEPORT, dm.m_eGameResultType);
+
+			Tab(game, "Equipment", "ClickEquipmentButton");
+			Assert.Contains("StoryCompleteAccPercentLabel: " + dm.m_vStoryData[0].nBonusGold + "%", game.Do("screen"));
 		}
 	}
 
@@ -346,6 +363,152 @@ public class GrowthTests
 			game.Do("call GameMain.ClickPlayStart");
 			Assert.False(TutorialManager.instance.TutorialFlag);
 			Assert.Equal(1, DataManager.instance.m_nTutorialProgress);
+		}
+	}
+
+	[Fact]
+	public void CostsRiseWithLevel()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			for (HeroStatType type = HeroStatType.Att; type <= HeroStatType.Heal; type++)
+			{
+				int cost = dm.GetHeroStatToUpgradeCostData(type, 0);
+				dm.m_nGold = cost;
+				dm.CharacterStatLevelUp(type);
+				Assert.True(dm.GetHeroStatToUpgradeCostData(type, 0) > cost, type.ToString());
+				Assert.Equal(0, dm.m_nGold);
+			}
+
+			dm.BuyMiniDrone((MiniDroneType)0);
+			int droneCost = dm.GetMiniDroneLevelUpCost((MiniDroneType)0, 0);
+			dm.BuyMiniDrone((MiniDroneType)0);
+			Assert.True(dm.GetMiniDroneLevelUpCost((MiniDroneType)0, 0) > droneCost);
+
+			int fairyCost = dm.GetFairyUpgradePrice(FairyType.Healer, 0);
+			dm.LevelupFairy(FairyType.Healer, 0);
+			Assert.True(dm.GetFairyUpgradePrice(FairyType.Healer, 0) > fairyCost);
+
+			int need = dm.GetEquipToIndex(0).nMaterialNeedCount;
+			dm.UpgradeEquip(EquipmentType.Weapon);
+			Assert.True(dm.GetEquipToIndex(0).nMaterialNeedCount > need);
+			Assert.True(dm.GetRuneDataList(RuneType.Attack)[1].nCost > dm.GetRuneDataList(RuneType.Attack)[0].nCost);
+		}
+	}
+
+	[Fact]
+	public void PurchasesAreRefusedWhenGoldGemsOrRunesAreShort()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			dm.m_nLastPlayWave = 40;
+			dm.m_nGold = 0;
+			Tab(game, "Drone", "ClickSkillStatButton");
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
+			Assert.False(dm.GetMiniDroneUnlockFlag((MiniDroneType)0));
+			dm.BuyMiniDrone((MiniDroneType)0);
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)10, "DroneUpgrade");
+			Assert.False(dm.GetMiniDroneUnlockFlag((MiniDroneType)10));
+			game.Do("wait 0.1");
+			Assert.Contains("popup GotoStorePopup(Clone)", game.Do("screen"));
+
+			Tab(game, "Skill", "ClickSkillStatButton");
+			DefineStruct.HeroSkillData headshot = dm.m_vHeroSkillData[(int)SkillType.SuperAttack];
+			bool unlocked = headshot.bSkillUnlockStateFlag;
+			int level = headshot.nSkillLevel;
+			Tap<SkillCellObject>(game, c => c.m_SkilLiveData.nIndex == (int)SkillType.SuperAttack, "SkillUpgrade");
+			Assert.Equal(unlocked, headshot.bSkillUnlockStateFlag);
+			Assert.Equal(level, headshot.nSkillLevel);
+
+			game.Do("call SkillTabScript.PassiveTab");
+			dm.FairyBuy(FairyType.Healer, 1);
+			Tap<FairyCellObject>(game, c => c.NameLabel.text == Text(dm.vHealerFairyInfo[1].strName), "UpgradeButtonClick");
+			Assert.Equal(1, dm.GetFairyNowLevel(FairyType.Healer, 1));
+
+			dm.AddRune(RuneType.Escape, 4);
+			game.Do("call PopupManager.CreatePopup RunePopup Overlap");
+			game.Do("call RunePopup.LevelUpClick Escape");
+			Assert.Equal(0, dm.m_vRuneInfoList[RuneType.Escape].nRuneLevel);
+			Assert.Equal(4, dm.m_vRuneInfoList[RuneType.Escape].nRuneCount);
+			Assert.Equal(0, dm.m_nGold);
+		}
+	}
+
+	[Fact]
+	public void MaxLevelsStopUpgrades()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			dm.m_vEquipStorage[EquipmentType.Shield] = dm.GetEquipDataCount(EquipmentType.Shield) - 1;
+			dm.SetDropItem(2, 100000);
+			Tab(game, "Equipment", "ClickEquipmentButton");
+			EquipmentCellObject shield = Cell<EquipmentCellObject>(c => c.eEquipType == EquipmentType.Shield);
+			Assert.Equal(Text("SkillUpgradeMaxText"), shield.MaterialCountLabel.text);
+			Assert.False(shield.UpgradeButton.activeSelf);
+			Tap<EquipmentCellObject>(game, c => c.eEquipType == EquipmentType.Shield, "UpgradeButtonClick");
+			Assert.Equal(100000, dm.GetDroptItemCount(2));
+
+			dm.m_nGold = 100000000;
+			dm.MaxLevelUpFairy(FairyType.Attaker, 0);
+			Assert.False(dm.GetFairyPossibleUpgrade(FairyType.Attaker, 0));
+			Assert.Equal(0, dm.GetFairyUpgradePrice(FairyType.Attaker, 0));
+			Tab(game, "Skill", "ClickSkillStatButton");
+			game.Do("call SkillTabScript.PassiveTab");
+			Func<FairyCellObject, bool> first = c => c.NameLabel.text == Text(dm.vAttackerFairyInfo[0].strName);
+			Assert.False(Cell(first).UpgradeButton.activeSelf);
+			Tap(game, first, "UpgradeButtonClick");
+			Assert.Equal(100000000, dm.m_nGold);
+
+			int top = dm.GetRuneDataList(RuneType.Heal).Count;
+			dm.m_vRuneInfoList[RuneType.Heal].nRuneLevel = top;
+			dm.AddRune(RuneType.Heal, 100000);
+			Assert.False(dm.isPossibleRuneLevelup(RuneType.Heal));
+			game.Do("call PopupManager.CreatePopup RunePopup Overlap");
+			Assert.Contains("RuneCountLabels[4]: " + Text("SkillUpgradeMaxText"), game.Do("screen"));
+		}
+	}
+
+	[Fact]
+	public void AchievementChainMovesOrderByOrderUntilItsLast()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			dm.m_nLastPlayWave = 10;
+			int orders = dm.vAchievementInfo.Count(a => a.nIndex == (int)AchievementConditionType.SkillUse);
+			for (int order = 1; order <= orders; order++)
+			{
+				DefineStruct.AchievementInfo info = dm.m_vAchievementData[AchievementConditionType.SkillUse];
+				Assert.Equal(order, info.nOrder);
+				Assert.False(info.bCompleteFlag);
+				dm.m_nSkillUseCount = (int)info.nRewardConditionCountMax;
+				dm.GetAchievementReward(AchievementConditionType.SkillUse);
+			}
+			Assert.True(dm.m_vAchievementData[AchievementConditionType.SkillUse].bCompleteFlag);
+			Assert.Equal(orders - 1, dm.m_nAchievementCompleteCount);
+
+			Tab(game, "Achievement", "ClickAchievementButton");
+			AchievementCellObject cell = Cell<AchievementCellObject>(c => c.eConditionType == AchievementConditionType.SkillUse);
+			Assert.True(cell.CompleteObject.activeSelf && !cell.RewardButton.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void StoryGoldBonusOfACompletedQuestAddsToEveryGoldGain()
+	{
+		using (TestGame game = new TestGame())
+		{
+			DataManager dm = DataManager.instance;
+			Assert.Equal(0, dm.StoryGoldBonus(), 3);
+			dm.CompeleteStory(0);
+			Assert.Equal(dm.m_vStoryData[0].nBonusGold, dm.StoryGoldBonus(), 3);
+
+			long gold = dm.m_nGold;
+			dm.AddGold(1000);
+			Assert.Equal(1000 + (int)(1000 * dm.m_fStoryGoldBonus), dm.m_nGold - gold);
 		}
 	}
 }

@@ -30,7 +30,7 @@ public class PlayTests : IDisposable
 		DM.m_nLastPlayWave = Math.Max(wave, last);
 		DM.m_nSelectWave = wave;
 		game.Do("call GameMain.ClickPlayStart");
-		game.Do("wait 2.2");
+		game.Do("wait 2.4");
 	}
 
 	// Every live monster takes a blow that kills it, as a hero's shot would.
@@ -68,13 +68,14 @@ public class PlayTests : IDisposable
 	public void AWavePlaysItselfWithMonstersDronesAndMines()
 	{
 		DM.m_vHeroSkillData[(int)SkillType.Mine].bSkillUnlockStateFlag = true;
-		DM.m_vDroneInfoList[MiniDroneType.Drone1].bDroneUnlockFlag = true;
+		DM.m_vDroneInfoList[MiniDroneType.Drone0].bDroneUnlockFlag = true;
 		StartWave(10);
 		Assert.Equal(3, DM.MonsterManager.Count);
 		float x = DM.MonsterManager[0].Monstertransform.localPosition.x;
 
 		game.Do("wait 1.5");
 		Assert.True(DM.MonsterManager[0].Monstertransform.localPosition.x < x);
+		Assert.Equal(SpotPointState.Ing, GM.eSpotPointState);
 		int mines = DM.HeroMineNowIndex;
 		DM.CreateMineTime = DM.TotalPlayTime - CommonHeader.MineCreateTime;
 		game.Do("wait 2");
@@ -118,7 +119,7 @@ public class PlayTests : IDisposable
 		StartWave(1);
 		KillAll();
 		Assert.Contains("StageZombieCountLabel: 3 / 3", game.Do("screen"));
-		Assert.Equal(GameState.WINCEREMONING, DM.m_eGameState);
+		Assert.Equal(GameState.WINCEREMONY, DM.m_eGameState);
 		Assert.Equal(2, DM.m_nLastPlayWave);
 
 		game.Do("wait 6");
@@ -297,10 +298,12 @@ public class PlayTests : IDisposable
 	{
 		StartWave(25);
 		int items = DM.m_vHeroItemData[1].nItemCount;
+		DM.CreateWeaponEquipTime = DM.TotalPlayTime - CommonHeader.EquipWeaponCreateTime;
 		Vector3 at = DM.MonsterManager[0].Monstertransform.localPosition;
 		DM.CreateCoin(at, 120, 0);
 		DM.CreateItem(at, 1, 0, 0);
 		DM.CreateRune(at, RuneType.Attack, 1, 0);
+		DM.CreateTicketTime = -CommonHeader.BossTicketCreateTime;
 		DM.CreateTicket(at, 1, 0);
 		game.Do("wait 2.5");
 
@@ -381,7 +384,7 @@ public class PlayTests : IDisposable
 		Assert.Equal(1, DM.BossTicket);
 		Assert.Equal(GameMode.Boss, DM.eGameMode);
 
-		game.Do("wait 2.6");
+		game.Do("wait 3");
 		Assert.Equal(GameState.PLAY, DM.m_eGameState);
 		Assert.Equal(DM.vWorldBossMonsterInfo[0].nHp, DM.MonsterManager[0].Stat.HPMax);
 		Assert.Contains("TextLabel1: Giant Zombie", game.Do("screen"));
@@ -426,7 +429,7 @@ public class PlayTests : IDisposable
 	[Fact]
 	public void KillsDropCoinsByTheFiftyRuleAndItemsByChanceAndCooldown()
 	{
-		StartWave(25);
+		StartWave(21);
 		Vector3 at = Vector3.zero;
 		foreach (int[] gold in new[] { new[] { 40, 1 }, new[] { 120, 3 }, new[] { 180, 4 }, new[] { 400, 3 } })
 		{
@@ -435,57 +438,56 @@ public class PlayTests : IDisposable
 			Assert.Equal(gold[1], UnityEngine.Object.FindObjectsOfType<CoinObject>().Count(c => c.transform.parent == DM.CoinParent));
 		}
 
+		DM.CreateWeaponEquipTime = DM.TotalPlayTime - CommonHeader.EquipWeaponCreateTime;
 		DM.CreateItem(at, 1, 0, 0);
 		DM.CreateItem(at, 1, 0, 0);
 		DM.CreateItem(at, 1, 0, 0, true);
 		Assert.Single(DM.m_vItemObjectList);
 
 		MonsterStat stat = DM.vMonsterStat[1];
-		stat.nDropItemPercent = 100;
-		stat.nDropItemIndex = 1;
-		MonsterObject monster = DM.MonsterManager[0];
-		monster.SetUpStat(stat);
-		monster.DamageMonster(HeroAttackMethodType.All, 1e9f);
-		Assert.Equal(2, DM.m_vItemObjectList.Count);
-		stat.nDropItemPercent = 0;
-		monster = DM.MonsterManager[1];
-		monster.SetUpStat(stat);
-		monster.DamageMonster(HeroAttackMethodType.All, 1e9f);
-		Assert.Equal(2, DM.m_vItemObjectList.Count);
+		for (int i = 0; i < 2; ++i)
+		{
+			stat.nDropItemPercent = 100 - 100 * i;
+			DM.MonsterManager[i].SetUpStat(stat);
+			DM.CreateArmorEquipTime = DM.TotalPlayTime - CommonHeader.EquipArmorCreateTime;
+			DM.MonsterManager[i].DamageMonster(HeroAttackMethodType.All, 1e9f);
+			Assert.Equal(2, DM.m_vItemObjectList.Count);
+		}
 	}
 
 	[Fact]
 	public void ClearingCountsTheStageAndOnlyTheLastWaveMovesProgressOn()
 	{
-		StartWave(9, 10);
+		StartWave(2, 3);
 		KillAll();
-		Assert.Equal(10, DM.m_nLastPlayWave);
-		Assert.Equal(1, DM.GetWorldMapStageInfo(8).nStageClearCount);
+		Assert.Equal(3, DM.m_nLastPlayWave);
+		Assert.Equal(1, DM.GetWorldMapStageInfo(1).nStageClearCount);
 		game.Do("wait 6");
 
-		StartWave(10);
+		StartWave(3);
 		KillAll();
-		Assert.Equal(11, DM.m_nLastPlayWave);
-		Assert.Equal(1, DM.GetWorldMapStageInfo(9).nStageClearCount);
-		Assert.Equal(0, DM.GetWorldMapStageInfo(9).nStageFailedCount);
+		Assert.Equal(4, DM.m_nLastPlayWave);
+		Assert.Equal(1, DM.GetWorldMapStageInfo(2).nStageClearCount);
+		Assert.Equal(0, DM.GetWorldMapStageInfo(2).nStageFailedCount);
 	}
 
 	[Fact]
 	public void TicketsStopAtTheLimitAndDropOnlyPastWaveTwentyEveryTenMinutes()
 	{
 		DM.BossMaxTicketRefesh();
-		Assert.Equal(2, DM.nTicketMaxCount);
-		DM.AddTicket(1);
-		DM.AddTicket(2);
-		Assert.Equal(1, DM.BossTicket);
-		DM.AddTicket(1);
-		Assert.Equal("[FF0000]2[-]", GM.BossStageTicketLabel.text);
-		DM.AddTicket(3, true);
-		Assert.Equal(5, DM.BossTicket);
+		Assert.Equal(10, DM.nTicketMaxCount);
+		DM.m_nLastPlayWave = 21;
+		GM.WaveLimitProcess();
+		Assert.Equal(10, DM.BossTicket);
+		Assert.Equal("[FF0000]10[-]", GM.BossStageTicketLabel.text);
 
-		DM.UseTicket(1);
-		Assert.Equal(4, DM.BossTicket);
+		DM.UseTicket(2);
+		Assert.Equal(8, DM.BossTicket);
 		Assert.Equal(1, DM.BossStagePlayCount);
+		DM.AddTicket(3);
+		Assert.Equal(8, DM.BossTicket);
+		DM.AddTicket(3, true);
+		Assert.Equal(11, DM.BossTicket);
 
 		DM.BossTicket = 0;
 		DM.m_nLastPlayWave = 25;

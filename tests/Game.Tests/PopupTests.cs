@@ -2,6 +2,9 @@
  * [popups] tests: each popup job from its button through the booted game, and the popup stack's rules
  * (depths, keep and delete, the back key); also [start]'s text popup and toast.
  */
+using System;
+using System.IO;
+using System.Net.Http;
 using DormeBex;
 using UnityEngine;
 using Xunit;
@@ -192,6 +195,7 @@ public class PopupTests
 			Assert.Equal(gold + mission.nMissionRewardValue, dm.m_nGold);
 			Assert.Equal(1, dm.nNowMissionIndex);
 			Assert.Contains("Mission Reward", game.Do("screen"));
+			Assert.Empty(Engine.Errors);
 		}
 	}
 
@@ -319,6 +323,7 @@ public class PopupTests
 			game.Do("wait 4");
 			Assert.Equal(gold + treasure, dm.m_nGold);
 			Assert.Equal(1, dm.m_nTreasureBoxGetCount);
+			Assert.Empty(Engine.Errors);
 		}
 	}
 
@@ -355,6 +360,35 @@ public class PopupTests
 			game.Do("wait 1");
 			Assert.True(DataManager.instance.m_vStoreBuffData[2].bUseFlag);
 			Assert.Null(GameObject.Find("BuffAdPopup(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void VocPopupSendsTheTypedTextToTheVocChannel()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "voc-" + Guid.NewGuid().ToString("N"));
+		GameServer.Server server = new GameServer.Server(0, dir);
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		try
+		{
+			using (TestGame game = Lobby())
+			{
+				game.Do("call GameMain.PreferencesOpen");
+				game.Do("call PreferencesPopup2.VOCClick");
+				game.Do("wait 0.5");
+				game.Do("call UIInput.set_value The boss is too strong");
+				game.Do("call VOCPopup.OkClick");
+				game.Do("wait 1");
+				using (HttpClient http = new HttpClient())
+					Assert.Contains("The boss is too strong", http.GetStringAsync(server.Url + "/_stored").Result);
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			server.Stop();
+			Directory.Delete(dir, true);
 		}
 	}
 }

@@ -84,7 +84,8 @@ public class StoreTests
 				int stones = dm.m_nMagicStone;
 				CashCell(info.nIndex).BuyButtonClick();
 				game.Do("wait 0.1");
-				Assert.True(Amount(info.ePackageProductType) > before, info.strTitle);
+				// 룬 뽑기는 표의 범위가 0 부터라 0 개도 나온다 (범위는 EachDrawStaysWithinItsRange).
+				Assert.True(Amount(info.ePackageProductType) > before || info.ePackageProductType == PackageProductType.RuneGamble, info.strTitle);
 				Assert.Equal(stones - info.nPrice, dm.m_nMagicStone);
 			}
 			string screen = game.Do("screen");

@@ -33,6 +33,8 @@ public class TestGame : IDisposable
 	public void Dispose()
 	{
 		Engine.Shutdown();
+		// ListManager is a plain singleton (no object): it would keep this run's DataManager and cells.
+		typeof(ListManager).GetField("pInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Directory.Delete(DataDir, true);
 	}
 }
