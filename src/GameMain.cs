@@ -702,6 +702,7 @@ public class GameMain : MonoBehaviour {
 		}
 
 		base.StartCoroutine(TabLoadProcess());
+		StoryTabObject.AddList();
 
 		StoreManager.instance.SetPurchaseDelegate();
 		PopupManager.instance.PopupSetting();
@@ -2497,6 +2498,7 @@ public class GameMain : MonoBehaviour {
 
 		SoundManager.instance.SoundPlay(eSound.ButtonClick);
 		DM.m_eActiveTabType = DefineEnum.ActiveTabType.Story;
+		StoryTabObject.AddList();
 
 		if ( DM.m_bHideFlag )
 		{

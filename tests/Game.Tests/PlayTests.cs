@@ -402,6 +402,19 @@ public class PlayTests : IDisposable
 	}
 
 	[Fact]
+	public void AWonBossStageIsClearedAndPaysFromTheBossTable()
+	{
+		DM.BossStageIndex = 1;
+		DM.BossClearFlag = true;
+		int stones = DM.nMagicStone.Value;
+		game.Do("call PopupManager.CreatePopup BossResultPopup");
+
+		Assert.True(DM.vWorldBossStageData[0].bStageClearFlag);
+		Assert.InRange(DM.nMagicStone.Value - stones, DM.vWorldBossMonsterInfo[0].MagicStone.Min, DM.vWorldBossMonsterInfo[0].MagicStone.Max);
+		Assert.Equal(DM.vWorldBossMonsterInfo[1].nNeedTicketValue * 2, DM.nTicketMaxCount);
+	}
+
+	[Fact]
 	public void DamageIsAttackLessDefenceAndACriticalMultipliesIt()
 	{
 		StartWave(10);
