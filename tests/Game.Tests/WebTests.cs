@@ -196,6 +196,21 @@ public class WebTests : IDisposable
 	}
 
 	[Fact]
+	public void AServerThatNeverAnswersTimesOutIntoTheOfflineBranch()
+	{
+		System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		silent.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(DM.bSignFlag);
+			Assert.Equal("", DM.UniqueID);
+			Assert.Empty(Engine.Errors);
+		}
+		silent.Stop();
+	}
+
+	[Fact]
 	public void AnAnswerWithoutResultChangesNothing()
 	{
 		bool called = false;
