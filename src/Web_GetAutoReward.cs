@@ -6,22 +6,12 @@
 using UnityEngine;
 using System.Linq;
 
-public class Web_GetAutoReward : NetworkBase
+// 보내는 내용(uuid)은 보상 확인과 같다.
+public class Web_GetAutoReward : Web_AutoReward
 {
 	public override string GetURL()
 	{
 		return LanviRex.NetworkManager.instance.DefaultURL + "reward/get";
-	}
-
-	public override string Request()
-	{
-		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		LitJson.JsonWriter writer = new LitJson.JsonWriter(sb);
-		writer.WriteObjectStart();
-		writer.WritePropertyName("uuid");
-		writer.Write(DataManager.instance.UniqueID);
-		writer.WriteObjectEnd();
-		return sb.ToString();
 	}
 
 	public override void Receive(int nResultCode, string strResult, string strError)

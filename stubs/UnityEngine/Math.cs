@@ -195,7 +195,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random s_Random = new System.Random();
-		public static void InitState(int seed) { s_Random = new System.Random(seed); }
 		public static float value { get { return (float)s_Random.NextDouble(); } }
 		public static int Range(int min, int max) { return min >= max ? min : s_Random.Next(min, max); }
 		public static float Range(float min, float max) { return min + (max - min) * (float)(s_Random.Next(0, (1 << 24) + 1) / (double)(1 << 24)); }

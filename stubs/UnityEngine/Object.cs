@@ -211,7 +211,6 @@ namespace UnityEngine
 			return Identity(rot) ? p : rot * p;
 		}
 
-		public Vector3 TransformPoint(Vector3 p) { Vector3 wp, s; Quaternion r; World(out wp, out r, out s); return wp + Apply(r, s, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);

@@ -93,8 +93,6 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKey(KeyCode key) { return Engine.s_Keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return Engine.s_Keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return Engine.s_Keys.Contains(key); }
 	}
 
@@ -102,7 +100,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message)
 		{
 			Engine.Errors.Add(message == null ? "Null" : message.ToString());
@@ -132,14 +129,10 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Prefs[key] = new string[] { "int", value.ToString(CultureInfo.InvariantCulture) }; }
-		public static void SetFloat(string key, float value) { Prefs[key] = new string[] { "float", value.ToString("R", CultureInfo.InvariantCulture) }; }
 		public static void SetString(string key, string value) { Prefs[key] = new string[] { "string", value ?? "" }; }
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, "int"); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, "float"); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, "string") ?? defaultValue; }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
 		public static void Save()
 		{
 			if (s_Prefs != null) File.WriteAllText(FilePath, JsonSerializer.Serialize(s_Prefs));
