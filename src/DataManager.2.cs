@@ -15,6 +15,7 @@ using LitJson;
 using System;
 using UnityEngine;
 using HDSocial;
+using UnityEngine.UI;
 using SA.Common.Pattern;
 using UnityEngine.Advertisements;
 using HDTextLanguage;

@@ -10,6 +10,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using EvriRen;
+using SA.Android.AndroidUltilities;
 using SA.Common.Pattern;
 
 

@@ -12,6 +12,7 @@ using System.Linq;
 using DormeBex;
 using UnityEngine.SceneManagement;
 using LanviRex;
+using UnityEngine.UI;
 using GameLabsInc;
 
 public class GameMain : MonoBehaviour {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using UnityEngine.UI;
 using DefineStruct;
 using DefineEnum;
 using HDTextLanguage;

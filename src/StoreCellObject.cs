@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Text;
 #if UNITY_ANALYTICS
+using UnityEngine.Analytics;
 #endif
 using DormeBex;
 using UnityEngine.Advertisements;

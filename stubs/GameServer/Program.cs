@@ -9,11 +9,10 @@
 //   POST /reward/check, /reward/get  {uuid} -> result 0 while today's reward is not taken (get: + magicstone), else 1
 //   POST /prod/log, POST /services/... (chat webhooks), GET /log?message=  stored in "posts"
 //   GET  /iap/android/validation/?purchaseToken=&productId=&deviceId=&validationCode=C
-//        -> {validationCode: C ^ 2015112803, purchaseToken, status:"1", consumption:"0"|"1"} for a token it was told
-//           of (POST /_purchases {purchaseToken, productId}: what Google Play would know of a paid purchase),
-//           else status "0"; GET /iap/android/consume/?purchaseToken=  marks it consumed
+//        -> {validationCode: C ^ 2015112803, purchaseToken, status:"1", consumption:"0"|"1"} for a token under
+//           "purchases" in server.json ({token: {productId, consumed}}: what Google Play would know of a paid
+//           purchase; nothing here adds one), else status "0"; GET /iap/android/consume/?purchaseToken=  marks it consumed
 //   POST /iap/onestore/gentid  -> {result:0, tid} a new id per request
-//   GET  /_stored              everything kept
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -99,7 +98,6 @@ namespace GameServer
 			NameValueCollection query = HttpUtility.ParseQueryString(rawQuery);
 			string today = DateTime.Now.ToString("yyyy-MM-dd");
 			JsonObject answer = new JsonObject { ["result"] = 0 };
-			if (path == "/_stored") return m_Data.ToJsonString(s_Readable);
 			if (path == "/prod/log" || path == "/log" || path.StartsWith("/services/"))
 			{
 				m_Data["posts"].AsArray().Add(new JsonObject { ["path"] = path, ["query"] = rawQuery, ["body"] = body, ["time"] = DateTime.Now.ToString("s") });
@@ -132,9 +130,6 @@ namespace GameServer
 			string uuid = sent["uuid"] == null ? "" : sent["uuid"].ToString();
 			switch (path)
 			{
-			case "/_purchases":
-				m_Data["purchases"][sent["purchaseToken"].ToString()] = new JsonObject { ["productId"] = sent["productId"].ToString(), ["consumed"] = false };
-				break;
 			case "/iap/onestore/gentid":
 				int count = (int?)m_Data["tidCount"] ?? 0;
 				m_Data["tidCount"] = count + 1;

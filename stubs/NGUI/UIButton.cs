@@ -16,12 +16,6 @@ public class EventDelegate
 		foreach (EventDelegate del in list.ToArray()) del.mCallback();
 	}
 
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		list.Clear();
-		Add(list, callback);
-	}
-
 	public static void Add(List<EventDelegate> list, Callback callback)
 	{
 		list.Add(new EventDelegate(callback));

@@ -26,7 +26,7 @@ public class UIWidget : UIRect
 
 public class UIBasicSprite : UIWidget
 {
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+	public enum FillDirection { Vertical = 1, Radial360 = 4 }
 
 	public FillDirection fillDirection = FillDirection.Radial360;
 	public float fillAmount = 1f;

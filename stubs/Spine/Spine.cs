@@ -91,7 +91,7 @@ namespace Spine
 	public class Skeleton
 	{
 		public SkeletonData Data;
-		public float r = 1, g = 1, b = 1, a = 1;
+		public float r = 1, g = 1, b = 1;
 		public string Skin = "default";
 		Dictionary<string, Slot> mSlots = new Dictionary<string, Slot>();
 		Dictionary<string, RegionAttachment> mSkinAttachments = new Dictionary<string, RegionAttachment>();

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Finished }
 
 	public class ShowOptions
 	{
@@ -13,11 +13,8 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool isInitialized { get; private set; }
-		public static bool isSupported { get { return true; } }
 		public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
 		public static bool IsReady() { return isInitialized; }
-		public static bool IsReady(string placementId) { return isInitialized; }
-		public static void Show() { Show(null, null); }
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
 			Engine.s_NextFrame.Add(delegate

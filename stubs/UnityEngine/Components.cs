@@ -34,7 +34,6 @@ namespace UnityEngine
 		public void Play() { }
 		public void Stop() { }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class AudioClip : Object { }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop (Unity engine): lifecycle callbacks, frames, coroutines, Invoke, 2D triggers, Destroy, scenes.
+// Stand-in for the Unity player loop (Unity engine): lifecycle callbacks, frames, coroutines, 2D triggers, Destroy, scenes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,12 +16,9 @@ namespace UnityEngine
 		public static List<string> OpenedURLs = new List<string>();
 		public static DateTime Now() { return DateTime.Now + ClockOffset; }
 
-		internal class InvokeEntry { internal MonoBehaviour m_Owner; internal string m_Method; internal double m_Time; }
-
 		internal static List<GameObject> s_Objects = new List<GameObject>();
 		internal static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		internal static List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static List<Action> s_NextFrame = new List<Action>();
 		internal static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
@@ -68,7 +65,6 @@ namespace UnityEngine
 			Action[] later = s_NextFrame.ToArray();
 			s_NextFrame.Clear();
 			foreach (Action a in later) Guard(a);
-			RunInvokes();
 			RunCoroutines();
 			Each("LateUpdate");
 
@@ -127,7 +123,6 @@ namespace UnityEngine
 			s_Objects.Clear();
 			s_Behaviours.Clear();
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_DestroyQueue.Clear();
 			s_NextFrame.Clear();
 			s_Touching.Clear();
@@ -203,8 +198,6 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type, bool fill)
 		{
 			if (type == typeof(Transform)) return go.m_Transform;
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, fill);
 			Component c = CreateComponent(go, type);
 			if (fill) Prefab.FillBlanks(c);
 			if (go.m_Active) Activate(c);
@@ -300,7 +293,6 @@ namespace UnityEngine
 			{
 				Deactivate(mb);
 				if (mb.m_Awoken) Call(mb, "OnDestroy");
-				s_Invokes.RemoveAll(i => i.m_Owner == (object)mb);
 			}
 			c.m_Destroyed = true;
 		}
@@ -363,7 +355,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_Owner = mb, m_Routine = routine, m_Method = method };
+			Coroutine co = new Coroutine { m_Owner = mb, m_Method = method };
 			co.m_Stack.Add(routine);
 			s_Coroutines.Add(co);
 			Step(co);
@@ -421,17 +413,6 @@ namespace UnityEngine
 				if (w is WWW && !((WWW)w).isDone) continue;
 				if (w is Coroutine && !((Coroutine)w).m_Done) continue;
 				Step(co);
-			}
-		}
-
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry i in s_Invokes.ToArray())
-			{
-				if (i.m_Time > Time.s_Time || !s_Invokes.Contains(i)) continue;
-				if (i.m_Owner.m_Destroyed) { s_Invokes.Remove(i); continue; }
-				s_Invokes.Remove(i);
-				Call(i.m_Owner, i.m_Method);
 			}
 		}
 

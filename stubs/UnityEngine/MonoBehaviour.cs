@@ -18,19 +18,8 @@ namespace UnityEngine
 			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_Routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_Method == methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
-		public void Invoke(string methodName, float time)
-		{
-			Engine.s_Invokes.Add(new Engine.InvokeEntry { m_Owner = this, m_Method = methodName, m_Time = Time.s_Time + time });
-		}
-		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.m_Owner == (object)this); }
-		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => i.m_Owner == (object)this && i.m_Method == methodName); }
-		public bool IsInvoking() { return Engine.s_Invokes.Exists(i => i.m_Owner == (object)this); }
-		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(i => i.m_Owner == (object)this && i.m_Method == methodName); }
 	}
 
 	public class YieldInstruction { }
@@ -38,7 +27,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
 		internal string m_Method;
 		internal System.Collections.Generic.List<IEnumerator> m_Stack = new System.Collections.Generic.List<IEnumerator>();
 		internal object m_Wait;
@@ -51,20 +39,5 @@ namespace UnityEngine
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		double m_Until;
-		public WaitForSecondsRealtime(float time) { m_Until = Time.s_Realtime + time; }
-		public override bool keepWaiting { get { return Time.s_Realtime < m_Until; } }
 	}
 }

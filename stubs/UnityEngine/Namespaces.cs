@@ -1,12 +1,5 @@
-// Stand-in for UnityEngine.UI and UnityEngine.Analytics (Unity engine): imported by the game, no type taken from them; they only need to exist.
+// Stand-in for UnityEngine.UI (Unity engine): imported by the game, no type taken from it; it only needs to exist.
 namespace UnityEngine.UI
-{
-	static class Namespace
-	{
-	}
-}
-
-namespace UnityEngine.Analytics
 {
 	static class Namespace
 	{

@@ -24,15 +24,9 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Engine.Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, false, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, parent, false, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		internal Object CloneAsset()
 		{
@@ -130,7 +124,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { List<T> l = Collect<T>(true, includeInactive); return l.Count > 0 ? l[0] : default(T); }
-		public T[] GetComponentsInChildren<T>() { return Collect<T>(true, false).ToArray(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive).ToArray(); }
 
 		internal List<T> Collect<T>(bool children, bool includeInactive)
@@ -154,13 +147,9 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.m_Transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 	}
 
@@ -193,7 +182,6 @@ namespace UnityEngine
 			get { Vector3 p, s; Quaternion r; World(out p, out r, out s); return r; }
 			set { m_Rotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { Vector3 p, s; Quaternion r; World(out p, out r, out s); return s; } }
 
 		static bool Identity(Quaternion q) { return q.x == 0 && q.y == 0 && q.z == 0; }
@@ -218,7 +206,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_Parent) return;
@@ -260,5 +247,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { internal Type m_Type0; public RequireComponent(Type type) { m_Type0 = type; } }
 }

@@ -38,8 +38,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 	public enum SystemLanguage { English = 10, French = 14, Japanese = 22, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
 	public static class Application
@@ -89,7 +89,7 @@ namespace UnityEngine
 		public static int height { get { return 1280; } }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -142,11 +142,7 @@ namespace UnityEngine
 	public static class JsonUtility
 	{
 		static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
-		static readonly JsonSerializerOptions s_Pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }
-		public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, s_Options); }
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-		public static string ToJson(object obj, bool prettyPrint) { return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Options); }
 	}
 
 	// No device here: every call answers its default unless a stand-in registers a handler for that Java class.
@@ -170,11 +166,7 @@ namespace UnityEngine
 		static T As<T>(object o) { return o is T ? (T)o : default(T); }
 
 		public void Call(string methodName, params object[] args) { Send(methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { return As<T>(Send(methodName, args)); }
-		public void CallStatic(string methodName, params object[] args) { Send(methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { return As<T>(Send(methodName, args)); }
 		public T GetStatic<T>(string fieldName) { return As<T>(Send(fieldName, new object[0])); }
-		public T Get<T>(string fieldName) { return As<T>(Send(fieldName, new object[0])); }
 		public void Dispose() { }
 	}
 

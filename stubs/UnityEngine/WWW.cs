@@ -14,18 +14,13 @@ namespace UnityEngine
 		volatile bool m_Done;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
-		Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
 		public string url { get; private set; }
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
 		public string error { get { return m_Error; } }
-		public Dictionary<string, string> responseHeaders { get { return m_Headers; } }
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -57,9 +52,6 @@ namespace UnityEngine
 				using (HttpResponseMessage res = await s_Client.SendAsync(req).ConfigureAwait(false))
 				{
 					m_Bytes = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					m_Headers["STATUS"] = "HTTP/" + res.Version + " " + (int)res.StatusCode + " " + res.ReasonPhrase;
-					foreach (KeyValuePair<string, IEnumerable<string>> h in res.Headers) m_Headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					foreach (KeyValuePair<string, IEnumerable<string>> h in res.Content.Headers) m_Headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
 					if (!res.IsSuccessStatusCode) m_Error = (int)res.StatusCode + " " + res.ReasonPhrase;
 				}
 			}

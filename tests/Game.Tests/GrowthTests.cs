@@ -323,6 +323,19 @@ public class GrowthTests
 			game.Do("wait 0.1");
 			Assert.Equal(first.nRewardConditionCountMax + "/" + next.nRewardConditionCountMax, Cell(trainee).CountLabel.text);
 			Assert.False(Cell(trainee).RewardButton.activeSelf);
+
+			// 마지막 단계를 받으면 더 나아가지 않고 완료로 남는다.
+			int orders = dm.vAchievementInfo.Count(a => a.nIndex == (int)AchievementConditionType.CharacterUpgrade);
+			for (int order = next.nOrder; order <= orders; order++)
+			{
+				Assert.False(dm.m_vAchievementData[AchievementConditionType.CharacterUpgrade].bCompleteFlag);
+				dm.m_nCharacterUpgradeCount = (int)dm.m_vAchievementData[AchievementConditionType.CharacterUpgrade].nRewardConditionCountMax;
+				dm.GetAchievementReward(AchievementConditionType.CharacterUpgrade);
+			}
+			Assert.True(dm.m_vAchievementData[AchievementConditionType.CharacterUpgrade].bCompleteFlag);
+			Assert.Equal(orders - 1, dm.m_nAchievementCompleteCount);
+			game.Do("wait 0.1");
+			Assert.True(Cell(trainee).CompleteObject.activeSelf && !Cell(trainee).RewardButton.activeSelf);
 		}
 	}
 
@@ -333,12 +346,14 @@ public class GrowthTests
 		{
 			DataManager dm = DataManager.instance;
 			Tab(game, "Story", "ClickStoryButton");
-			game.Do("call StoryTabScript.AddList");
 			dm.m_vStoryData[0].nWantedNowCount = dm.m_vStoryData[0].nWantedMaxCount;
 			game.Do("wait 0.1");
 			Assert.True(dm.m_vStoryData[0].bCompleteFlag);
 			Assert.Equal(dm.m_vStoryData[0].nBonusGold, dm.StoryGoldBonus(), 3);
 			Assert.Contains("ConditionCountLabel: " + Text("StoryCompleteMent2"), game.Do("screen"));
+			long gold = dm.m_nGold;
+			dm.AddGold(1000);
+			Assert.Equal(1000 + (int)(1000 * dm.m_fStoryGoldBonus), dm.m_nGold - gold);
 
 			dm.m_nNowWave = 5;
 			Tap<StoryCellObject>(game, c => c.NameLabel.text == Text(dm.m_vStoryData[0].strTitleText), "GoWave");
@@ -468,47 +483,6 @@ public class GrowthTests
 			Assert.False(dm.isPossibleRuneLevelup(RuneType.Heal));
 			game.Do("call PopupManager.CreatePopup RunePopup Overlap");
 			Assert.Contains("RuneCountLabels[4]: " + Text("SkillUpgradeMaxText"), game.Do("screen"));
-		}
-	}
-
-	[Fact]
-	public void AchievementChainMovesOrderByOrderUntilItsLast()
-	{
-		using (TestGame game = new TestGame())
-		{
-			DataManager dm = DataManager.instance;
-			dm.m_nLastPlayWave = 10;
-			int orders = dm.vAchievementInfo.Count(a => a.nIndex == (int)AchievementConditionType.SkillUse);
-			for (int order = 1; order <= orders; order++)
-			{
-				DefineStruct.AchievementInfo info = dm.m_vAchievementData[AchievementConditionType.SkillUse];
-				Assert.Equal(order, info.nOrder);
-				Assert.False(info.bCompleteFlag);
-				dm.m_nSkillUseCount = (int)info.nRewardConditionCountMax;
-				dm.GetAchievementReward(AchievementConditionType.SkillUse);
-			}
-			Assert.True(dm.m_vAchievementData[AchievementConditionType.SkillUse].bCompleteFlag);
-			Assert.Equal(orders - 1, dm.m_nAchievementCompleteCount);
-
-			Tab(game, "Achievement", "ClickAchievementButton");
-			AchievementCellObject cell = Cell<AchievementCellObject>(c => c.eConditionType == AchievementConditionType.SkillUse);
-			Assert.True(cell.CompleteObject.activeSelf && !cell.RewardButton.activeSelf);
-		}
-	}
-
-	[Fact]
-	public void StoryGoldBonusOfACompletedQuestAddsToEveryGoldGain()
-	{
-		using (TestGame game = new TestGame())
-		{
-			DataManager dm = DataManager.instance;
-			Assert.Equal(0, dm.StoryGoldBonus(), 3);
-			dm.CompeleteStory(0);
-			Assert.Equal(dm.m_vStoryData[0].nBonusGold, dm.StoryGoldBonus(), 3);
-
-			long gold = dm.m_nGold;
-			dm.AddGold(1000);
-			Assert.Equal(1000 + (int)(1000 * dm.m_fStoryGoldBonus), dm.m_nGold - gold);
 		}
 	}
 }

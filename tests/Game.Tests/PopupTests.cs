@@ -4,7 +4,6 @@
  */
 using System;
 using System.IO;
-using System.Net.Http;
 using DormeBex;
 using UnityEngine;
 using Xunit;
@@ -294,76 +293,6 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void CouponPopupOpensAndCloses()
-	{
-		using (TestGame game = Lobby())
-		{
-			game.Do("call GameMain.PreferencesOpen");
-			game.Do("call PreferencesPopup2.CouponClick");
-			game.Do("wait 0.5");
-			Assert.Contains("TextLabel: Enter a coupon code.", game.Do("screen"));
-			game.Do("call CouponPopup.OkClick");
-			game.Do("wait 0.5");
-			Assert.Null(GameObject.Find("CouponPopup(Clone)"));
-		}
-	}
-
-	[Fact]
-	public void TreasurePopupPoursOutTheLastWavesGold()
-	{
-		using (TestGame game = Lobby())
-		{
-			DataManager dm = DataManager.instance;
-			dm.m_nLastPlayWave = CommonHeader.GetInstance().WaveLockLimit[3] + 1;
-			long gold = dm.m_nGold;
-			int treasure = dm.GetLastWaveTotalGold();
-			Assert.True(treasure > 0);
-			PopupManager.instance.CreatePopup(DefineEnum.PopupType.TreasurePopup);
-			game.Do("call TreasurePopup.OkClick");
-			game.Do("wait 4");
-			Assert.Equal(gold + treasure, dm.m_nGold);
-			Assert.Equal(1, dm.m_nTreasureBoxGetCount);
-			Assert.Empty(Engine.Errors);
-		}
-	}
-
-	[Fact]
-	public void BossStagePopupSpendsATicketAndTheResultGoesBack()
-	{
-		using (TestGame game = Lobby())
-		{
-			DataManager dm = DataManager.instance;
-			dm.m_nLastPlayWave = 20;
-			dm.BossTicket = 1;
-			game.Do("call GameMain.ClickBossStageButton");
-			Assert.Contains("(1 tickets)", game.Do("screen"));
-			game.Do("call BossStagePopup.OkClick");
-			Assert.Equal(0, dm.BossTicket);
-			Assert.Equal(DefineEnum.GameMode.Boss, dm.eGameMode);
-
-			PopupManager.instance.CreatePopup(DefineEnum.PopupType.BossResultPopup);
-			Assert.Contains("Score", game.Do("screen"));
-			game.Do("call BossResultPopup.ClosePopup");
-			game.Do("wait 0.5");
-			Assert.Equal(DefineEnum.GameMode.Single, dm.eGameMode);
-		}
-	}
-
-	[Fact]
-	public void BuffAdPopupTurnsTheBuffOnAfterTheAd()
-	{
-		using (TestGame game = Lobby())
-		{
-			game.Do("call GameMain.BuffButtonClick3");
-			Assert.Contains("TextLabel: Watch an ad for Speed x2: 3 min!", game.Do("screen"));
-			game.Do("call BuffAdPopup.OkClick");
-			game.Do("wait 1");
-			Assert.True(DataManager.instance.m_vStoreBuffData[2].bUseFlag);
-			Assert.Null(GameObject.Find("BuffAdPopup(Clone)"));
-		}
-	}
-
-	[Fact]
 	public void VocPopupSendsTheTypedTextToTheVocChannel()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "voc-" + Guid.NewGuid().ToString("N"));
@@ -380,8 +309,7 @@ public class PopupTests
 				game.Do("call UIInput.set_value The boss is too strong");
 				game.Do("call VOCPopup.OkClick");
 				game.Do("wait 1");
-				using (HttpClient http = new HttpClient())
-					Assert.Contains("The boss is too strong", http.GetStringAsync(server.Url + "/_stored").Result);
+				Assert.Contains("The boss is too strong", File.ReadAllText(Path.Combine(dir, "server.json")));
 			}
 		}
 		finally

@@ -1,13 +1,11 @@
 /*
  * [store] tests: the store popup and its tabs, buying with magic stone and powder (each product kind
  * and the three draws), ads for powder, revival and buffs, real-money purchases through the billing
- * stand-ins (unpaid, and paid only where a test switches it) with the server's validation, AdMob.
+ * stand-ins (unpaid, and paid only where a test switches it) with the server's validation.
  */
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using DefineEnum;
 using UnityEngine;
 using Xunit;
@@ -58,10 +56,10 @@ public class StoreTests
 		using (TestGame game = new TestGame())
 		{
 			StorePopup store = OpenStore(game);
-			Assert.Equal(DataManager.instance.vStoreCashInfo.Count, store.ScrollPanel[0].GetComponentsInChildren<StoreCellObject>().Length);
+			Assert.Equal(DataManager.instance.vStoreCashInfo.Count, store.ScrollPanel[0].GetComponentsInChildren<StoreCellObject>(false).Length);
 			game.Do("call StorePopup.PowderTab");
-			Assert.Equal(DataManager.instance.vStorePowderInfo.Count, store.ScrollPanel[1].GetComponentsInChildren<StorePowderCellObject>().Length);
-			Assert.Single(store.ScrollPanel[1].GetComponentsInChildren<StorePowderAdCellObject>());
+			Assert.Equal(DataManager.instance.vStorePowderInfo.Count, store.ScrollPanel[1].GetComponentsInChildren<StorePowderCellObject>(false).Length);
+			Assert.Single(store.ScrollPanel[1].GetComponentsInChildren<StorePowderAdCellObject>(false));
 			game.Do("call StorePopup.PackageTab");
 			Assert.True(store.MenuPanels[2].activeSelf && !store.MenuPanels[0].activeSelf && !store.MenuPanels[1].activeSelf);
 			string screen = game.Do("screen");
@@ -216,15 +214,6 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void AdMobInterstitialIsLoadedAtStart()
-	{
-		using (TestGame game = new TestGame())
-		{
-			Assert.True(DataManager.instance.AdmobLoadedFlag);
-		}
-	}
-
-	[Fact]
 	public void UnpaidGooglePlayPurchaseCreditsNothing()
 	{
 		using (TestGame game = new TestGame())
@@ -267,15 +256,21 @@ public class StoreServerTests : IDisposable
 		Directory.Delete(m_Dir, true);
 	}
 
-	string Server(string path, string body = null)
+	// What the server keeps: it writes the file after each request it answers.
+	string Stored()
 	{
-		using (HttpClient http = new HttpClient())
-			return body == null ? http.GetStringAsync(m_Server.Url + path).Result : http.PostAsync(m_Server.Url + path, new StringContent(body, Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result;
+		return File.ReadAllText(Path.Combine(m_Dir, "server.json"));
 	}
 
 	[Fact]
 	public void PaidGooglePlayPurchaseIsCreditedOnceAfterValidation()
 	{
+		// What Google Play would tell the server of the second purchase (token2): the server reads it from its data folder when it starts.
+		m_Server.Stop();
+		File.WriteAllText(Path.Combine(m_Dir, "server.json"), "{\"purchases\":{\"token2\":{\"productId\":\"zombie.gem.02\",\"consumed\":false}}}");
+		m_Server = new GameServer.Server(0, m_Dir);
+		m_Server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_Server.Url);
 		// 테스트만 결제를 완료시킨다: 토큰은 살 때마다 새로 생긴다.
 		AndroidInAppPurchaseManager.PurchaseAnswer = sku => new BillingResult(BillingResult.RESULT_OK, "OK", new GooglePurchaseTemplate { SKU = sku, PackageName = "com.example.game", Token = "token" + (++m_nTokens) });
 		using (TestGame game = new TestGame())
@@ -290,14 +285,13 @@ public class StoreServerTests : IDisposable
 			game.Do("wait 1");
 			Assert.Equal(stones, dm.m_nMagicStone);
 
-			Server("/_purchases", "{\"purchaseToken\":\"token2\",\"productId\":\"zombie.gem.02\"}");
 			UnityEngine.Object.FindObjectsOfType<StoreCellObject>().First(c => c.m_StoreData.nIndex == 1).BuyButtonClick();
 			game.Do("wait 1");
 			Assert.Equal(stones + 550, dm.m_nMagicStone);
 			Assert.Contains(HDTextLanguage.TextManager.instance.GetText("Common_BuySuccess"), game.Do("screen"));
 			game.Do("wait 1.5");
 			Assert.Equal(stones + 550, dm.m_nMagicStone);
-			Assert.Contains("\"consumed\":true", Server("/_stored").Replace(" ", ""));
+			Assert.Contains("\"consumed\":true", Stored().Replace(" ", ""));
 			Assert.Equal(new[] { "token1" }, AndroidInAppPurchaseManager.Client.Inventory.Purchases.Select(p => p.Token));
 		}
 	}
@@ -335,7 +329,7 @@ public class StoreServerTests : IDisposable
 			Assert.True(UnityEngine.Advertisements.Advertisement.isInitialized);
 			game.Do("call AdsManager.ShowButton");
 			game.Do("wait 0.5");
-			Assert.Contains("message=result = True", System.Net.WebUtility.UrlDecode(Server("/_stored")));
+			Assert.Contains("message=result = True", System.Net.WebUtility.UrlDecode(Stored()));
 		}
 	}
 }

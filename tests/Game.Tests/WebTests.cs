@@ -39,6 +39,12 @@ public class WebTests : IDisposable
 			return JsonNode.Parse(body == null ? http.GetStringAsync(m_Server.Url + path).Result : http.PostAsync(m_Server.Url + path, new StringContent(body, Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result);
 	}
 
+	// What the server keeps: it writes the file after each request it answers.
+	JsonNode Stored()
+	{
+		return JsonNode.Parse(File.ReadAllText(Path.Combine(m_Dir, "server.json")));
+	}
+
 	// The player closes the game and starts it again on the same device.
 	static void Restart(TestGame game)
 	{
@@ -59,7 +65,7 @@ public class WebTests : IDisposable
 
 			Restart(game);
 			Assert.Equal(uuid, DM.UniqueID);
-			Assert.Equal(new[] { uuid }, Server("/_stored")["devices"].AsObject().Select(d => d.Key));
+			Assert.Equal(new[] { uuid }, Stored()["devices"].AsObject().Select(d => d.Key));
 		}
 	}
 
@@ -100,7 +106,7 @@ public class WebTests : IDisposable
 			game.Do("wait 6.5");
 			Assert.Contains("StageRankingNavigatorLabel: 2 ([FF0000]▲1[-])", game.Do("screen"));
 
-			JsonNode stored = Server("/_stored");
+			JsonNode stored = Stored();
 			Assert.Equal(11, (int)stored["ranking"]["normal"][DM.UniqueID]);
 			JsonNode log = JsonNode.Parse((string)stored["posts"].AsArray().Single(p => (string)p["path"] == "/prod/log")["body"]);
 			Assert.Equal(11, (int)log["ClearWave"]);
@@ -124,7 +130,7 @@ public class WebTests : IDisposable
 			game.Do("call GameMain.ClickGoHome");
 			game.Do("wait 4");
 			Assert.Contains("popup BossResultPopup", game.Do("screen"));
-			Assert.Equal(DM.BossStageScore, (long)Server("/_stored")["ranking"]["boss"][DM.UniqueID]);
+			Assert.Equal(DM.BossStageScore, (long)Stored()["ranking"]["boss"][DM.UniqueID]);
 			Assert.True(DM.BossStageScore > 0);
 		}
 	}
@@ -143,7 +149,7 @@ public class WebTests : IDisposable
 			game.Do("wait 0.1");
 			Assert.Equal(stones + 10, DM.m_nMagicStone);
 			Assert.Contains("popup ToastPopup", game.Do("screen"));
-			Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), (string)Server("/_stored")["rewards"][DM.UniqueID]);
+			Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), (string)Stored()["rewards"][DM.UniqueID]);
 
 			Restart(game);
 			Assert.DoesNotContain("TodayRewardLabel", game.Do("screen"));
@@ -192,7 +198,7 @@ public class WebTests : IDisposable
 			Assert.Equal("", EvriRen.CloudSaveManager.GetAccessId());
 			Assert.Empty(Engine.Errors);
 		}
-		Assert.Empty(Server("/_stored")["devices"].AsObject());
+		Assert.False(File.Exists(Path.Combine(m_Dir, "server.json")));
 	}
 
 	[Fact]

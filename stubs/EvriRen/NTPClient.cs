@@ -1,6 +1,4 @@
-/*
- * 게임이 쓰는 실제 시각. 여기서는 기기 시계(엔진이 주는 시각)가 곧 실제 시각이라 따로 받아올 것이 없다.
- */
+// Stand-in for the game's network time client (EvriRen.NTPClient): there is no time server to ask here, so the real time is the engine's clock (Engine.Now).
 using System;
 
 namespace EvriRen
