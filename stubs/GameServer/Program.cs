@@ -188,7 +188,9 @@ namespace GameServer
 
 		void Save()
 		{
-			File.WriteAllText(m_File, m_Data.ToJsonString(s_Readable));
+			// written whole, then moved in, so that a reader never sees half a file
+			File.WriteAllText(m_File + ".tmp", m_Data.ToJsonString(s_Readable));
+			File.Move(m_File + ".tmp", m_File, true);
 		}
 	}
 
