@@ -3,10 +3,12 @@
  * on standard input, one a line:
  *   wait SECONDS                 run the frames of that much game time
  *   call TYPE[#N].METHOD [ARG...] a tapped button: call a public method of the N-th live TYPE
- *   press TYPE[#N]               OnPress(true) then OnPress(false) on it
+ *   press TYPE[#N] [SECONDS]     OnPress(true), that many seconds of frames held (none by default), then OnPress(false)
  *   key NAME                     a key (ESCAPE: the back key) down during the next frame
+ *   pause SECONDS                the app to the background and back: OnApplicationPause(true), that many seconds
+ *                                pass on the game's clock without frames, then OnApplicationPause(false)
  *   screen                       the text of every active label, and the open popups
- *   quit                         OnApplicationQuit, then exit
+ *   quit                         OnApplicationQuit, then exit (as after Application.Quit, the exit popup's yes)
  * Errors the engine logs are printed as they appear.
  */
 using System;
@@ -62,6 +64,11 @@ public class GameHost
 				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 				Engine.Frame(1f / 30f);
 				break;
+			case "pause":
+				Engine.Pause(true);
+				Engine.ClockOffset += TimeSpan.FromSeconds(double.Parse(arg, CultureInfo.InvariantCulture));
+				Engine.Pause(false);
+				break;
 			case "screen":
 				Screen();
 				break;
@@ -84,8 +91,8 @@ public class GameHost
 			m_Out.WriteLine("bad command: " + line + " (" + e.Message + ")");
 		}
 		PrintErrors();
-		// Application.Quit (the exit popup's yes) ends the run as the player would.
-		return !Engine.QuitRequested;
+		// Application.Quit (the exit popup's yes) ends the run as the player would: OnApplicationQuit saves first.
+		return Engine.QuitRequested ? Execute("quit") : true;
 	}
 
 	// TYPE or TYPE#N: the N-th live component of that type (active objects, as a tap finds them).
@@ -136,9 +143,12 @@ public class GameHost
 
 	void Press(string arg)
 	{
-		Component target = Find(arg);
+		string[] parts = arg.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		float seconds = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 0f;
+		Component target = Find(parts[0]);
 		MethodInfo method = target.GetType().GetMethod("OnPress", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		method.Invoke(target, new object[] { true });
+		Engine.Run(seconds);
 		method.Invoke(target, new object[] { false });
 	}
 

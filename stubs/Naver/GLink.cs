@@ -1,4 +1,4 @@
-// Stand-in for the Naver Cafe SDK (GameLabsInc.GLink): there is no cafe to open, so each call is recorded in a public list.
+// Stand-in for the Naver Cafe SDK (GameLabsInc.GLink): there is no cafe to open, so each call is recorded in a public list; opening the cafe pauses and resumes the app.
 using System.Collections.Generic;
 
 namespace GameLabsInc
@@ -14,9 +14,11 @@ namespace GameLabsInc
 			return s_Instance;
 		}
 
+		// The cafe screen lies outside the game: the game is paused meanwhile and comes back.
 		public void executeHome()
 		{
 			Calls.Add("executeHome");
+			UnityEngine.Engine.s_NextFrame.Add(delegate { UnityEngine.Engine.Pause(true); UnityEngine.Engine.Pause(false); });
 		}
 
 		public void setShowWidgetWhenUnloadSDK(bool show)

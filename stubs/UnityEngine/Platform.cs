@@ -80,7 +80,12 @@ namespace UnityEngine
 			}
 		}
 		public static void Quit() { Engine.QuitRequested = true; }
-		public static void OpenURL(string url) { Engine.OpenedURLs.Add(url); }
+		// The address opens in another app: the game is paused meanwhile and comes back.
+		public static void OpenURL(string url)
+		{
+			Engine.OpenedURLs.Add(url);
+			Engine.s_NextFrame.Add(delegate { Engine.Pause(true); Engine.Pause(false); });
+		}
 	}
 
 	public static class Screen

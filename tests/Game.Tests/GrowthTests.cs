@@ -5,7 +5,6 @@
  */
 using System;
 using System.Linq;
-using System.Reflection;
 using DefineEnum;
 using UnityEngine;
 using Xunit;
@@ -27,13 +26,11 @@ public class GrowthTests
 		return UnityEngine.Object.FindObjectsOfType<T>().First(pick);
 	}
 
-	// A held button: OnPress(true), that much time, OnPress(false).
-	static void Hold(TestGame game, Component button, float seconds)
+	// A held button, through the host: `press TYPE#N SECONDS`.
+	static void Hold<T>(TestGame game, T button, float seconds) where T : Component
 	{
-		MethodInfo press = button.GetType().GetMethod("OnPress", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		press.Invoke(button, new object[] { true });
-		game.Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		press.Invoke(button, new object[] { false });
+		int index = Array.IndexOf(UnityEngine.Object.FindObjectsOfType<T>(), button);
+		game.Do("press " + typeof(T).Name + "#" + index + " " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	// A tab button: the tap turns its toggle on (showing the page) and calls GameMain's method.
@@ -267,6 +264,8 @@ public class GrowthTests
 			game.Do("call GameMain.ClickPrevWorldMap");
 			game.Do("wait 0.3");
 			Assert.Equal(-716 * 2, dm.GM.WorldmapTrans.localPosition.x, 1);
+			// 가운데 온 셀(21~30)의 월드 색으로 배경이 바뀐다.
+			Assert.Equal(EvriRen.Util.hexToColor(CommonHeader.WorldmapBackColor[0]), dm.GM.WorldMapBackground.color);
 
 			dm.m_nLastPlayWave = 15;
 			Tap<StageObject>(game, s => s.mStageIndex == 20, "StageClick");

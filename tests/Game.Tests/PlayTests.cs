@@ -255,6 +255,7 @@ public class PlayTests : IDisposable
 	public void EachSkillButtonDoesItsSkill()
 	{
 		StartWave(36);
+		Assert.DoesNotContain("Opens after wave", game.Do("screen"));
 		DM.m_fWaveStartTime = 6f;
 		game.Do("wait 1.5");
 		Assert.Equal(5, DM.MonsterManager.Count);
@@ -492,6 +493,7 @@ public class PlayTests : IDisposable
 		DM.m_nLastPlayWave = 21;
 		GM.WaveLimitProcess();
 		Assert.Equal(10, DM.BossTicket);
+		Assert.DoesNotContain("Opens at wave", game.Do("screen"));
 		Assert.Equal("[FF0000]10[-]", GM.BossStageTicketLabel.text);
 
 		DM.UseTicket(2);

@@ -18,7 +18,6 @@ public class PopupTests
 		PopupManager.instance.CloseAllPopup();
 		DataManager.instance.StoryPopupFlag = false;
 		DataManager.instance.GamePause(false);
-		DataManager.instance.GM.ContinueButton.SetActive(false);
 		game.Do("wait 0.5");
 		return game;
 	}
@@ -105,9 +104,16 @@ public class PopupTests
 			Assert.False(DataManager.instance.m_bGamePause);
 			Assert.Equal(0, PopupManager.instance.PopupOpenCount());
 
+			// 나가기 직전에 받은 골드도 저장되어 다시 켠 게임에 남는다.
+			game.Do("call GameMain.GameMoney1000Button");
+			long gold = DataManager.instance.m_nGold;
 			game.Do("key ESCAPE");
 			game.Do("call ExitPopup.OkClick");
 			Assert.True(Engine.QuitRequested);
+			Engine.Shutdown();
+			game.Host = new GameHost(game.Output);
+			game.Host.Boot();
+			Assert.Equal(gold, DataManager.instance.m_nGold);
 		}
 	}
 
@@ -150,8 +156,6 @@ public class PopupTests
 			dm.m_bMarketGoFlag = false;
 			game.Do("call KindReviewPopup.OkClick");
 			Assert.Contains("market://game", Engine.OpenedURLs);
-			Engine.Pause(true);
-			Engine.Pause(false);
 			game.Do("wait 0.5");
 			Assert.Contains("TextLabel: Thank you for your review!", game.Do("screen"));
 		}

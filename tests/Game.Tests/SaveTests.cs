@@ -160,9 +160,7 @@ public class SaveTests
 			GameMain gm = DataManager.instance.GM;
 			Assert.False(gm.ComebackGoldButton.activeSelf);
 
-			Engine.Pause(true);
-			Engine.ClockOffset = TimeSpan.FromMinutes(11);
-			Engine.Pause(false);
+			game.Do("pause 660");
 			Assert.True(gm.ComebackGoldButton.activeSelf);
 
 			Restart(game, TimeSpan.FromMinutes(5));

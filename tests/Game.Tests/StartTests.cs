@@ -21,6 +21,9 @@ public class StartTests
 			Assert.Contains("m_MagicStoneCountLabel: 0", screen);
 			Assert.Contains("m_WaveCountLabel: 1WAVE", screen);
 			Assert.Contains("popup StoryPopup", screen);
+			Assert.Contains("TabSkillLockLabel: Opens at wave 7", screen);
+			Assert.DoesNotContain("ComebackButtonLabel", screen);
+			Assert.DoesNotContain("StageMissionCompleteLabel", screen);
 			Assert.Empty(Engine.Errors);
 		}
 	}

@@ -174,6 +174,12 @@ public class WebTests : IDisposable
 			game.Do("call GameMain.NaverCafeClick");
 			Assert.Equal("executeHome", GameLabsInc.GLink.sharedInstance().Calls[0]);
 			Assert.Equal(0f, Time.timeScale);
+			Assert.False(DataManager.instance.GM.ContinueButton.activeSelf);
+			// 카페에서 돌아오면 계속하기 버튼이 멈춘 게임을 다시 움직인다.
+			game.Do("wait 0.1");
+			Assert.True(DataManager.instance.GM.ContinueButton.activeSelf);
+			game.Do("call GameMain.ContinueEndProcess");
+			Assert.Equal(1f, Time.timeScale);
 		}
 	}
 
