@@ -36,6 +36,9 @@ public class CommonHeader
 	public static int ShieldMaterialCondition = 10;
 	public static int HelmetMaterialCondition = 10;
 
+	// 장비 재료 광고 (EquipAdPopup) 한 번에 받는 그 슬롯의 재료 수.
+	public static int EquipAdMaterialCount = 5;
+
 	// 생성 주기 (초).
 	public static float EquipWeaponCreateTime = 60f;
 	public static float EquipArmorCreateTime = 90f;

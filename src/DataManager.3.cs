@@ -50,7 +50,7 @@ public partial class DataManager : MonoBehaviour
         return GoldReward;
     }
 
-    public void GetCompleteAchievement(GameObject parentObject = null, bool objectFlyFlag = true)
+    public void GetCompleteAchievement(GameObject parentObject = null, bool objectFlyFlag = false)
     {
         int Gold = 0;
         while (isCompleteAchievement())

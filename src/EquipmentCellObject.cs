@@ -71,7 +71,8 @@ public class EquipmentCellObject : CellBase
 		}
 		else
 		{
-			DormeBex.PopupManager.instance.CreatePopup(DefineEnum.PopupType.EquipAdPopup, DefineEnum.PopupAddType.Overlap);
+			GameObject popup = DormeBex.PopupManager.instance.CreatePopup(DefineEnum.PopupType.EquipAdPopup, DefineEnum.PopupAddType.Overlap);
+			popup.GetComponent<EquipAdPopup>().eEquipType = eEquipType;
 		}
 	}
 }

@@ -1,7 +1,7 @@
 /*
  * One fairy of the skill tab's fairy list (SkillTabScript tab 2): its name and skill, a buy
  * button priced in magic stone while it is not owned, a use button while it is owned and not in
- * use, an in-use mark, and the level upgrade of PetCellObject. ListManager calls CellUpdate
+ * use (which says so with FairyChangePopup), an in-use mark, and the level upgrade of PetCellObject. ListManager calls CellUpdate
  * whenever fairies or money change.
  */
 using UnityEngine;
@@ -67,5 +67,6 @@ public class FairyCellObject : PetCellObject
 	{
 		SoundManager.instance.SoundPlay(eSound.ButtonClick);
 		DataManager.instance.FairyChange(m_eFairyType, m_nIndex);
+		DormeBex.PopupManager.instance.CreatePopup(DefineEnum.PopupType.FairyChangePopup, DefineEnum.PopupAddType.Overlap);
 	}
 }

@@ -3501,6 +3501,13 @@ public class GameMain : MonoBehaviour {
         SoundManager.instance.SoundPlay(eSound.ButtonClick);
         PopupManager.instance.CreatePopup(DefineEnum.PopupType.ComebackMoneyPopup, DefineEnum.PopupAddType.Overlap);
     }
+
+    // 캐릭터 탭의 룬 버튼: 룬 레벨업 창을 연다.
+    public void ClickRunePopup()
+    {
+        SoundManager.instance.SoundPlay(eSound.ButtonClick);
+        PopupManager.instance.CreatePopup(DefineEnum.PopupType.RunePopup, DefineEnum.PopupAddType.Overlap);
+    }
     
     public void ClickBossStageButton()
     {

@@ -196,6 +196,8 @@ public class HeroObject : MonoBehaviour
 					DM.HeroDieBikeGoOut();
 					DM.HeroDieMonsterCreate();
 					DM.MonsterAllStop();
+					// 스스로 포기한 것이 아니면 부활을 권한다 (광고, 보석, 무료).
+					if (!DM.mBossGiveUp) DormeBex.PopupManager.instance.CreatePopup(PopupType.ContinuePopup);
 				}
                 break;
         }
@@ -314,10 +316,14 @@ public class HeroObject : MonoBehaviour
     
     IEnumerator DieMotion()
     {
+        // 부활 권유가 떠 있는 동안은 기다리고, 그 사이 부활했다면 지지 않는다.
+        while (DormeBex.PopupManager.instance.IsActivePopup(PopupType.ContinuePopup)) yield return null;
         yield return new WaitForSeconds(1f);
+        if (Stat.CharacterState != CharacterState.DIE) yield break;
         SoundManager.instance.StopBGM();
         SoundManager.instance.SoundPlay(eSound.Sound_GameOver);
         yield return new WaitForSeconds(1f);
+        if (Stat.CharacterState != CharacterState.DIE) yield break;
         DataManager.instance.m_eGameState = GameState.LOSECEREMONY;
 		DataManager.instance.SetGameResult (GameResultType.LOSE);
     }

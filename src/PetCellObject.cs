@@ -1,7 +1,8 @@
 /*
  * Upgrade part of a fairy (pet) cell: shows the fairy's level and the gold price of its next
  * level. UpgradeButtonClick, from a tap or repeated by PetStatupButtonAnim while the button is
- * held, buys that level when the fairy is owned, below its top level and the gold suffices.
+ * held, buys that level when the fairy is owned, below its top level and the gold suffices, and
+ * says so with FairyUpgradePopup.
  */
 using UnityEngine;
 using HDSound;
@@ -29,6 +30,7 @@ public class PetCellObject : MonoBehaviour
 			DM.UseGold(price);
 			DM.LevelupFairy(m_eFairyType, m_FairyInfo.nFairyIndex);
 			SoundManager.instance.SoundPlay(eSound.Sound_EquipLevelUp);
+			DormeBex.PopupManager.instance.CreatePopup(DefineEnum.PopupType.FairyUpgradePopup, DefineEnum.PopupAddType.Overlap);
 		}
 		PetUpdate();
 	}

@@ -1,6 +1,6 @@
 /*
  * Result of the store's rune draw: GambleMaterial picks one of the five runes and a count in the
- * current world boss's range for that rune, credits it and shows it; the OK button closes the
+ * current world boss's range for that rune (at least one), credits it and shows it; the OK button closes the
  * popup. Bought with powder (bPowder) the count is the range itself; bought with magic stone it
  * is ten times it, as the store's material draws are (1~5 for powder, 10~50 for magic stone).
  */
@@ -40,7 +40,8 @@ public class RuneBuyPopup : DormeBex.PopupBase
 			case DefineEnum.RuneType.Heal:		range = info.HRune;	break;
 		}
 
-		int count = Random.Range(range.Min, range.Max + 1) * (bPowder ? 1 : 10);
+		// 값을 치른 뽑기라 표의 범위가 0 부터여도 적어도 하나는 준다.
+		int count = Random.Range(Mathf.Max(range.Min, 1), range.Max + 1) * (bPowder ? 1 : 10);
 		DataManager.instance.AddRune(eType, count);
 
 		RuneSprite.spriteName = "ui_runic_" + RuneSpriteNumber[(int)eType];

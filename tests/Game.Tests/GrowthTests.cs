@@ -164,6 +164,12 @@ public class GrowthTests
 			game.Do("wait 0.1");
 			Assert.Equal(0, dm.m_vEquipStorage[EquipmentType.Helmet]);
 			Assert.Contains("popup EquipAdPopup(Clone)", game.Do("screen"));
+			// 광고를 다 보면 모자란 슬롯(투구)의 재료가 들어온다.
+			int helmet = dm.GetDroptItemCount(3);
+			game.Do("call EquipAdPopup.OkClick");
+			game.Do("wait 0.5");
+			Assert.Equal(helmet + CommonHeader.EquipAdMaterialCount, dm.GetDroptItemCount(3));
+			Assert.DoesNotContain("popup EquipAdPopup(Clone)", game.Do("screen"));
 		}
 	}
 
@@ -192,6 +198,7 @@ public class GrowthTests
 			dm.m_nGold = 1000000;
 			Tap(game, secondCell, "UpgradeButtonClick");
 			Assert.Equal("LV.2", Cell(secondCell).LevelLabel.text);
+			Assert.Contains("popup FairyUpgradePopup(Clone)", game.Do("screen"));
 			Hold(game, Cell(secondCell).UpgradeButton.GetComponent<PetStatupButtonAnim>(), 1.2f);
 			Assert.True(dm.GetFairyNowLevel(FairyType.Attaker, 1) >= 4);
 
@@ -199,6 +206,7 @@ public class GrowthTests
 			Assert.Equal(FairyState.Use, dm.vAttackerFairyInfo[0].ePurchaseState);
 			Assert.Equal(FairyState.Open, second.ePurchaseState);
 			Assert.True(Cell(secondCell).UseButton.activeSelf);
+			Assert.Contains("popup FairyChangePopup(Clone)", game.Do("screen"));
 		}
 	}
 
@@ -209,7 +217,9 @@ public class GrowthTests
 		{
 			DataManager dm = DataManager.instance;
 			dm.AddRune(RuneType.Speed, 12);
-			game.Do("call PopupManager.CreatePopup RunePopup Overlap");
+			// 캐릭터 탭의 룬 버튼이 룬 창을 연다.
+			Tab(game, "Character", "ClickCharacterStatButton");
+			game.Do("call GameMain.ClickRunePopup");
 			game.Do("call RunePopup.LevelUpClick Speed");
 			string screen = game.Do("screen");
 			Assert.Contains("RuneLevelLabels[0]: LV.1 +" + dm.GetRuneAbillityValue(RuneType.Speed, 0) + "%", screen);
@@ -442,7 +452,7 @@ public class GrowthTests
 			Assert.Equal(1, dm.GetFairyNowLevel(FairyType.Healer, 1));
 
 			dm.AddRune(RuneType.Escape, 4);
-			game.Do("call PopupManager.CreatePopup RunePopup Overlap");
+			game.Do("call GameMain.ClickRunePopup");
 			game.Do("call RunePopup.LevelUpClick Escape");
 			Assert.Equal(0, dm.m_vRuneInfoList[RuneType.Escape].nRuneLevel);
 			Assert.Equal(4, dm.m_vRuneInfoList[RuneType.Escape].nRuneCount);
@@ -480,7 +490,7 @@ public class GrowthTests
 			dm.m_vRuneInfoList[RuneType.Heal].nRuneLevel = top;
 			dm.AddRune(RuneType.Heal, 100000);
 			Assert.False(dm.isPossibleRuneLevelup(RuneType.Heal));
-			game.Do("call PopupManager.CreatePopup RunePopup Overlap");
+			game.Do("call GameMain.ClickRunePopup");
 			Assert.Contains("RuneCountLabels[4]: " + Text("SkillUpgradeMaxText"), game.Do("screen"));
 		}
 	}

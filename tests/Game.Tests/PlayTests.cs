@@ -40,11 +40,13 @@ public class PlayTests : IDisposable
 			monster.DamageMonster(HeroAttackMethodType.All, 1e9f);
 	}
 
-	// The hero falls as under a monster's last blow.
+	// The hero falls as under a monster's last blow; the revive offer opens.
 	void HeroFalls()
 	{
 		Hero.Stat.HP = 0;
 		Hero.Stat.CharacterState = CharacterState.DYING;
+		game.Do("wait 0.5");
+		Assert.Contains("popup ContinuePopup", game.Do("screen"));
 	}
 
 	[Fact]
@@ -133,7 +135,8 @@ public class PlayTests : IDisposable
 	{
 		StartWave(50);
 		HeroFalls();
-		game.Do("wait 3.5");
+		game.Do("call ContinuePopup.OkClick");
+		game.Do("wait 3");
 		Assert.Equal(GameState.LOSEEREMONING, DM.m_eGameState);
 		Assert.Equal(1, DM.GetWorldMapStageInfo(49).nStageFailedCount);
 		Assert.Equal(50, DM.m_nLastPlayWave);
@@ -182,15 +185,18 @@ public class PlayTests : IDisposable
 	{
 		StartWave(10);
 		HeroFalls();
-		game.Do("call GameMain.RevivalToMagicStoneButtonClick");
+		game.Do("call ContinuePopup.MagicStoneRevivalClick");
 		Assert.Contains("popup GotoStorePopup", game.Do("screen"));
 		Assert.Equal(0, Hero.Stat.HP);
 
 		DM.m_nMagicStone = 25;
-		game.Do("call GameMain.RevivalToMagicStoneButtonClick");
+		game.Do("call ContinuePopup.MagicStoneRevivalClick");
 		Assert.Equal(5, DM.m_nMagicStone);
 		Assert.Equal(Hero.Stat.HPMax, Hero.Stat.HP);
+		// 되살아난 뒤에는 쓰러질 때 걸어 둔 패배가 오지 않는다.
+		game.Do("wait 5");
 		Assert.Equal(GameState.PLAY, DM.m_eGameState);
+		Assert.DoesNotContain("popup ContinuePopup", game.Do("screen"));
 	}
 
 	[Fact]
@@ -198,14 +204,15 @@ public class PlayTests : IDisposable
 	{
 		StartWave(10);
 		HeroFalls();
-		game.Do("call GameMain.FreeRevival");
+		game.Do("call ContinuePopup.FreeRevivalClick");
 		Assert.Equal(Hero.Stat.HPMax, Hero.Stat.HP);
 		HeroFalls();
-		game.Do("call GameMain.FreeRevival");
+		game.Do("call ContinuePopup.FreeRevivalClick");
 		Assert.Equal(0, Hero.Stat.HP);
 
 		DM.vHealerFairyInfo[2].ePurchaseState = FairyState.Open;
 		DM.FairyAbilityInitialize();
+		Hero.Stat.CharacterState = CharacterState.DYING;
 		game.Do("wait 0.1");
 		Assert.Equal(Hero.Stat.HPMax, Hero.Stat.HP);
 		Assert.True(DM.m_bHeroRevivalFlag);
@@ -338,6 +345,8 @@ public class PlayTests : IDisposable
 	public void AiPlayTurnsOnAutoNextAndAutoSkillAndUpgradesStats()
 	{
 		DM.m_nGold = 1000000;
+		DM.m_nMonsterKillCount = 50;
+		long accGold = DM.m_nAccGold;
 		game.Do("call GameMain.AutoAchievementCheck");
 		try
 		{
@@ -345,6 +354,9 @@ public class PlayTests : IDisposable
 			Assert.True(DM.AutoNextFlag);
 			Assert.True(DM.AutoSkillCheckFlag);
 			Assert.True(DM.m_nGold < 1000000);
+			// 몬스터 처치 업적의 첫 보상 (골드 1000) 은 코인을 날리지 않고 바로 들어온다.
+			Assert.Equal(2, DM.m_vAchievementData[AchievementConditionType.MonsterKill].nOrder);
+			Assert.True(DM.m_nAccGold >= accGold + 1000);
 		}
 		finally
 		{

@@ -82,8 +82,7 @@ public class StoreTests
 				int stones = dm.m_nMagicStone;
 				CashCell(info.nIndex).BuyButtonClick();
 				game.Do("wait 0.1");
-				// 룬 뽑기는 표의 범위가 0 부터라 0 개도 나온다 (범위는 EachDrawStaysWithinItsRange).
-				Assert.True(Amount(info.ePackageProductType) > before || info.ePackageProductType == PackageProductType.RuneGamble, info.strTitle);
+				Assert.True(Amount(info.ePackageProductType) > before, info.strTitle);
 				Assert.Equal(stones - info.nPrice, dm.m_nMagicStone);
 			}
 			string screen = game.Do("screen");
@@ -120,7 +119,8 @@ public class StoreTests
 			dm.m_nMagicStone = 100000;
 			int world = Mathf.CeilToInt((float)dm.m_nLastPlayWave / CommonHeader.WorldGap);
 			DefineStruct.WorldBossMonsterInfo boss = dm.vWorldBossMonsterInfo[Mathf.CeilToInt(dm.m_nLastPlayWave / 100f) - 1];
-			int runeMin = new[] { boss.SRune, boss.CRune, boss.ERune, boss.ARune, boss.HRune }.Min(r => r.Min) * 10;
+			// 값을 치른 뽑기는 범위가 0 부터여도 적어도 룬 하나 (보석으로는 열 개).
+			int runeMin = Math.Max(1, new[] { boss.SRune, boss.CRune, boss.ERune, boss.ARune, boss.HRune }.Min(r => r.Min)) * 10;
 			int runeMax = new[] { boss.SRune, boss.CRune, boss.ERune, boss.ARune, boss.HRune }.Max(r => r.Max) * 10;
 			for (int i = 0; i < 20; ++i)
 			{
@@ -183,13 +183,19 @@ public class StoreTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
+			dm.m_nLastPlayWave = dm.m_nSelectWave = 10;
+			game.Do("call GameMain.ClickPlayStart");
+			game.Do("wait 2.4");
 			dm.HeroManager[0].Stat.HP = 0;
-			dm.m_eGameState = GameState.LOSEEREMONING;
-			game.Do("call GameMain.RevivalToAdWatchButtonClick");
+			dm.HeroManager[0].Stat.CharacterState = CharacterState.DYING;
+			game.Do("wait 0.3");
+			game.Do("call ContinuePopup.AdRevivalClick");
 			game.Do("wait 0.1");
-			Assert.Equal(GameState.PLAY, dm.m_eGameState);
-			Assert.True(dm.HeroManager[0].Stat.HP > 0);
 			Assert.Equal(dm.HeroManager[0].Stat.HPMax, dm.HeroManager[0].Stat.HP);
+			// 쓰러질 때 걸린 패배와 패키지 권유는 오지 않는다.
+			game.Do("wait 5");
+			Assert.Equal(GameState.PLAY, dm.m_eGameState);
+			Assert.DoesNotContain("popup PackagePopup", game.Do("screen"));
 		}
 	}
 
