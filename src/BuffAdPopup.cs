@@ -7,8 +7,8 @@ using HDTextLanguage;
 
 public class BuffAdPopup : MessagePopup {
 
-	private string[] BuffNameKeys = { "buffButtonLabel_AutoFairyAttack", "buffButtonLabel_AutoFairyHeal", "buffButtonLabel_GameSpeed", "buffButtonLabel_Gold2X" };
-	private AdsManager.ADProducts[] BuffAdProducts = { AdsManager.ADProducts.AutoAttack, AdsManager.ADProducts.AutoHeal, AdsManager.ADProducts.Speed2X, AdsManager.ADProducts.Gold2X };
+	private string[] BuffNameKeys = { "buffButtonLabel_GameSpeed", "buffButtonLabel_Gold2X", "buffButtonLabel_AutoFairyAttack", "buffButtonLabel_AutoFairyHeal" };
+	private AdsManager.ADProducts[] BuffAdProducts = { AdsManager.ADProducts.Speed2X, AdsManager.ADProducts.Gold2X, AdsManager.ADProducts.AutoAttack, AdsManager.ADProducts.AutoHeal };
 
 	protected override void InitializePopup(){
 		base.InitializePopup();

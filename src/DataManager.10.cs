@@ -4,7 +4,7 @@
  * the data file version first; ReadDataFile reads it back in the same order at startup (no file: a new
  * game). Lists built from the tables by LocalDataRead get only their progress values back, by position.
  * Every SaveBackupDataCount saves (the first one included) the file is also copied to the backup path
- * that InternalStoragePathLoad sets; m_bBackupFileLoadFlag makes the next load read that backup.
+ * that InternalStoragePathLoad sets; m_bBackupFileLoadFlag makes the next load read that backup, if it exists.
  */
 using UnityEngine;
 using System;
@@ -203,7 +203,7 @@ public partial class DataManager : MonoBehaviour
 		if (string.IsNullOrEmpty(DataPath))
 			InternalStoragePathLoad();
 
-		string path = m_bBackupFileLoadFlag ? SaveDataBackupPath : Path.Combine(Application.persistentDataPath, "SaveData.Data");
+		string path = m_bBackupFileLoadFlag && File.Exists(SaveDataBackupPath) ? SaveDataBackupPath : Path.Combine(Application.persistentDataPath, "SaveData.Data");
 		m_bBackupFileLoadFlag = false;
 
 		if (File.Exists(path))

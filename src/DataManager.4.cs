@@ -526,6 +526,11 @@ public partial class DataManager : MonoBehaviour
 		}
 
 		m_nNowWave = index;
+		m_nSelectWave = index;
+		GM.m_WaveCountLabel.text = m_nSelectWave + "WAVE";
+		GM.WaveLabel.text = GM.m_WaveCountLabel.text;
+		WorldMapStageRefresh(false);
+		WorldMapStageMissionRefresh(m_nSelectWave);
 		// The wave divided by 1000, rounded up: waves 1 to 1000 give 1, 1001 gives 2 and wave 0
 		// gives 0.
 		m_nTotalLevel = Mathf.CeilToInt((float)m_nNowWave / 1000f);

@@ -536,10 +536,10 @@ namespace DefineEnum
 	// m_vStoreBuffData[4] 의 인덱스.
 	public enum StoreBuffType
 	{
-		AutoSword = 0,
-		AutoHeal = 1,
-		GameSpeed = 2,
-		Gold = 3,
+		GameSpeed = 0,
+		Gold = 1,
+		AutoSword = 2,
+		AutoHeal = 3,
 	}
 
 	public enum StoreMenuType

@@ -1772,6 +1772,8 @@ public class GameMain : MonoBehaviour {
 				DM.mStoryPlayFlag = false;
 			}
 
+			DM.HudleReward();
+
 			if ( DM.m_nLastPlayWave > 4 )
 			{
 				StageNavigatorTP.PlayReverse();
@@ -3252,6 +3254,8 @@ public class GameMain : MonoBehaviour {
 
 	public void PackageBuyClick()
 	{
+		GameObject StorePopup = PopupManager.instance.CreatePopup(PopupType.StorePopup, PopupAddType.Overlap);
+		StorePopup.GetComponent<StorePopup>().PackageTab();
 	}
 
 	private IEnumerator BossSpriteReset()
@@ -4092,7 +4096,7 @@ public class GameMain : MonoBehaviour {
 		int LandNum = 0;
 
 		bool PopupOpenFlag = true;
-		while ( PopupOpenFlag )
+		for ( int i = 0; PopupOpenFlag && i < 1000; ++i )
 		{
 			LandNum = UnityEngine.Random.Range(0, (int)PackagePopupType.Max);
 			switch( (PackagePopupType)LandNum )
@@ -4168,6 +4172,8 @@ public class GameMain : MonoBehaviour {
 				break;
 			}
 		}
+		if ( PopupOpenFlag )
+			return;
 
 		GameObject PackagePopup = PopupManager.instance.CreatePopup(DefineEnum.PopupType.PackagePopup, DefineEnum.PopupAddType.Overlap);
 		PackagePopup.GetComponent<PackagePopup>().PackageSetting( (PackagePopupType)LandNum );

@@ -1,6 +1,7 @@
 /*
- * Hurdle (wave milestone) reward (DataManager.HudleReward): RewardSetting credits every reward of
- * the milestone and shows each in a reward slot; the OK button closes the popup.
+ * Hurdle (wave milestone) reward (DataManager.HudleReward, back in the lobby after a wave): RewardSetting
+ * credits every reward of the milestone, marks it taken before saving and shows each in a reward slot;
+ * the OK button closes the popup.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -48,6 +49,7 @@ public class HudleRewardPopup : DormeBex.PopupBase
 				case DefineEnum.PlayRewardType.BuffGameSpeed:		DM.UseBuffItem(DefineEnum.StoreBuffType.GameSpeed, count, false);	break;
 			}
 		}
+		DM.vHudleRewardData.Find(data => data.RewardInfo == info).bCompleteFlag = true;
 		DM.SaveDataFile();
 
 		for (int i = 0; i < RewardLabels.Length; i++)

@@ -9,7 +9,8 @@ public class KindReviewPopup : MessagePopup {
 	public override void OkClick()
 	{
 		DataManager.instance.m_bMarketGoFlag = true;
-		Application.OpenURL(DataManager.instance.marketURL);
+		// 게임의 안드로이드 패키지 (NotificationManager 의 com.honeydew.gowar) 스토어 페이지.
+		Application.OpenURL("market://details?id=com.honeydew.gowar");
 		base.OkClick();
 	}
 }

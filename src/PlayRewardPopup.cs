@@ -29,7 +29,7 @@ public class PlayRewardPopup : MessagePopup {
 		}
 		else
 		{
-			OkLabel.text = TextManager.instance.GetText("PlayRewardText");
+			OkLabel.text = TextManager.instance.GetText("PlayRewardGetText");
 		}
 	}
 
@@ -39,7 +39,7 @@ public class PlayRewardPopup : MessagePopup {
 		if (DM.PlayRewardTime >= DM.NowPlayRewardData(0).nPlayTime)
 		{
 			DM.GetPlayReward();
-			PopupManager.instance.CreateToast(TextManager.instance.GetText("PlayRewardGetText"));
+			PopupManager.instance.CreateToast(TextManager.instance.GetText("PlayRewardText"));
 		}
 		base.OkClick();
 	}

@@ -340,13 +340,15 @@ public class GrowthTests
 			Assert.Equal(dm.m_vStoryData[0].nBonusGold, dm.StoryGoldBonus(), 3);
 			Assert.Contains("ConditionCountLabel: " + Text("StoryCompleteMent2"), game.Do("screen"));
 
-			dm.m_nNowWave = 5;
+			dm.m_nLastPlayWave = dm.m_nSelectWave = 15;
 			Tap<StoryCellObject>(game, c => c.NameLabel.text == Text(dm.m_vStoryData[0].strTitleText), "GoWave");
-			Assert.Equal(1, dm.m_nNowWave);
 			Assert.Equal(GameResultType.TELEPORT, dm.m_eGameResultType);
 
 			Tab(game, "Equipment", "ClickEquipmentButton");
 			Assert.Contains("StoryCompleteAccPercentLabel: " + dm.m_vStoryData[0].nBonusGold + "%", game.Do("screen"));
+			game.Do("call GameMain.ClickPlayStart");
+			game.Do("wait 1.2");
+			Assert.Equal(1, dm.m_nNowWave);
 		}
 	}
 

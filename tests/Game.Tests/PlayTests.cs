@@ -141,6 +141,17 @@ public class PlayTests : IDisposable
 		game.Do("wait 4.6");
 		Assert.Equal(GameState.WAIT, DM.m_eGameState);
 		Assert.Contains("popup PackagePopup", game.Do("screen"));
+
+		// all gear near the top and helicopter packs 1 and 4 bought: no package qualifies, none is offered
+		DormeBex.PopupManager.instance.CloseAllPopup();
+		for (EquipmentType type = EquipmentType.Weapon; type <= EquipmentType.Helmet; type++)
+			DM.m_vEquipStorage[type] = DM.GetEquipDataCount(type) - 4;
+		DM.vAttackerFairyInfo[1].ePurchaseState = DM.vAttackerFairyInfo[4].ePurchaseState = FairyState.Open;
+		StartWave(50);
+		HeroFalls();
+		game.Do("wait 8.1");
+		Assert.Equal(GameState.WAIT, DM.m_eGameState);
+		Assert.DoesNotContain("popup PackagePopup", game.Do("screen"));
 	}
 
 	[Fact]

@@ -119,9 +119,12 @@ public class PopupTests
 			DataManager dm = DataManager.instance;
 			dm.PlayRewardTime = dm.NowPlayRewardData(0).nPlayTime;
 			long gold = dm.m_nGold;
+			game.Do("wait 0.1");
+			Assert.Contains("PlayRewardTimeLabel: Claim", game.Do("screen"));
 			game.Do("call GameMain.PlayRewardButtonClick");
 			Assert.Contains("OkLabel: Claim", game.Do("screen"));
 			game.Do("call PlayRewardPopup.OkClick");
+			Assert.Contains("Reward received!", game.Do("screen"));
 			game.Do("wait 0.5");
 			Assert.Equal(gold + dm.m_vPlayRewardData[0].nRewardCount, dm.m_nGold);
 			Assert.Equal(1, dm.NowPlayRewardIndex);
@@ -146,10 +149,9 @@ public class PopupTests
 			game.Do("call OfflineMoneyPopup.ClickYesButton");
 			Assert.Contains("TextLabel: Enjoying the game? Please leave a review!", game.Do("screen"));
 
-			dm.marketURL = "market://game";
 			dm.m_bMarketGoFlag = false;
 			game.Do("call KindReviewPopup.OkClick");
-			Assert.Contains("market://game", Engine.OpenedURLs);
+			Assert.Contains("market://details?id=com.honeydew.gowar", Engine.OpenedURLs);
 			Engine.Pause(true);
 			Engine.Pause(false);
 			game.Do("wait 0.5");
@@ -163,15 +165,29 @@ public class PopupTests
 		using (TestGame game = Lobby())
 		{
 			DataManager dm = DataManager.instance;
-			dm.m_nLastPlayWave = dm.vHudleRewardData[0].nWaveIndex;
-			long gold = dm.m_nGold;
-			game.Do("call DataManager.HudleReward");
+			// the wave before the first milestone is cleared; back in the lobby the milestone is paid
+			dm.m_nLastPlayWave = dm.m_nSelectWave = dm.vHudleRewardData[0].nWaveIndex - 1;
+			game.Do("call GameMain.ClickPlayStart");
+			int stone = dm.m_nMagicStone;
+			for (int i = 0; i < 80 && dm.m_nLastPlayWave < dm.vHudleRewardData[0].nWaveIndex; i++)
+			{
+				game.Do("wait 0.2");
+				foreach (MonsterObject monster in dm.MonsterManager.ToArray())
+					monster.DamageMonster(DefineEnum.HeroAttackMethodType.All, 1e9f);
+			}
+			for (int i = 0; i < 100 && GameObject.Find("HudleRewardPopup(Clone)") == null; i++)
+				game.Do("wait 0.1");
 			Assert.Contains("popup HudleRewardPopup(Clone)", game.Do("screen"));
-			Assert.True(dm.vHudleRewardData[0].bCompleteFlag);
-			Assert.True(dm.m_nGold > gold || dm.m_nMagicStone > 0);
+			Assert.True(dm.m_nMagicStone >= stone + 10);
 			game.Do("call HudleRewardPopup.ClosePopup");
 			game.Do("wait 0.5");
 			Assert.Equal(0, PopupManager.instance.PopupOpenCount());
+
+			// the app is killed now: what the popup saved already knows the milestone was paid
+			Engine.Shutdown();
+			game.Host = new GameHost(game.Output);
+			game.Host.Boot();
+			Assert.True(DataManager.instance.vHudleRewardData[0].bCompleteFlag);
 		}
 	}
 
@@ -216,6 +232,12 @@ public class PopupTests
 			game.Do("wait 0.5");
 			Assert.True(Popup("StorePopup").GetComponent<StorePopup>().MenuPanels[2].activeSelf);
 			Assert.Null(GameObject.Find("BannerPopup(Clone)"));
+			game.Do("call StorePopup.ClosePopup");
+			game.Do("wait 0.5");
+
+			game.Do("call GameMain.PackageBuyClick");
+			game.Do("wait 0.5");
+			Assert.True(Popup("StorePopup").GetComponent<StorePopup>().MenuPanels[2].activeSelf);
 		}
 	}
 
@@ -358,7 +380,7 @@ public class PopupTests
 			Assert.Contains("TextLabel: Watch an ad for Speed x2: 3 min!", game.Do("screen"));
 			game.Do("call BuffAdPopup.OkClick");
 			game.Do("wait 1");
-			Assert.True(DataManager.instance.m_vStoreBuffData[2].bUseFlag);
+			Assert.True(DataManager.instance.m_vStoreBuffData[(int)DefineEnum.StoreBuffType.GameSpeed].bUseFlag);
 			Assert.Null(GameObject.Find("BuffAdPopup(Clone)"));
 		}
 	}

@@ -128,6 +128,16 @@ public class SaveTests
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Logo");
 			game.Do("wait 1");
 			Assert.Equal(500L, DataManager.instance.m_nGold);
+
+			// 백업이 없으면 저장된 게임이 그대로 남는다.
+			DataManager.instance.m_nGold = 700;
+			DataManager.instance.SaveDataFile();
+			File.Delete(Path.Combine(game.DataDir, "InternalStorage", "SuperSaveData.Back"));
+			game.Do("call GameMain.PreferencesOpen");
+			game.Do("call PreferencesPopup2.BackupClick");
+			game.Do("call BackupLoadPopup.OkClick");
+			game.Do("wait 1");
+			Assert.Equal(700L, DataManager.instance.m_nGold);
 		}
 	}
 

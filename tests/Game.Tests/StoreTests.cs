@@ -212,6 +212,9 @@ public class StoreTests
 			game.Do("wait 1.1");
 			Assert.Equal("02:58", dm.GM.BuffButtonTimeLabel[(int)StoreBuffType.Gold].text);
 			Assert.Contains("02:58", game.Do("screen"));
+			long gold = dm.m_nGold;
+			dm.AddGold(10);
+			Assert.Equal(gold + 20, dm.m_nGold);
 		}
 	}
 
