@@ -1773,6 +1773,8 @@ public class GameMain : MonoBehaviour {
 				DM.mStoryPlayFlag = false;
 			}
 
+			DM.HudleReward();
+
 			if ( DM.m_nLastPlayWave > 4 )
 			{
 				StageNavigatorTP.PlayReverse();
@@ -3253,6 +3255,8 @@ public class GameMain : MonoBehaviour {
 
 	public void PackageBuyClick()
 	{
+		GameObject StorePopup = PopupManager.instance.CreatePopup(PopupType.StorePopup, PopupAddType.Overlap);
+		StorePopup.GetComponent<StorePopup>().PackageTab();
 	}
 
 	private IEnumerator BossSpriteReset()
@@ -4100,9 +4104,12 @@ public class GameMain : MonoBehaviour {
 		int LandNum = 0;
 
 		bool PopupOpenFlag = true;
-		while ( PopupOpenFlag )
+		// 모든 종류를 한 번씩은 뽑아 보고도 맞는 것이 없으면 권하지 않는다.
+		int TriedFlags = 0;
+		while ( PopupOpenFlag && TriedFlags != (1 << (int)PackagePopupType.Max) - 1 )
 		{
 			LandNum = UnityEngine.Random.Range(0, (int)PackagePopupType.Max);
+			TriedFlags |= 1 << LandNum;
 			switch( (PackagePopupType)LandNum )
 			{
 			case PackagePopupType.AttackPackage1:
@@ -4176,6 +4183,8 @@ public class GameMain : MonoBehaviour {
 				break;
 			}
 		}
+		if ( PopupOpenFlag )
+			return;
 
 		GameObject PackagePopup = PopupManager.instance.CreatePopup(DefineEnum.PopupType.PackagePopup, DefineEnum.PopupAddType.Overlap);
 		PackagePopup.GetComponent<PackagePopup>().PackageSetting( (PackagePopupType)LandNum );

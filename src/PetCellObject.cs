@@ -30,7 +30,11 @@ public class PetCellObject : MonoBehaviour
 			DM.UseGold(price);
 			DM.LevelupFairy(m_eFairyType, m_FairyInfo.nFairyIndex);
 			SoundManager.instance.SoundPlay(eSound.Sound_EquipLevelUp);
-			DormeBex.PopupManager.instance.CreatePopup(DefineEnum.PopupType.FairyUpgradePopup, DefineEnum.PopupAddType.Overlap);
+			// 누르고 있으면 되풀이되므로 강화 안내는 하나만 띄운다.
+			if (!DormeBex.PopupManager.instance.IsActivePopup(DefineEnum.PopupType.FairyUpgradePopup))
+			{
+				DormeBex.PopupManager.instance.CreatePopup(DefineEnum.PopupType.FairyUpgradePopup, DefineEnum.PopupAddType.Overlap);
+			}
 		}
 		PetUpdate();
 	}

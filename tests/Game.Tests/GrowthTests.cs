@@ -201,6 +201,7 @@ public class GrowthTests
 			Assert.Contains("popup FairyUpgradePopup(Clone)", game.Do("screen"));
 			Hold(game, Cell(secondCell).UpgradeButton.GetComponent<PetStatupButtonAnim>(), 1.2f);
 			Assert.True(dm.GetFairyNowLevel(FairyType.Attaker, 1) >= 4);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<FairyUpgradePopup>());
 
 			Tap<FairyCellObject>(game, c => c.NameLabel.text == Text(dm.vAttackerFairyInfo[0].strName), "UseButtonClick");
 			Assert.Equal(FairyState.Use, dm.vAttackerFairyInfo[0].ePurchaseState);
@@ -364,13 +365,15 @@ public class GrowthTests
 			dm.AddGold(1000);
 			Assert.Equal(1000 + (int)(1000 * dm.m_fStoryGoldBonus), dm.m_nGold - gold);
 
-			dm.m_nNowWave = 5;
+			dm.m_nLastPlayWave = dm.m_nSelectWave = 15;
 			Tap<StoryCellObject>(game, c => c.NameLabel.text == Text(dm.m_vStoryData[0].strTitleText), "GoWave");
-			Assert.Equal(1, dm.m_nNowWave);
 			Assert.Equal(GameResultType.TELEPORT, dm.m_eGameResultType);
 
 			Tab(game, "Equipment", "ClickEquipmentButton");
 			Assert.Contains("StoryCompleteAccPercentLabel: " + dm.m_vStoryData[0].nBonusGold + "%", game.Do("screen"));
+			game.Do("call GameMain.ClickPlayStart");
+			game.Do("wait 1.2");
+			Assert.Equal(1, dm.m_nNowWave);
 		}
 	}
 
