@@ -8,7 +8,7 @@
  *   pause SECONDS                the app to the background and back: OnApplicationPause(true), that many seconds
  *                                pass on the game's clock without frames, then OnApplicationPause(false)
  *   screen                       the text of every active label, and the open popups
- *   quit                         OnApplicationQuit, then exit (as after Application.Quit, the exit popup's yes)
+ *   quit                         OnApplicationQuit, the scene unloads, then exit (as after Application.Quit, the exit popup's yes)
  * Errors the engine logs are printed as they appear.
  */
 using System;
@@ -75,6 +75,7 @@ public class GameHost
 			case "quit":
 				Engine.Quit();
 				PrintErrors();
+				Engine.Shutdown();
 				return false;
 			default:
 				m_Out.WriteLine("unknown command: " + words[0]);

@@ -108,8 +108,7 @@ public class PopupTests
 			long gold = DataManager.instance.m_nGold;
 			game.Do("key ESCAPE");
 			game.Do("call ExitPopup.OkClick");
-			Assert.True(Engine.QuitRequested);
-			Engine.Shutdown();
+			Assert.Null(GameObject.Find("GameMain"));
 			game.Host = new GameHost(game.Output);
 			game.Host.Boot();
 			Assert.Equal(gold, DataManager.instance.m_nGold);

@@ -13,7 +13,6 @@ public class SaveTests
 	static void Restart(TestGame game, TimeSpan away)
 	{
 		game.Do("quit");
-		Engine.Shutdown();
 		Engine.ClockOffset = away;
 		game.Host = new GameHost(game.Output);
 		game.Host.Boot();

@@ -49,7 +49,6 @@ public class WebTests : IDisposable
 	static void Restart(TestGame game)
 	{
 		game.Do("quit");
-		Engine.Shutdown();
 		game.Host.Boot();
 	}
 
