@@ -1,8 +1,8 @@
 /*
  * One fairy of the skill tab's fairy list (SkillTabScript tab 2): its name and skill, a buy
  * button priced in magic stone while it is not owned, a use button while it is owned and not in
- * use (which says so with FairyChangePopup), an in-use mark, and the level upgrade of PetCellObject. ListManager calls CellUpdate
- * whenever fairies or money change.
+ * use (which says so with FairyChangePopup), an in-use mark, and the level upgrade of
+ * PetCellObject. ListManager calls CellUpdate whenever fairies or money change.
  */
 using UnityEngine;
 using HDSound;

@@ -56,7 +56,6 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-
 	protected abstract void OnUpdate(float factor, bool isFinished);
 }
 
