@@ -196,8 +196,8 @@ public class HeroObject : MonoBehaviour
 					DM.HeroDieBikeGoOut();
 					DM.HeroDieMonsterCreate();
 					DM.MonsterAllStop();
-					// 스스로 포기한 것이 아니면 부활을 권한다 (광고, 보석, 무료).
-					if (!DM.mBossGiveUp) DormeBex.PopupManager.instance.CreatePopup(PopupType.ContinuePopup);
+					// 스스로 포기한 것도 AI 가 하는 판도 아니면 부활을 권한다 (광고, 보석, 무료).
+					if (!DM.mBossGiveUp && !CommonHeader.GetInstance().AiSystemFlag) DormeBex.PopupManager.instance.CreatePopup(PopupType.ContinuePopup);
 				}
                 break;
         }

@@ -31,10 +31,18 @@ public class UICenterOnChild : MonoBehaviour
 	public delegate void OnCenterCallback(GameObject centeredObject);
 
 	public OnCenterCallback onCenter;
+	bool mStarted;
+
+	// 처음 가운데 맞추기는 Start 에서 한다(다른 Start 가 onCenter 를 건 뒤); 그 뒤로는 다시 켜질 때마다.
+	void Start()
+	{
+		mStarted = true;
+		Recenter();
+	}
 
 	protected virtual void OnEnable()
 	{
-		Recenter();
+		if (mStarted) Recenter();
 	}
 
 	// 패널의 보이는 영역 가운데에 가장 가까운 활성 자식을 골라 그 자식이 가운데 오도록 패널을 옮긴다.

@@ -100,6 +100,7 @@ public class GrowthTests
 			Tap(game, headshot, "SkillUpgrade");
 			int level = dm.m_vHeroSkillData[(int)SkillType.SuperAttack].nSkillLevel;
 			Assert.Equal("LV." + (level + 1), Cell(headshot).LevelLabel.text);
+			Assert.False(Cell(headshot).LevelUpCompleteSprite.activeInHierarchy);
 
 			Hold(game, Cell(headshot).UpgradeButton.GetComponent<SkillUpButtonAnim>(), 1.2f);
 			Assert.True(dm.m_vHeroSkillData[(int)SkillType.SuperAttack].nSkillLevel >= level + 2);
@@ -131,6 +132,7 @@ public class GrowthTests
 			long gold = dm.m_nGold;
 			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
 			Assert.Equal(2, dm.GetMiniDroneInfo((MiniDroneType)0).nDroneLevel);
+			Assert.DoesNotContain("LevelUpCompleteLabel", game.Do("screen"));
 			Assert.True(dm.m_nGold < gold);
 
 			// 앞 드론 레벨이 모자라면 토스트로 거절.
@@ -265,6 +267,9 @@ public class GrowthTests
 		using (TestGame game = new TestGame())
 		{
 			DataManager dm = DataManager.instance;
+			// 처음 페이지(1~10)도 시작하자마자 배경색을 받는다.
+			game.Do("wait 0.3");
+			Assert.Equal(EvriRen.Util.hexToColor(CommonHeader.WorldmapBackColor[0]), dm.GM.WorldMapBackground.color);
 			for (int i = 0; i < 3; i++)
 			{
 				game.Do("call GameMain.ClickNextWorldMap");

@@ -369,6 +369,13 @@ public class PlayTests : IDisposable
 			// 몬스터 처치 업적의 첫 보상 (골드 1000) 은 코인을 날리지 않고 바로 들어온다.
 			Assert.Equal(2, DM.m_vAchievementData[AchievementConditionType.MonsterKill].nOrder);
 			Assert.True(DM.m_nAccGold >= accGold + 1000);
+			// AI 가 하는 판에서 쓰러지면 부활을 묻지 않고 진다.
+			StartWave(10);
+			Hero.Stat.HP = 0;
+			Hero.Stat.CharacterState = CharacterState.DYING;
+			game.Do("wait 2.5");
+			Assert.DoesNotContain("popup ContinuePopup", game.Do("screen"));
+			Assert.Equal(GameState.LOSECEREMONY, DM.m_eGameState);
 		}
 		finally
 		{
