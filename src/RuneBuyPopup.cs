@@ -1,8 +1,9 @@
 /*
  * Result of the store's rune draw: GambleMaterial picks one of the five runes and a count in the
  * current world boss's range for that rune (at least one), credits it and shows it; the OK
- * button closes the popup. Bought with powder (bPowder) the count is the range itself; bought with magic stone it
- * is ten times it, as the store's material draws are (1~5 for powder, 10~50 for magic stone).
+ * button closes the popup. Bought with powder (bPowder) the count is the range itself; bought
+ * with magic stone it is ten times it, as the store's material draws are (1~5 for powder, 10~50
+ * for magic stone).
  */
 using UnityEngine;
 
