@@ -224,6 +224,7 @@ public partial class DataManager : MonoBehaviour
                 if (MonsterManager[i].UnitCreateNumber == MonsterAttackList[0].UnitCreateNumber)
                 {
                     MonsterManager[i].DamageMonster(attackDamage, isCritical, OneShotFlag, false);
+                    break;
                 }
             }
 

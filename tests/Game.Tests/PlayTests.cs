@@ -311,6 +311,12 @@ public class PlayTests : IDisposable
 		Assert.True(DM.m_vHeroSkillData[(int)SkillType.SuperAttack].bSkillUseFlag);
 		game.Do("call GameMain.AutoSkillCheck");
 		Assert.False(DM.AutoSkillCheckFlag);
+
+		// The hero's next shot takes the armed headshot, even a shot that kills the monster at the hero.
+		DM.MonsterAttackList.Add(DM.MonsterManager[0]);
+		DM.MonsterManager[0].Stat.HP = 1;
+		Hero.RunEvent(null, 0, new Spine.Event(null, 0, 2));
+		Assert.False(DM.m_vHeroSkillData[(int)SkillType.SuperAttack].bSkillUseFlag);
 	}
 
 	[Fact]
