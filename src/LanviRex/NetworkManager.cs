@@ -64,7 +64,7 @@ namespace LanviRex
 				header.Add("Content-Type", "text/json");
 			}
 
-			header.Add("Content-Length", data.Length.ToString());
+			header.Add("Content-Length", encoding.GetByteCount(data).ToString());
 			
 			WWW sendWWW = new WWW(URL, encoding.GetBytes(data), header);
 			
@@ -90,7 +90,7 @@ namespace LanviRex
 				
 				if(baseData != null)
 				{
-					baseData.Receive(-1, sendWWW.text, sendWWW.error);
+					baseData.Receive(-1, string.Empty, string.Empty);
 				}
 				
 				yield break;
@@ -110,6 +110,7 @@ namespace LanviRex
 					baseData.Receive(-1, sendWWW.text, sendWWW.error);
 				}
 			}
+			sendWWW.Dispose();
 		}
 
 		public void Web_DirectRequest(string URL)

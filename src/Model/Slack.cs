@@ -62,12 +62,13 @@ namespace Model
 			string ResultString = sb.ToString ();
 
             // The attachment and payload JSON are assembled by string formatting, with the body
-            // placed in "text" and marked for markdown through mrkdwn_in.
+            // placed in "text" and marked for markdown through mrkdwn_in; the body and the title
+            // are written as escaped JSON strings.
             StringBuilder sbAttachments = new StringBuilder();
             sbAttachments.Append("[{");
             sbAttachments.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "zombieshooter", channel.ToString());
-            sbAttachments.AppendFormat("\"{0}\":\"{1}\",", "text", ResultString);
-            sbAttachments.AppendFormat("\"{0}\":\"{1}\",", "title", Message);
+            sbAttachments.AppendFormat("\"{0}\":{1},", "text", new LitJson.JsonData(ResultString).ToJson());
+            sbAttachments.AppendFormat("\"{0}\":{1},", "title", new LitJson.JsonData(Message).ToJson());
             sbAttachments.AppendFormat("\"{0}\":{1}", "mrkdwn_in", "[\"text\"]");
             sbAttachments.Append("}]");
 

@@ -4,6 +4,7 @@
  */
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using DormeBex;
 using UnityEngine;
 using Xunit;
@@ -331,10 +332,14 @@ public class PopupTests
 				game.Do("call GameMain.PreferencesOpen");
 				game.Do("call PreferencesPopup2.VOCClick");
 				game.Do("wait 0.5");
-				game.Do("call UIInput.set_value The boss is too strong");
+				game.Do("call UIInput.set_value The boss is \"too\" strong");
 				game.Do("call VOCPopup.OkClick");
 				game.Do("wait 1");
-				Assert.Contains("The boss is too strong", File.ReadAllText(Path.Combine(dir, "server.json")));
+				// The webhook reads JSON: the quoted title and the body's line breaks come through escaped.
+				JsonNode post = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "server.json")))["posts"][0];
+				JsonNode attachment = JsonNode.Parse((string)post["body"])["attachments"][0];
+				Assert.Equal("The boss is \"too\" strong", (string)attachment["title"]);
+				Assert.Contains("`[Stage]` : 1\n", (string)attachment["text"]);
 			}
 		}
 		finally
