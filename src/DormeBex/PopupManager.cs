@@ -258,7 +258,7 @@ public class PopupManager : MonoBehaviour {
 			
 			case DefineEnum.PopupAddType.PrevDelete:
 				if(PopupList.Count != 0){
-					AddPopupObject(popupObject,true);
+					StartCoroutine(DeleteAfterCreatePopup(PopupList[PopupList.Count-1],popupObject));
 				}else{
 					AddPopupObject(popupObject);
 				}
@@ -348,8 +348,10 @@ public class PopupManager : MonoBehaviour {
 	{
 		for(int i=0;i<ToastPopupList.Count;i++)
 		{
-			Destroy(ToastPopupList[i].gameObject);
+			if(ToastPopupList[i] != null)
+				Destroy(ToastPopupList[i].gameObject);
 		}
+		ToastPopupList.Clear();
 	}
 	
 	public void CreateMissionRewardToast(DefineStruct.SpecialMissionInfo SMI){

@@ -87,6 +87,13 @@ public class PopupTests
 			Assert.DoesNotContain("first", screen);
 			Assert.Contains("TextLabel: second", screen);
 			Assert.Equal(1, PopupManager.instance.PopupOpenCount());
+
+			// A typed popup with PrevDelete replaces the open one the same way.
+			PopupManager.instance.CreatePopup(DefineEnum.PopupType.CouponPopup, DefineEnum.PopupAddType.PrevDelete);
+			game.Do("wait 0.5");
+			Assert.Null(GameObject.Find("TextPopup(Clone)"));
+			Popup("CouponPopup");
+			Assert.Equal(1, PopupManager.instance.PopupOpenCount());
 		}
 	}
 
@@ -205,6 +212,10 @@ public class PopupTests
 			Assert.Contains("+50", game.Do("screen"));
 			dm.AddSpecialMissionValue(mission.eMissionType, mission.nMissionCompleteValue);
 			Assert.Contains("+100", game.Do("screen"));
+			// The +100 toast deleted the +50 one: only the new toast is left in the toast list.
+			System.Collections.Generic.List<GameObject> toasts = (System.Collections.Generic.List<GameObject>)typeof(PopupManager)
+				.GetField("ToastPopupList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(PopupManager.instance);
+			Assert.Single(toasts);
 
 			long gold = dm.m_nGold;
 			game.Do("call GameMain.ClickMissionPopup");
