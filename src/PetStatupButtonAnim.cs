@@ -76,7 +76,7 @@ public class PetStatupButtonAnim : MonoBehaviour {
 		
 		while (ButtonProcessFlag == true) 
 		{
-			m_fAnimationTime += Time.fixedDeltaTime;
+			m_fAnimationTime += Time.unscaledDeltaTime;
 			
 			switch (eState) 
 			{
@@ -174,8 +174,10 @@ public class PetStatupButtonAnim : MonoBehaviour {
 			m_fAnimationTime = 0.0f;
 			
 			ButtonProcessFlag = true;
-			StartCoroutine (ButtonProcess());
-			Count++;
+			if (Count == 0) {
+				StartCoroutine (ButtonProcess());
+				Count++;
+			}
 			eState = eButtonState.Press;
 
 			if(isPressed)
@@ -199,11 +201,11 @@ public class PetStatupButtonAnim : MonoBehaviour {
 		float time = 0;
 		while (PressUpgradeFlag) {
 
-			PressTime += Time.fixedDeltaTime;
+			PressTime += Time.unscaledDeltaTime;
 			
 			if (PressTime >= 0.5f) 
 			{
-				time += Time.fixedDeltaTime;
+				time += Time.unscaledDeltaTime;
 
 				if(time >= 0.1f)
 				{

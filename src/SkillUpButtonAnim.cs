@@ -80,7 +80,7 @@ public class SkillUpButtonAnim : MonoBehaviour {
 		
 		while (ButtonProcessFlag == true) 
 		{
-			m_fAnimationTime += Time.fixedDeltaTime;
+			m_fAnimationTime += Time.unscaledDeltaTime;
 			
 			switch (eState) 
 			{
@@ -179,8 +179,10 @@ public class SkillUpButtonAnim : MonoBehaviour {
 			m_fAnimationTime = 0.0f;
 
 			ButtonProcessFlag = true;
-			StartCoroutine (ButtonProcess());
-			Count++;
+			if (Count == 0) {
+				StartCoroutine (ButtonProcess());
+				Count++;
+			}
 			eState = eButtonState.Press;
 
 			if(isPressed)

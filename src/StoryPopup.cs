@@ -113,11 +113,10 @@ public class StoryPopup : PopupBase {
 		
 		float StartY = StoryPanel.baseClipRegion.y;
 		
-		// Initial delay: waits until the summed fixed step passes 1 before the first image
-		// appears.
+		// Initial delay: waits one second of unscaled frame time before the first image appears.
 		while(true)
 		{
-			changeTime += Time.fixedDeltaTime;
+			changeTime += Time.unscaledDeltaTime;
 			if(changeTime > 1f)
 			{
 				break;
@@ -139,7 +138,7 @@ public class StoryPopup : PopupBase {
 		
 		while(true)
 		{		
-			changeTime += Time.fixedDeltaTime;
+			changeTime += Time.unscaledDeltaTime;
 			
 			if(changeTime > 2f)
 			{
@@ -185,7 +184,7 @@ public class StoryPopup : PopupBase {
 			}
 			else
 			{
-				// The slide takes the first 0.3 of each 2-unit step and then holds; for example
+				// The slide takes the first 0.3 s of each 2 s step and then holds; for example
 				// StartY 1280, nPositionY 640 and changeTime 0.15 give Percent 0.5 and a centre y
 				// of 960.
 				float Percent = changeTime/0.3f;

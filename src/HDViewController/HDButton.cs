@@ -63,7 +63,7 @@ namespace HDViewController
 
             while (ButtonProcessFlag == true)
             {
-                m_fAnimationTime += Time.fixedDeltaTime;
+                m_fAnimationTime += Time.unscaledDeltaTime;
 
                 switch (eState)
                 {
@@ -168,8 +168,11 @@ namespace HDViewController
                 m_fAnimationTime = 0.0f;
 
                 ButtonProcessFlag = true;
-                StartCoroutine(ButtonProcess());
-                Count++;
+                if (Count == 0)
+                {
+                    StartCoroutine(ButtonProcess());
+                    Count++;
+                }
                 eState = eButtonState.Press;
             }
             else if (isPressed == false)
