@@ -54,7 +54,7 @@ public class AttackButtonScript : MonoBehaviour
 		{
 			DataManager.instance.m_bAttackButtonFlag = flag;
 			
-			if(DataManager.instance.m_eGameTouchState == DefineEnum.GameTouchState.Attack && DataManager.instance.m_bHealButtonFlag == true)
+			if(DataManager.instance.m_bHealButtonFlag == true)
 			{
 				DataManager.instance.m_eGameTouchState = DefineEnum.GameTouchState.Heal;
 			}

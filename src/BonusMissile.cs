@@ -72,7 +72,7 @@ public class BonusMissile : MonoBehaviour
 		
 		if(ArrivalObject != null)
 		{
-			ArrivalLocation = Util.instance.UnityToUserPosition(new Vector3(ArrivalObject.Monstertransform.localPosition.x, ArrivalObject.Monstertransform.localPosition.y, 0f));
+			ArrivalLocation = new Vector3(ArrivalObject.Monstertransform.localPosition.x, ArrivalObject.Monstertransform.localPosition.y, 0f);
 		}
 		else
 		{
@@ -82,7 +82,7 @@ public class BonusMissile : MonoBehaviour
 			}
 			yield break;
 		}
-		Vector3 Gap = ArrivalLocation - StartLocation;
+		Vector3 Gap = Util.instance.UnityToUserPosition(ArrivalLocation) - StartLocation;
 
 		// 각이 차이가 있으면
 		if(degreeFlag)
@@ -191,7 +191,7 @@ public class BonusMissile : MonoBehaviour
 		
 		if(ArrivalObject != null)
 		{
-			ArrivalLocation = Util.instance.UnityToUserPosition(new Vector3(ArrivalObject.Monstertransform.localPosition.x, ArrivalObject.Monstertransform.localPosition.y + 0.08f, 0f));
+			ArrivalLocation = new Vector3(ArrivalObject.Monstertransform.localPosition.x, ArrivalObject.Monstertransform.localPosition.y, 0f);
 		}
 		else
 		{
@@ -201,7 +201,7 @@ public class BonusMissile : MonoBehaviour
 			}
 			yield break;
 		}
-		Vector3 Gap = ArrivalLocation - StartLocation;
+		Vector3 Gap = Util.instance.UnityToUserPosition(new Vector3(ArrivalLocation.x, ArrivalLocation.y + 0.08f, 0f)) - StartLocation;
 
 		float TimePercent = Gap.x / 700;
 		if(Gap.x < 0)	TimePercent = 0.1f;

@@ -269,7 +269,7 @@ public class CoinObject : MonoBehaviour
 			accelRate.y = Util.instance.getAccelRate (Mathf.Abs (Gap.y), 1);
 			acc.y = Gap.y > 0 ? acc.y : acc.y * -1;
 			
-			if (AchievementFlag)
+			if (AchievementFlag || m_bMagicStoneFlag)
 			{
 				this.transform.localPosition = Util.instance.UserToNguiPosition (new Vector3 (StartLocation.x + acc.x, StartLocation.y + acc.y, StartLocation.z));
 			}

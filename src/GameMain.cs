@@ -1188,7 +1188,6 @@ public class GameMain : MonoBehaviour {
 
 				case 1:
 					{
-						WaveLimitLockObject[i].SetActive(false);
 						if( DataManager.instance.m_eCountryCode == HDCountryCode.KR )
 						{
 							if ( !WaveLimitLockObject[i].activeSelf && !FirstFlag )
@@ -1197,6 +1196,10 @@ public class GameMain : MonoBehaviour {
 								SoundManager.instance.SoundPlay(eSound.Sound_LevelUp);
 							}
 							WaveLimitLockObject[i].SetActive(true);
+						}
+						else
+						{
+							WaveLimitLockObject[i].SetActive(false);
 						}
 					}
 					break;
@@ -1332,6 +1335,7 @@ public class GameMain : MonoBehaviour {
 			{
 				break;
 			}
+			yield return null;
 		}
 
 		percent = 0;
@@ -2015,11 +2019,11 @@ public class GameMain : MonoBehaviour {
 
 			if ( DM.m_vHeroSkillData[(int)DefineEnum.SkillType.Boost].bSkillUseFlag )
 			{
-				AutoBonusMissileTime += Time.deltaTime * DM.GameSpeed * 1.5f;
+				AutoBonusMissileTime += TmpPlusTime * 1.5f;
 			}
 			else
 			{
-				AutoBonusMissileTime += Time.deltaTime * DM.GameSpeed;
+				AutoBonusMissileTime += TmpPlusTime;
 			}
 			
 			if ( AutoBonusMissileTime > CommonHeader.GetInstance().AIAutoBonusMissileTime && DataManager.instance.MonsterManager.Count > 0 && DataManager.instance.m_eGameState == GameState.PLAY

@@ -19,7 +19,7 @@ public class HealButtonScript : MonoBehaviour
 		{
 			DataManager.instance.m_bHealButtonFlag = flag;
 			
-			if (DataManager.instance.m_eGameTouchState == DefineEnum.GameTouchState.Heal && DataManager.instance.m_bAttackButtonFlag == true)
+			if (DataManager.instance.m_bAttackButtonFlag == true)
 			{
 				DataManager.instance.m_eGameTouchState = DefineEnum.GameTouchState.Attack;
 			}

@@ -60,7 +60,7 @@ public class HeroMissile : MonoBehaviour
 		Vector3 ArrivalLocation = Vector3.zero;
 
 		if (ArrivalObject != null)
-			ArrivalLocation = Util.instance.UnityToUserPosition (new Vector3 (ArrivalObject.Monstertransform.localPosition.x, ArrivalObject.Monstertransform.localPosition.y + 0.08f, 0));
+			ArrivalLocation = new Vector3 (ArrivalObject.Monstertransform.localPosition.x, ArrivalObject.Monstertransform.localPosition.y, 0);
 		else
 		{
 			if (gameObject != null)
@@ -69,7 +69,7 @@ public class HeroMissile : MonoBehaviour
 			}
 			yield break;
 		}
-		Vector3 Gap = ArrivalLocation - StartLocation;
+		Vector3 Gap = Util.instance.UnityToUserPosition (new Vector3 (ArrivalLocation.x, ArrivalLocation.y + 0.08f, 0)) - StartLocation;
 
 
 		float TimePercent = (float)(Gap.x / 700);

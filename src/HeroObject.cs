@@ -228,7 +228,7 @@ public class HeroObject : MonoBehaviour
         {
             switch (AnimationObject.AnimationName)
             {
-                case "run":
+                case "running":
                     AnimationObject.timeScale = 1.5f;
                     break;
                 case "attack1":
@@ -427,6 +427,10 @@ public class HeroObject : MonoBehaviour
         {
             StunTime += Time.deltaTime * DM.GameSpeed; 
             yield return null;
+        }
+        if (Stat.CharacterState == CharacterState.DIE || Stat.CharacterState == CharacterState.DYING)
+        {
+            yield break;
         }
         if (DataManager.instance.GetAttackPossibleMonster())
         {

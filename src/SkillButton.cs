@@ -118,9 +118,8 @@ public class SkillButton : MonoBehaviour {
 
 		ResetFlag = false;
 
-		// The achievement count and tip reset run before the per-skill checks, so they also happen
-		// when a skill then returns for lack of uses.
-		DataManager.instance.UpAddAchievementCount(DefineEnum.AchievementConditionType.SkillUse);
+		// The tip reset runs before the per-skill checks, so it also happens when a skill then
+		// returns for lack of uses.
 		DataManager.instance.FairyTipTimeReset(DefineEnum.FairyTipType.SkillUse);
 
 		switch((DefineEnum.SkillType)m_nSkillIndex)
@@ -216,6 +215,7 @@ public class SkillButton : MonoBehaviour {
 		}
 
 		// Runs only for a skill that fired, because every failed check above returns first.
+		DataManager.instance.UpAddAchievementCount(DefineEnum.AchievementConditionType.SkillUse);
 		SkillCountRefresh();
 
 		if(DataManager.instance.m_bHideFlag)

@@ -6,6 +6,7 @@
  */
 using System;
 using System.Linq;
+using System.Reflection;
 using DefineEnum;
 using DefineStruct;
 using UnityEngine;
@@ -40,6 +41,12 @@ public class PlayTests : IDisposable
 			monster.DamageMonster(HeroAttackMethodType.All, 1e9f);
 	}
 
+	// A finger goes down on (true) or up from (false) a touch button, as NGUI's OnPress tells it.
+	void Touch<T>(bool down) where T : Component
+	{
+		typeof(T).GetMethod("OnPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(UnityEngine.Object.FindObjectOfType<T>(), new object[] { down });
+	}
+
 	// The hero falls as under a monster's last blow; the revive offer opens.
 	void HeroFalls()
 	{
@@ -71,6 +78,12 @@ public class PlayTests : IDisposable
 	{
 		DM.m_vHeroSkillData[(int)SkillType.Mine].bSkillUnlockStateFlag = true;
 		DM.m_vDroneInfoList[MiniDroneType.Drone0].bDroneUnlockFlag = true;
+		// The first drone starts to bob 0.2 s after the wave is set up; till then it stays where
+		// the setup puts it, as a second setup does once it bobs already.
+		GM.WaveInit();
+		Vector3 placed = GM.MiniDroneObjects[0].transform.localPosition;
+		GM.WaveInit();
+		Assert.Equal(placed, GM.MiniDroneObjects[0].transform.localPosition);
 		StartWave(10);
 		Assert.Equal(3, DM.MonsterManager.Count);
 		float x = DM.MonsterManager[0].Monstertransform.localPosition.x;
@@ -85,6 +98,20 @@ public class PlayTests : IDisposable
 		Assert.True(GM.MiniDroneObjects[0].activeSelf);
 		Assert.True(DM.mMiniDroneAttackPossibleCount >= 1);
 		Assert.True(DM.MonsterManager.Any(m => m.Stat.HP < m.Stat.HPMax) || DM.m_nWaveinDieMonsterCount > 0);
+
+		// The helicopter's and a drone's straight missile, both at a monster already down, end
+		// where it stood.
+		MonsterObject down = DM.MonsterManager.Last();
+		Vector3 at = down.Monstertransform.localPosition;
+		down.Stat.HP = 0;
+		BonusMissile[] missiles = { DM.GetNowBonusMissile(), DM.GetNowMiniDroneMissile() };
+		foreach (BonusMissile missile in missiles)
+			missile.transform.localPosition = GM.AttackerFairy.transform.localPosition;
+		missiles[0].ShootMissile(down, false);
+		missiles[1].ShootDirectMissile(down, false, 3, false);
+		game.Do("wait 1");
+		foreach (BonusMissile missile in missiles)
+			Assert.True(Math.Abs(missile.transform.localPosition.x - at.x) < 0.2f && Math.Abs(missile.transform.localPosition.y - at.y) < 0.2f);
 	}
 
 	[Fact]
@@ -113,6 +140,17 @@ public class PlayTests : IDisposable
 		game.Do("wait 0.3");
 		game.Do("press HealButtonScript");
 		Assert.Equal(Hero.Stat.HPMax, Hero.Stat.HP);
+
+		// One side tapped while the other is held: the held side goes on when the tap ends.
+		Touch<AttackButtonScript>(true);
+		Touch<HealButtonScript>(true);
+		Touch<HealButtonScript>(false);
+		Assert.Equal(GameTouchState.Attack, DM.m_eGameTouchState);
+		Touch<AttackButtonScript>(false);
+		Touch<HealButtonScript>(true);
+		Touch<AttackButtonScript>(true);
+		Touch<AttackButtonScript>(false);
+		Assert.Equal(GameTouchState.Heal, DM.m_eGameTouchState);
 	}
 
 	[Fact]
@@ -134,6 +172,8 @@ public class PlayTests : IDisposable
 	public void LosingAWaveShowsTheLoseCeremonyThenAPackageOffer()
 	{
 		StartWave(50);
+		// A stun that ends after the fall does not raise the hero again.
+		Hero.SetHeroStun();
 		HeroFalls();
 		game.Do("call ContinuePopup.OkClick");
 		game.Do("wait 3");
@@ -567,10 +607,13 @@ public class PlayTests : IDisposable
 		Assert.Equal((int)DM.GetSkillAbility(SkillType.AreaOfEffectAttackCountUp) + 1, DM.HandGrenadeCount);
 
 		SkillButton headShot = GM.SkillButtonObject[(int)SkillType.SuperAttack];
+		int uses = DM.m_nSkillUseCount;
 		headShot.UseSkill();
 		DM.m_vHeroSkillData[(int)SkillType.SuperAttack].bSkillUseFlag = false;
 		headShot.UseSkill();
 		Assert.Equal(0, DM.HeadShotCount);
+		// Only the tap that used the skill counts toward the skill-use achievement.
+		Assert.Equal(uses + 1, DM.m_nSkillUseCount);
 		Assert.False(DM.m_vHeroSkillData[(int)SkillType.SuperAttack].bSkillUseFlag);
 
 		game.Do("call GameMain.ReTryButtonProcess");
