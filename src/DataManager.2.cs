@@ -307,6 +307,7 @@ public partial class DataManager : MonoBehaviour
         vBonusMissileStorage.Clear();
         vMiniDroneMissileStorage.Clear();
         vHeroMissileStorage.Clear();
+        vHeroMineStorage.Clear();
 
         // Fills the bonus missile pool with 30 inactive objects parented under the character
         // parent. GetNowBonusMissile cycles through them by index.

@@ -155,6 +155,8 @@ public class SaveTests
 
 			Assert.Equal(DefineEnum.HDCountryCode.KR, DataManager.instance.m_eCountryCode);
 			Assert.NotEqual(english, DataManager.instance.GM.BuffButtonLabel[0].text);
+			// 다시 읽은 씬의 지뢰 풀: 옛 씬과 함께 파괴된 지뢰가 아니라 새 지뢰를 준다.
+			Assert.True(DataManager.instance.GetMineObject() != null);
 			Restart(game, TimeSpan.Zero);
 			Assert.Equal(DefineEnum.HDCountryCode.KR, DataManager.instance.m_eCountryCode);
 		}
