@@ -78,9 +78,12 @@ public partial class DataManager : MonoBehaviour
         int UpgradeCost = 0;
         while (isSkillUpgradePossible())
         {
+            // Each round picks again among the gold skills (0 to 3) below their top level, as
+            // isSkillUpgradePossible counts them.
+            UpgradeCost = 0;
             for (int i = 0; i < m_vHeroSkillData.Count; i++)
             {
-                if (m_vHeroSkillData[i].bSkillUnlockStateFlag)
+                if (m_vHeroSkillData[i].bSkillUnlockStateFlag && i < 4 && m_vHeroSkillData[i].nSkillLevel + 1 < SkillUpgradeMax[i])
                 {
                     if (m_vHeroSkillData[i].nSkillUpCost <= m_nGold)
                     {
@@ -98,6 +101,11 @@ public partial class DataManager : MonoBehaviour
                 UseGold(m_vHeroSkillData[UpgradeIndex].nSkillUpCost);
                 SkillUpgrade(m_vHeroSkillData[UpgradeIndex].nIndex, m_vHeroSkillData[UpgradeIndex].nSkillLevel + 1);
                 ListManager.GetInstance().UpgradeAllCell(DefineEnum.ListViewType.SkillUnlockCheck);
+            }
+            else
+            {
+                // Only a magic stone skill is affordable: gold buys nothing more.
+                break;
             }
         }
     }

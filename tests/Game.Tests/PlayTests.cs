@@ -362,6 +362,17 @@ public class PlayTests : IDisposable
 	[Fact]
 	public void AiPlayTurnsOnAutoNextAndAutoSkillAndUpgradesStats()
 	{
+		// AI 의 스킬 강화: 매번 지금 살 수 있는 가장 싼 골드 스킬을 고르고, 흑요석 스킬은 사지 않는다.
+		DM.m_nLastPlayWave = 15;
+		DM.SetSkillInitialize();
+		DM.BuySkillType(SkillType.Mine);
+		DM.m_nGold = 1200;
+		DM.SkillAutoUpgrade();
+		Assert.Equal(1, DM.m_vHeroSkillData[(int)SkillType.SuperAttack].nSkillLevel);
+		Assert.Equal(1, DM.m_vHeroSkillData[(int)SkillType.AttackSpeedUp].nSkillLevel);
+		Assert.Equal(0, DM.m_vHeroSkillData[(int)SkillType.Mine].nSkillLevel);
+		Assert.Equal(200, DM.m_nGold);
+
 		DM.m_nGold = 1000000;
 		DM.m_nMonsterKillCount = 50;
 		long accGold = DM.m_nAccGold;
