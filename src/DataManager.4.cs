@@ -136,14 +136,14 @@ public partial class DataManager : MonoBehaviour
 	/// Counts how many successive upgrades a gold budget covers, passing the running count as the
 	/// cost argument. Example: budget 100 with costs 30, 40, 50 for arguments 0, 1, 2 leaves 70
 	/// after the first step, and 70-40 is not negative, so the loop goes on. The second step leaves
-	/// 30, and 30-50 is below zero, so the method returns 2. A budget of zero or less returns 0.
+	/// 30, and 30-50 is below zero, so the method returns 2. A budget below the first cost returns 0.
 	/// </summary>
 	public int GetHowManyStatUpgradeToGold(DefineEnum.HeroStatType type, int gold)
 	{
 		int usgold = gold;
 		int rtncnt = 0;
 
-		while(usgold > 0)
+		while(usgold >= GetHeroStatToUpgradeCostData(type, rtncnt))
 		{
 			usgold -= GetHeroStatToUpgradeCostData(type, rtncnt);
 			rtncnt++;
@@ -157,10 +157,10 @@ public partial class DataManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sums the prices of the next `level` upgrades, passing the cost lookup absolute indices that
-	/// start at the current level minus one. Example: attack level 5 and level 3 add the lookups at
-	/// 4, 5 and 6. A level of zero or less returns 0, and a type outside the switch sums from index
-	/// 0.
+	/// Sums the prices of the next `level` upgrades. The cost lookup adds the current level itself,
+	/// so it is passed the offsets 0 to level - 1 from there. Example: attack level 5 and level 3 add
+	/// the lookups at 0, 1 and 2, the prices of the upgrades from levels 5, 6 and 7. A level of zero
+	/// or less returns 0.
 	/// </summary>
 	public int GetHowManyGoldStatUpgrade(DefineEnum.HeroStatType type, int level)
 	{
@@ -193,7 +193,7 @@ public partial class DataManager : MonoBehaviour
 
 		for(; index < indexend; index++)
 		{
-			returncount += GetHeroStatToUpgradeCostData(type, index);
+			returncount += GetHeroStatToUpgradeCostData(type, index - (indexend - level));
 		}
 
 		return returncount;

@@ -412,6 +412,10 @@ public class GrowthTests
 				Assert.True(dm.GetHeroStatToUpgradeCostData(type, 0) > cost, type.ToString());
 				Assert.Equal(0, dm.m_nGold);
 			}
+			// 레벨 2 에서 다음 두 단계의 값, 그리고 첫 단계에 모자란 골드로는 0 단계.
+			int next = dm.GetHeroStatToUpgradeCostData(HeroStatType.Att, 0);
+			Assert.Equal(next + dm.GetHeroStatToUpgradeCostData(HeroStatType.Att, 1), dm.GetHowManyGoldStatUpgrade(HeroStatType.Att, 2));
+			Assert.Equal(0, dm.GetHowManyStatUpgradeToGold(HeroStatType.Att, next - 1));
 
 			dm.BuyMiniDrone((MiniDroneType)0);
 			int droneCost = dm.GetMiniDroneLevelUpCost((MiniDroneType)0, 0);
