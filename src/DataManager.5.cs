@@ -965,7 +965,7 @@ public partial class DataManager : MonoBehaviour
                 {
                     case DefineEnum.FairyAbilityType.AddHeal10Percent:
                         {
-                            float fTemp = GetFairyLevelAbility(DefineEnum.FairyType.Attaker, vHealerFairyInfo[i].nFairyIndex);
+                            float fTemp = GetFairyLevelAbility(DefineEnum.FairyType.Attaker, vAttackerFairyInfo[i].nFairyIndex);
 
                             addFairyAttacker(eType, fTemp);
                             break;
