@@ -204,7 +204,8 @@ public partial class DataManager : MonoBehaviour
                 AchievementTitleIndex = i + 1;
             }
         }
-        return vAchievementTitleInfo[AchievementTitleIndex];
+        // Past the last title's need there is no next title: the last one stays.
+        return vAchievementTitleInfo[Mathf.Min(AchievementTitleIndex, vAchievementTitleInfo.Count - 1)];
     }
     public bool GetAttackPossibleMonster()
     {

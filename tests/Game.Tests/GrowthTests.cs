@@ -351,6 +351,9 @@ public class GrowthTests
 			Assert.Equal(orders - 1, dm.m_nAchievementCompleteCount);
 			game.Do("wait 0.1");
 			Assert.True(Cell(trainee).CompleteObject.activeSelf && !Cell(trainee).RewardButton.activeSelf);
+			// 칭호: 마지막 칭호가 요구하는 완료 수에 이르면 마지막 칭호에 머문다.
+			dm.m_nAchievementCompleteCount = dm.vAchievementTitleInfo.Last().nNeedAchievementCount;
+			Assert.Same(dm.vAchievementTitleInfo.Last(), dm.GetAchievementTitle());
 		}
 	}
 
