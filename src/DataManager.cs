@@ -563,8 +563,9 @@ public partial class DataManager : MonoBehaviour
             for (; lvdivid - vdivid != 0; lvdivid--)
             {
                 // The count at the start of the block, so nIndex carries on from the last existing
-                // row.
+                // row, and each block grows from the row before it.
                 int v10 = vMonsterStat.Count;
+                lastIndex = v10;
                 for (int i = 0; i < 170; ++i)
                 {
                     DefineStruct.MonsterStat element = new DefineStruct.MonsterStat();
