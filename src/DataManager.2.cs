@@ -584,6 +584,8 @@ public partial class DataManager : MonoBehaviour
                 sColor = new Color(255.0f, 255.0f, 255.0f);
                 break;
         }
+        // The cases give components from 0 to 255; a Color takes them from 0 to 1.
+        sColor = new Color(sColor.r / 255.0f, sColor.g / 255.0f, sColor.b / 255.0f);
 
         // The sprite path ends in CheckIndex, so only sprites 1 to 10 are ever requested. The same
         // number is passed to the effect manager.
@@ -1173,14 +1175,14 @@ public partial class DataManager : MonoBehaviour
         }
 
         // Writes the new value only while the stored count is below its maximum. The completion
-        // button and popup fire only when the value equals the maximum exactly. Example: stored
-        // 90, max 100 and value 150 store 150 with no popup, and later calls stop updating because
-        // 150 is not below 100.
+        // button and popup fire when the value reaches the maximum or passes it in one step.
+        // Example: stored 90, max 100 and value 150 store 150 with the popup, and later calls stop
+        // updating because 150 is not below 100.
         if( m_vAchievementData[cType].nRewardConditionCount < m_vAchievementData[cType].nRewardConditionCountMax )
         {
             m_vAchievementData[cType].nRewardConditionCount = nValue;
 
-            if (m_vAchievementData[cType].nRewardConditionCount == m_vAchievementData[cType].nRewardConditionCountMax)
+            if (m_vAchievementData[cType].nRewardConditionCount >= m_vAchievementData[cType].nRewardConditionCountMax)
             {
                 //미션버튼에만 팝업 활성화 표시
                 SetNewButtonActive(DefineEnum.GameNewButtonUIType.MISSION, true);

@@ -1074,8 +1074,8 @@ public partial class DataManager : MonoBehaviour
 
 	/// <summary>
 	/// Counts a buff down once per frame, and only while the state is PLAY, so pauses and loading
-	/// freeze the timer. The label shows hours, minutes and seconds when the hours component is
-	/// non-zero, with hours capped at 99; otherwise it shows minutes and seconds. Example: 5400
+	/// freeze the timer. The label shows hours, minutes and seconds when at least an hour is left,
+	/// with hours capped at 99; otherwise it shows minutes and seconds. Example: 5400
 	/// seconds shows 1 hour 30 minutes, and 400000 seconds shows 99 hours.
 	/// </summary>
 	private IEnumerator BuffItemActive(int index)
@@ -1091,7 +1091,7 @@ public partial class DataManager : MonoBehaviour
 			// A missing label ends the coroutine at once, without the reset steps after the loop.
 			if(GM.BuffButtonTimeLabel[index] == null)
 				yield break;
-			if(time.Hours != 0)
+			if(time.TotalHours >= 1)
 			{
 				GM.BuffButtonTimeLabel[index].text = string.Format(CommonHeader.GetInstance().HourTimeFormat, time.TotalHours >= 99 ? 99 : (int)time.TotalHours, time.Minutes, time.Seconds);
 			}

@@ -653,7 +653,7 @@ public partial class DataManager : MonoBehaviour
 		if (this.GetSkillOpenFlag(DefineEnum.SkillType.DoubleAttack))
 		{
 			int num = UnityEngine.Random.Range(0, 100);
-			if (num <= (int)this.GetSkillAbility(DefineEnum.SkillType.DoubleAttack))
+			if (num < (int)this.GetSkillAbility(DefineEnum.SkillType.DoubleAttack))
 			{
 				HeroMissile nowHeroMissile = this.GetNowHeroMissile();
 				nowHeroMissile.DoubleSetting(true);

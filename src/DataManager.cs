@@ -283,7 +283,7 @@ public partial class DataManager : MonoBehaviour
         nHeroDefLevel = new SecValueInt32(5.0f);
         m_nHeroDefLevel = 0;
         nHeroCriticalLevel = new SecValueInt32(5.0f);
-        m_nHeroDefLevel = 0;
+        m_nHeroCriticalLevel = 0;
         nHeroRecoveryLevel = new SecValueInt32(5.0f);
         m_nHeroRecoveryLevel = 0;
         nGold = new SecValueInt64(5.0f);
