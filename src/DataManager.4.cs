@@ -136,14 +136,14 @@ public partial class DataManager : MonoBehaviour
 	/// Counts how many successive upgrades a gold budget covers, passing the running count as the
 	/// cost argument. Example: budget 100 with costs 30, 40, 50 for arguments 0, 1, 2 leaves 70
 	/// after the first step, and 70-40 is not negative, so the loop goes on. The second step leaves
-	/// 30, and 30-50 is below zero, so the method returns 2. A budget of zero or less returns 0.
+	/// 30, and 30-50 is below zero, so the method returns 2. A budget below the first cost returns 0.
 	/// </summary>
 	public int GetHowManyStatUpgradeToGold(DefineEnum.HeroStatType type, int gold)
 	{
 		int usgold = gold;
 		int rtncnt = 0;
 
-		while(usgold > 0)
+		while(usgold >= GetHeroStatToUpgradeCostData(type, rtncnt))
 		{
 			usgold -= GetHeroStatToUpgradeCostData(type, rtncnt);
 			rtncnt++;
@@ -157,10 +157,10 @@ public partial class DataManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sums the prices of the next `level` upgrades, passing the cost lookup absolute indices that
-	/// start at the current level minus one. Example: attack level 5 and level 3 add the lookups at
-	/// 4, 5 and 6. A level of zero or less returns 0, and a type outside the switch sums from index
-	/// 0.
+	/// Sums the prices of the next `level` upgrades. The cost lookup adds the current level itself,
+	/// so it is passed the offsets 0 to level - 1 from there. Example: attack level 5 and level 3 add
+	/// the lookups at 0, 1 and 2, the prices of the upgrades from levels 5, 6 and 7. A level of zero
+	/// or less returns 0.
 	/// </summary>
 	public int GetHowManyGoldStatUpgrade(DefineEnum.HeroStatType type, int level)
 	{
@@ -193,7 +193,7 @@ public partial class DataManager : MonoBehaviour
 
 		for(; index < indexend; index++)
 		{
-			returncount += GetHeroStatToUpgradeCostData(type, index);
+			returncount += GetHeroStatToUpgradeCostData(type, index - (indexend - level));
 		}
 
 		return returncount;
@@ -1074,8 +1074,8 @@ public partial class DataManager : MonoBehaviour
 
 	/// <summary>
 	/// Counts a buff down once per frame, and only while the state is PLAY, so pauses and loading
-	/// freeze the timer. The label shows hours, minutes and seconds when the hours component is
-	/// non-zero, with hours capped at 99; otherwise it shows minutes and seconds. Example: 5400
+	/// freeze the timer. The label shows hours, minutes and seconds when at least an hour is left,
+	/// with hours capped at 99; otherwise it shows minutes and seconds. Example: 5400
 	/// seconds shows 1 hour 30 minutes, and 400000 seconds shows 99 hours.
 	/// </summary>
 	private IEnumerator BuffItemActive(int index)
@@ -1091,7 +1091,7 @@ public partial class DataManager : MonoBehaviour
 			// A missing label ends the coroutine at once, without the reset steps after the loop.
 			if(GM.BuffButtonTimeLabel[index] == null)
 				yield break;
-			if(time.Hours != 0)
+			if(time.TotalHours >= 1)
 			{
 				GM.BuffButtonTimeLabel[index].text = string.Format(CommonHeader.GetInstance().HourTimeFormat, time.TotalHours >= 99 ? 99 : (int)time.TotalHours, time.Minutes, time.Seconds);
 			}
