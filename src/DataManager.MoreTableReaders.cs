@@ -1,9 +1,9 @@
 /*
- * The table readers that LocalDataRead calls besides those of DataManager.7.cs: hero and monster
- * stats, waves, tips, upgrade costs, equipment, wave rewards, story cuts, achievements, store
- * products, packages and fairy levels. Same table layout as DataManager.7.cs: a 32-bit row count,
- * then rows of little-endian 32-bit integers and strings stored as a 16-bit byte count followed by
- * UTF-8 bytes; fractions are stored in thousandths.
+ * The table readers that LocalDataRead calls besides those of DataManager.TableReaders.cs: hero
+ * and monster stats, waves, tips, upgrade costs, equipment, wave rewards, story cuts, achievements,
+ * store products, packages and fairy levels. Same table layout as DataManager.TableReaders.cs: a
+ * 32-bit row count, then rows of little-endian 32-bit integers and strings stored as a 16-bit byte
+ * count followed by UTF-8 bytes; fractions are stored in thousandths.
  */
 using UnityEngine;
 using System.IO;
