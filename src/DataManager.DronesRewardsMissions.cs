@@ -252,28 +252,28 @@ public partial class DataManager : MonoBehaviour
 
 	public void Storyinitialize()
 	{
-		int num = Mathf.CeilToInt((float)this.m_nLastPlayWave / (float)CommonHeader.GetInstance().StoryGap);
-		int num2 = Mathf.CeilToInt((float)DataManager.instance.m_nLastPlayWave / 1000f) - 1;
-		for (int i = this.m_vStoryData.Count; i < num; i++)
+		int storyCount = Mathf.CeilToInt((float)this.m_nLastPlayWave / (float)CommonHeader.GetInstance().StoryGap);
+		int levelIndex = Mathf.CeilToInt((float)DataManager.instance.m_nLastPlayWave / 1000f) - 1;
+		for (int i = this.m_vStoryData.Count; i < storyCount; i++)
 		{
 			DefineStruct.StoryInfo storyInfo = new DefineStruct.StoryInfo();
-			DefineStruct.StoryInfo storyInfo2 = this.vStoryInfo[i % 100];
+			DefineStruct.StoryInfo tableInfo = this.vStoryInfo[i % 100];
 			storyInfo.nWantedIndex = new int[5];
-			for (int j = 0; j < storyInfo2.nWantedIndex.Length; j++)
+			for (int j = 0; j < tableInfo.nWantedIndex.Length; j++)
 			{
-				storyInfo.nWantedIndex[j] = storyInfo2.nWantedIndex[j];
+				storyInfo.nWantedIndex[j] = tableInfo.nWantedIndex[j];
 			}
-			storyInfo.strTitleText = storyInfo2.strTitleText;
-			storyInfo.strText = storyInfo2.strText;
-			storyInfo.strQuestText = storyInfo2.strQuestText;
-			storyInfo.bCompleteFlag = storyInfo2.bCompleteFlag;
-			storyInfo.bStoryScenePlayFlag = storyInfo2.bStoryScenePlayFlag;
-			storyInfo.nWorldIndex = storyInfo2.nWorldIndex;
-			storyInfo.nWantedMaxCount = storyInfo2.nWantedMaxCount * (num2 + 1);
-			storyInfo.nBonusGold = storyInfo2.nBonusGold;
-			storyInfo.nScenarioIndex = storyInfo2.nScenarioIndex;
-			storyInfo.strProgression = storyInfo2.strProgression;
-			storyInfo.nPortrait = storyInfo2.nPortrait;
+			storyInfo.strTitleText = tableInfo.strTitleText;
+			storyInfo.strText = tableInfo.strText;
+			storyInfo.strQuestText = tableInfo.strQuestText;
+			storyInfo.bCompleteFlag = tableInfo.bCompleteFlag;
+			storyInfo.bStoryScenePlayFlag = tableInfo.bStoryScenePlayFlag;
+			storyInfo.nWorldIndex = tableInfo.nWorldIndex;
+			storyInfo.nWantedMaxCount = tableInfo.nWantedMaxCount * (levelIndex + 1);
+			storyInfo.nBonusGold = tableInfo.nBonusGold;
+			storyInfo.nScenarioIndex = tableInfo.nScenarioIndex;
+			storyInfo.strProgression = tableInfo.strProgression;
+			storyInfo.nPortrait = tableInfo.nPortrait;
 			storyInfo.nIndex = i;
 			this.m_vStoryData.Add(storyInfo);
 		}
@@ -452,8 +452,8 @@ public partial class DataManager : MonoBehaviour
 	public bool GetPossibleRewardWave()
 	{
 		DefineStruct.StageInfo stageInfo = this.m_vStageInfoList[this.m_nNowWave - 1];
-		int num = stageInfo.nStageClearCount + 1;
-		return (num >= stageInfo.StageRewardCondition[0] && !stageInfo.StageRewardFlag[0]) || (num >= stageInfo.StageRewardCondition[1] && !stageInfo.StageRewardFlag[1]) || (num >= stageInfo.StageRewardCondition[2] && !stageInfo.StageRewardFlag[2]);
+		int clearCount = stageInfo.nStageClearCount + 1;
+		return (clearCount >= stageInfo.StageRewardCondition[0] && !stageInfo.StageRewardFlag[0]) || (clearCount >= stageInfo.StageRewardCondition[1] && !stageInfo.StageRewardFlag[1]) || (clearCount >= stageInfo.StageRewardCondition[2] && !stageInfo.StageRewardFlag[2]);
 	}
 
 	public bool GetPossibleRewardWaveFromIndex(int stageIndex)
@@ -502,11 +502,11 @@ public partial class DataManager : MonoBehaviour
 
 	public DefineStruct.MonsterStat GetNowWorldBossInfo()
 	{
-		int num = (this.m_nNowWave - 1) % 1000;
+		int waveInLevel = (this.m_nNowWave - 1) % 1000;
 		DefineStruct.MonsterStat result = default(DefineStruct.MonsterStat);
 		for (int i = 0; i < this.vWaveData.Count; i++)
 		{
-			if (this.vWaveData[i].nWave == num + 10 - num % 10)
+			if (this.vWaveData[i].nWave == waveInLevel + 10 - waveInLevel % 10)
 			{
 				DefineStruct.WaveData waveData = default(DefineStruct.WaveData);
 				waveData = this.vWaveData[i];
@@ -551,17 +551,17 @@ public partial class DataManager : MonoBehaviour
 
 	public int GetLastWaveTotalGold()
 	{
-		int num = 0;
+		int totalGold = 0;
 		for (int i = 0; i < this.vWaveData.Count; i++)
 		{
 			if (this.vWaveData[i].nWave - 1 == this.m_nLastPlayWave - 1)
 			{
 				DefineStruct.WaveData waveData = default(DefineStruct.WaveData);
 				waveData = this.vWaveData[i];
-				num += (int)((float)this.vMonsterStat[waveData.nMonsterIndex].nGoldMax);
+				totalGold += (int)((float)this.vMonsterStat[waveData.nMonsterIndex].nGoldMax);
 			}
 		}
-		return num;
+		return totalGold;
 	}
 
 	public void setAdLimitTime(int index)
@@ -613,11 +613,11 @@ public partial class DataManager : MonoBehaviour
 	public void CreateMiniDroneMissile(Vector3 StartPosition, int index, bool degreeflag)
 	{
 		BonusMissile nowMiniDroneMissile = this.GetNowMiniDroneMissile();
-		int num = (this.GetMiniDroneInfo((DefineEnum.MiniDroneType)index).nDroneLevel - 1) % 100;
-		int num2 = (this.GetMiniDroneInfo((DefineEnum.MiniDroneType)index).nDroneLevel - 1) / 100;
-		nowMiniDroneMissile.spriteRenderer.sprite = ResourceManager.GetInstance().GetMiniDroneMissileSprite(num);
+		int spriteIndex = (this.GetMiniDroneInfo((DefineEnum.MiniDroneType)index).nDroneLevel - 1) % 100;
+		int sizeIndex = (this.GetMiniDroneInfo((DefineEnum.MiniDroneType)index).nDroneLevel - 1) / 100;
+		nowMiniDroneMissile.spriteRenderer.sprite = ResourceManager.GetInstance().GetMiniDroneMissileSprite(spriteIndex);
 		nowMiniDroneMissile.transform.parent = this.GM.CharacterParent.transform;
-		nowMiniDroneMissile.transform.localScale = new Vector3(0.11f + (float)num2 * 0.02f, 0.11f + (float)num2 * 0.02f);
+		nowMiniDroneMissile.transform.localScale = new Vector3(0.11f + (float)sizeIndex * 0.02f, 0.11f + (float)sizeIndex * 0.02f);
 		nowMiniDroneMissile.transform.localPosition = new Vector3(StartPosition.x, StartPosition.y, -0.5f);
 		switch (index)
 		{
@@ -652,8 +652,8 @@ public partial class DataManager : MonoBehaviour
 	{
 		if (this.GetSkillOpenFlag(DefineEnum.SkillType.DoubleAttack))
 		{
-			int num = UnityEngine.Random.Range(0, 100);
-			if (num < (int)this.GetSkillAbility(DefineEnum.SkillType.DoubleAttack))
+			int roll = UnityEngine.Random.Range(0, 100);
+			if (roll < (int)this.GetSkillAbility(DefineEnum.SkillType.DoubleAttack))
 			{
 				HeroMissile nowHeroMissile = this.GetNowHeroMissile();
 				nowHeroMissile.DoubleSetting(true);
