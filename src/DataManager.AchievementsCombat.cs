@@ -772,7 +772,7 @@ public partial class DataManager : MonoBehaviour
             case DefineEnum.HeroStatType.Def:
                 return vHeroStat[0].nDef + (m_nHeroDefLevel - 1) * CH.HeroStatDefAcc;
             case DefineEnum.HeroStatType.CtPower:
-                return (long)(vHeroStat[0].nCtPower + (m_nHeroCriticalLevel - 1) * CH.HeroStatCriticalPowerAcc);
+                return vHeroStat[0].nCtPower + (m_nHeroCriticalLevel - 1) * CH.HeroStatCriticalPowerAcc;
             case DefineEnum.HeroStatType.Heal:
                 float AddHealValue = vHeroStat[0].nHeal + (m_nHeroRecoveryLevel - 1) * CH.HeroStatHealAcc;
                 int HealValueIdx = (int)( (float) instance.m_nHeroRecoveryLevel / (float) CH.FairyHealAccCount);

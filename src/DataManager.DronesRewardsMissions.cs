@@ -508,8 +508,7 @@ public partial class DataManager : MonoBehaviour
 		{
 			if (this.vWaveData[i].nWave == waveInLevel + 10 - waveInLevel % 10)
 			{
-				DefineStruct.WaveData waveData = default(DefineStruct.WaveData);
-				waveData = this.vWaveData[i];
+				DefineStruct.WaveData waveData = this.vWaveData[i];
 				if (waveData.eStrongType != DefineEnum.MonsterStrongType.Normal)
 				{
 					return this.vMonsterStat[waveData.nMonsterIndex];
@@ -556,8 +555,7 @@ public partial class DataManager : MonoBehaviour
 		{
 			if (this.vWaveData[i].nWave - 1 == this.m_nLastPlayWave - 1)
 			{
-				DefineStruct.WaveData waveData = default(DefineStruct.WaveData);
-				waveData = this.vWaveData[i];
+				DefineStruct.WaveData waveData = this.vWaveData[i];
 				totalGold += (int)((float)this.vMonsterStat[waveData.nMonsterIndex].nGoldMax);
 			}
 		}

@@ -579,16 +579,15 @@ public partial class DataManager : MonoBehaviour
 	{
 		for(int i = 0; i < m_vHeroSkillData.Count; i++)
 		{
-			DefineStruct.HeroSkillUpgradeInfo upgradeInfo = new DefineStruct.HeroSkillUpgradeInfo();
-			upgradeInfo = GetSkillUpgradeInfoToLevel(i, m_vHeroSkillData[i].nSkillLevel + 1);
+			DefineStruct.HeroSkillUpgradeInfo upgradeInfo = GetSkillUpgradeInfoToLevel(i, m_vHeroSkillData[i].nSkillLevel + 1);
 			switch((DefineEnum.SkillType)i)
 			{
 				case DefineEnum.SkillType.AreaOfEffectAttack:
 				case DefineEnum.SkillType.GoldUp:
-					m_vHeroSkillData[i].fSkillAbility = (float)upgradeInfo.nSkillAbility * 0.01f;
+					m_vHeroSkillData[i].fSkillAbility = upgradeInfo.nSkillAbility * 0.01f;
 					break;
 				default:
-					m_vHeroSkillData[i].fSkillAbility = (float)upgradeInfo.nSkillAbility;
+					m_vHeroSkillData[i].fSkillAbility = upgradeInfo.nSkillAbility;
 					break;
 			}
 			m_vHeroSkillData[i].nSkillUpCost = upgradeInfo.nSkillUpCost;
@@ -630,7 +629,7 @@ public partial class DataManager : MonoBehaviour
 			{
 				if(vHeroSkillUpgradeInfo[i].nSkillLevel == level)
 				{
-					return (DefineStruct.HeroSkillUpgradeInfo)vHeroSkillUpgradeInfo[i];
+					return vHeroSkillUpgradeInfo[i];
 				}
 			}
 		}
@@ -947,7 +946,7 @@ public partial class DataManager : MonoBehaviour
 		{
 			if(vWaveData[i].nWave == waveIndex)
 			{
-				waveData = (DefineStruct.WaveData)vWaveData[i];
+				waveData = vWaveData[i];
 			}
 		}
 
@@ -961,7 +960,7 @@ public partial class DataManager : MonoBehaviour
 	/// </summary>
 	public DefineStruct.WorldBossMonsterInfo GetBossMonsterStat()
 	{
-		return (DefineStruct.WorldBossMonsterInfo)vWorldBossMonsterInfo[BossStageIndex - 1];
+		return vWorldBossMonsterInfo[BossStageIndex - 1];
 	}
 
 	#endregion

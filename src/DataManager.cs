@@ -490,8 +490,7 @@ public partial class DataManager : MonoBehaviour
                     // equals m_nNowWave.
                     if (vWaveData[i].nWave - 1 == m_nNowWave - 1)
                     {
-                        DefineStruct.WaveData element = new DefineStruct.WaveData();
-                        element = vWaveData[i];
+                        DefineStruct.WaveData element = vWaveData[i];
                         vGameWaveData.Add(element);
 
                         m_nWaveInMaxGoldCount += vMonsterStat[element.nMonsterIndex].nGoldMax;
@@ -564,13 +563,12 @@ public partial class DataManager : MonoBehaviour
             {
                 // The count at the start of the block, so nIndex carries on from the last existing
                 // row, and each block grows from the row before it.
-                int v10 = vMonsterStat.Count;
-                lastIndex = v10;
+                lastIndex = vMonsterStat.Count;
                 for (int i = 0; i < 170; ++i)
                 {
                     DefineStruct.MonsterStat element = new DefineStruct.MonsterStat();
 
-                    element.nIndex = v10 + i;
+                    element.nIndex = lastIndex + i;
                     element.eType = vMonsterStat[i].eType;
                     // MonsterAttCalulate reads the current end of the list, and each new row is
                     // added before the next call, so every attack builds on the row just made.
@@ -622,15 +620,15 @@ public partial class DataManager : MonoBehaviour
         switch (index % 17)
         {
             case 0:
-                return (long)vMonsterStat[vMonsterStat.Count - 1].nAtt - (long)(vMonsterStat[vMonsterStat.Count - 2].nAtt * CH.MonsterAttackRepeatValue1);
+                return vMonsterStat[vMonsterStat.Count - 1].nAtt - (long)(vMonsterStat[vMonsterStat.Count - 2].nAtt * CH.MonsterAttackRepeatValue1);
             case 5:
             case 10:
-                return (long)vMonsterStat[vMonsterStat.Count - 1].nAtt + (long)(vMonsterStat[vMonsterStat.Count - 1].nAtt * CH.MonsterAttackRepeatValue6_11);
+                return vMonsterStat[vMonsterStat.Count - 1].nAtt + (long)(vMonsterStat[vMonsterStat.Count - 1].nAtt * CH.MonsterAttackRepeatValue6_11);
             case 15:
             case 16:
-                return (long)vMonsterStat[vMonsterStat.Count - 1].nAtt + (long)(vMonsterStat[vMonsterStat.Count - 1].nAtt * CH.MonsterAttackRepeatValue16_17);
+                return vMonsterStat[vMonsterStat.Count - 1].nAtt + (long)(vMonsterStat[vMonsterStat.Count - 1].nAtt * CH.MonsterAttackRepeatValue16_17);
             default:
-                return (long)vMonsterStat[vMonsterStat.Count - 1].nAtt + (long)(vMonsterStat[vMonsterStat.Count - 1].nAtt * CH.MonsterAttackRepeatValueOther);
+                return vMonsterStat[vMonsterStat.Count - 1].nAtt + (long)(vMonsterStat[vMonsterStat.Count - 1].nAtt * CH.MonsterAttackRepeatValueOther);
 
         }
 
