@@ -1190,7 +1190,7 @@ public partial class DataManager : MonoBehaviour
 	public void EquipmentAutoUpgrade()
 	{
 
-		for(int i = 0; i < 4 ; i++)
+		for(int i = 0; i < (int)DefineEnum.EquipmentType.MAX; i++)
 		{
 			int equipMaterialNeed = GetEquipToIndex(i).nMaterialNeedCount;
 			if(DataManager.instance.GetDroptItemCount(i) >= equipMaterialNeed)

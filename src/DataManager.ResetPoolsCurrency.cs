@@ -202,7 +202,7 @@ public partial class DataManager : MonoBehaviour
         // Puts all four equipment slots (EquipmentType values 0 to 3) back to item index 0.
         // GetEquipAbility, EquipmentInitialize and GetHighEquipmentLevel read these same four
         // keys.
-        for (int i = 0; i < 4; ++i )
+        for (int i = 0; i < (int)DefineEnum.EquipmentType.MAX; ++i )
         {
             m_vEquipStorage[ (DefineEnum.EquipmentType)i ] = 0;
         }
@@ -674,11 +674,11 @@ public partial class DataManager : MonoBehaviour
         {
             case DefineEnum.GameMode.Single:
 
-                // Boss mode skips this branch, so the skill multiplier of entry 8 in
+                // Boss mode skips this branch, so the multiplier of the GoldUp entry in
                 // m_vHeroSkillData applies only in single mode.
                 if (GetSkillOpenFlag(DefineEnum.SkillType.GoldUp))
                 {
-                    gold = gold + (int)(gold * m_vHeroSkillData[8].fSkillAbility);
+                    gold = gold + (int)(gold * m_vHeroSkillData[(int)DefineEnum.SkillType.GoldUp].fSkillAbility);
                 }
 
                 break;
@@ -1021,7 +1021,7 @@ public partial class DataManager : MonoBehaviour
     // 지금 장착하고 있는 장비 상태일때
     public void EquipmentInitialize()
     {
-        for( int i = 0; i < 4; ++i )
+        for( int i = 0; i < (int)DefineEnum.EquipmentType.MAX; ++i )
         {
             EquipmentManager.GetInstance().EquipmentChangeEx((DefineEnum.EquipmentType)i, GetEquipDataSpriteName((DefineEnum.EquipmentType)i, m_vEquipStorage[(DefineEnum.EquipmentType)i]), m_vEquipStorage[(DefineEnum.EquipmentType)i] + 1);
         }
@@ -1065,7 +1065,7 @@ public partial class DataManager : MonoBehaviour
     {
         int Index = 0;
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)DefineEnum.EquipmentType.MAX; ++i)
         {
             if (Index < m_vEquipStorage[(DefineEnum.EquipmentType)i])
             {

@@ -117,7 +117,7 @@ public partial class DataManager : MonoBehaviour
 
         // One storage entry per equipment type 0 to 3, each starting at 0. The dictionary was
         // created fresh above, so Add meets no duplicate key.
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)DefineEnum.EquipmentType.MAX; ++i)
         {
             m_vEquipStorage.Add((DefineEnum.EquipmentType)i, 0);
         }
@@ -357,12 +357,12 @@ public partial class DataManager : MonoBehaviour
 
         // Four attacker fairy slots and four heal fairy slots, each given a new holder set to 0;
         // both arrays must already hold at least four elements.
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)DefineEnum.FairyAbilityType.MAX; ++i)
         {
             fFairyAttacker[i] = new SecValueFloat(); fFairyAttacker[i].Value = 0.0f;
         }
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)DefineEnum.FairyAbilityType.MAX; ++i)
         {
             fFairyHeal[i] = new SecValueFloat(); fFairyHeal[i].Value = 0.0f;
         }
