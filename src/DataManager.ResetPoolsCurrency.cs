@@ -664,7 +664,7 @@ public partial class DataManager : MonoBehaviour
 
     /// <summary>
     /// Applies bonuses in order: the GoldUp skill (single mode only), then the story bonus, then
-    /// doubling if store buff 1 is active. Each multiplication truncates to int. Example: 100 gold,
+    /// doubling if the Gold store buff is active. Each multiplication truncates to int. Example: 100 gold,
     /// skill ability 0.5 and story bonus 0.2 give 150, then 180, then 360 with the buff. The result
     /// is added to both the balance and the accumulated total.
     /// </summary>
@@ -688,12 +688,12 @@ public partial class DataManager : MonoBehaviour
                 break;
         }
 
-        int StoryBonus = gold + (int)(gold * m_fStoryGoldBonus);
+        int totalGold = gold + (int)(gold * m_fStoryGoldBonus);
 
-        StoryBonus = m_vStoreBuffData[1].bUseFlag == true ? StoryBonus * 2 : StoryBonus;
+        totalGold = m_vStoreBuffData[(int)DefineEnum.StoreBuffType.Gold].bUseFlag == true ? totalGold * 2 : totalGold;
 
-        m_nGold = m_nGold + StoryBonus;
-        m_nAccGold += StoryBonus;
+        m_nGold = m_nGold + totalGold;
+        m_nAccGold += totalGold;
 
         // The label may be unset, so it is checked before the text is written. The balance changes
         // either way.
