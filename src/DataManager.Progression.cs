@@ -988,7 +988,7 @@ public partial class DataManager : MonoBehaviour
 	}
 	#endregion
 
-	#region ti
+	#region buff
 	/// <summary>
 	/// Adds time to a store buff. With adFlag, the time also includes AddBuffTime multiplied by the
 	/// stored add count, and that count rises to at most 1. The first ad extension therefore adds
