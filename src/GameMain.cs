@@ -3048,7 +3048,7 @@ public class GameMain : MonoBehaviour {
 		DM.AutoNextFlag = true;
 		DM.AutoSkillCheckFlag = true;
 
-		bool skillUpgrade = false;
+		bool statUpgrade = false;
 
 		AutoUpgradeTickTime += Time.deltaTime * DM.GameSpeed;
 		AutoAchievementTickTime += Time.deltaTime * DM.GameSpeed;
@@ -3060,9 +3060,9 @@ public class GameMain : MonoBehaviour {
 
 		if ( AutoUpgradeTickTime > CommonHeader.GetInstance().AIAutoStatUpgradeTime )
 		{
-			skillUpgrade = DM.HeroStatAutoUpgrade();
+			statUpgrade = DM.HeroStatAutoUpgrade();
 			AutoUpgradeTickTime = 0f;
-			if ( !skillUpgrade )
+			if ( !statUpgrade )
 			{
 				DM.SkillAutoUpgrade();
 				AutoSkillUpgrade = 0f;
