@@ -1346,8 +1346,8 @@ public class GameMain : MonoBehaviour {
 			}
 			percent = moveTime / 1f;
 			moveTime += Time.deltaTime * DM.GameSpeed;
-			double a = Math.Sin(((180 * percent) / 180) * Math.PI) * 0.008f;
-            trans.transform.localPosition = new Vector3(StartPosition.x , StartPosition.y + (float)a, StartPosition.z );
+			double bobY = Math.Sin(((180 * percent) / 180) * Math.PI) * 0.008f;
+            trans.transform.localPosition = new Vector3(StartPosition.x , StartPosition.y + (float)bobY, StartPosition.z );
 			yield return null;
 		}
 		AttackerMoveFlag[index] = false;
@@ -1383,16 +1383,16 @@ public class GameMain : MonoBehaviour {
 			percent = moveTime / 3f;
 			moveTime += Time.deltaTime * DM.GameSpeed;
 			
-			double a = Math.Sin(((180 * percent) / 180) * Math.PI) * 0.038f;
+			double bobY = Math.Sin(((180 * percent) / 180) * Math.PI) * 0.038f;
 			
-			DM.HeroManager[0].transform.localPosition = new Vector3(StartPosition.x , StartPosition.y + (float)a, StartPosition.z );
-			HealerFairy.transform.localPosition = new Vector3(StartFairyPosition.x , StartFairyPosition.y + (float)a, StartFairyPosition.z );
+			DM.HeroManager[0].transform.localPosition = new Vector3(StartPosition.x , StartPosition.y + (float)bobY, StartPosition.z );
+			HealerFairy.transform.localPosition = new Vector3(StartFairyPosition.x , StartFairyPosition.y + (float)bobY, StartFairyPosition.z );
 
 			for ( int i = 3; i < MiniDroneObjects.Length; ++i )
 			{
 				if ( DM.GetMiniDroneUnlockFlag((MiniDroneType)i) )
 				{
-					MiniDroneObjects[i].transform.localPosition = new Vector3(StartMiniDronePos[i-3].x , StartMiniDronePos[i-3].y + (float)a, StartMiniDronePos[i-3].z );
+					MiniDroneObjects[i].transform.localPosition = new Vector3(StartMiniDronePos[i-3].x , StartMiniDronePos[i-3].y + (float)bobY, StartMiniDronePos[i-3].z );
 				}
 			}
 			yield return null;
