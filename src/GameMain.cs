@@ -1481,21 +1481,21 @@ public class GameMain : MonoBehaviour {
 				AutoCountObject.SetActive(true);
 
 
-				float tmpTime = 5;
+				float AutoStartDelay = 5;
 				AutoStartWaitTIme += Time.deltaTime;
-				int tmpTime2 = (int)tmpTime - (int)AutoStartWaitTIme;
-				if(WaitTimeBackup != tmpTime2)
+				int RemainTime = (int)AutoStartDelay - (int)AutoStartWaitTIme;
+				if(WaitTimeBackup != RemainTime)
 				{
 
-					WaitTimeBackup = tmpTime2;
-					AutoCountLabel.text = tmpTime2 + "";
+					WaitTimeBackup = RemainTime;
+					AutoCountLabel.text = RemainTime + "";
 
 					SoundManager.instance.SoundPlay(eSound.Count);
 				}
 
 
 
-				if(tmpTime2 <= 0)
+				if(RemainTime <= 0)
 				{
 					DM.m_eGameState = GameState.INIT;
 				}
