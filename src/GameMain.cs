@@ -796,8 +796,8 @@ public class GameMain : MonoBehaviour {
 
 		if ( (DM.m_nTutorialProgress >= 16 && !DM.m_bFirstPlayFlag) || DM.m_nLastPlayWave >= 10  )
 		{
-			int num = UnityEngine.Random.Range(0, 100);
-			if( num < 50)
+			int rand = UnityEngine.Random.Range(0, 100);
+			if( rand < 50)
 			{
 				PopupManager.instance.CreatePopup(PopupType.BannerPopup, PopupAddType.Overlap);
 			}
@@ -841,10 +841,10 @@ public class GameMain : MonoBehaviour {
 
 	void initMonster()
 	{
-		int[] tmpArray = {0, 4, 5, 9 };
+		int[] LoadingStatIndex = {0, 4, 5, 9 };
 
-		for( int i =0; i < tmpArray.Length;  i ++){
-			MonsterStat tmpStat = DM.vMonsterStat[tmpArray[i]];
+		for( int i =0; i < LoadingStatIndex.Length;  i ++){
+			MonsterStat tmpStat = DM.vMonsterStat[LoadingStatIndex[i]];
 			GameObject LoadinZombie = Instantiate(Resources.Load("Prefab/Object/Monster/monster")) as GameObject;
 			LoadinZombie.SetActive(true);
 			MonsterObject mMonster = LoadinZombie.GetComponentInChildren<MonsterObject>();
@@ -2426,13 +2426,13 @@ public class GameMain : MonoBehaviour {
 
 					if ( tmpStat.strPrefabName.Equals("BigZombie") && DM.GetSkillOpenFlag(DefineEnum.SkillType.BigZombieLvDecrease) )
 					{
-						int tmpInt = (int)((float) DM.vGameWaveData[i].nMonsterLevel - DM.GetSkillAbility(DefineEnum.SkillType.BigZombieLvDecrease));
-						mMonster.mMonsterLevel = (tmpInt) <= 1 ? 1 : tmpInt;
+						int nLevel = (int)((float) DM.vGameWaveData[i].nMonsterLevel - DM.GetSkillAbility(DefineEnum.SkillType.BigZombieLvDecrease));
+						mMonster.mMonsterLevel = (nLevel) <= 1 ? 1 : nLevel;
 					}
 					else if ( !tmpStat.strPrefabName.Equals("BigZombie") && DM.GetSkillOpenFlag(DefineEnum.SkillType.ZombieLvDecrease) )
 					{
-						int tmpInt = (int)((float) DM.vGameWaveData[i].nMonsterLevel - DM.GetSkillAbility(DefineEnum.SkillType.ZombieLvDecrease));
-						mMonster.mMonsterLevel = (tmpInt) <= 1 ? 1 : tmpInt;
+						int nLevel = (int)((float) DM.vGameWaveData[i].nMonsterLevel - DM.GetSkillAbility(DefineEnum.SkillType.ZombieLvDecrease));
+						mMonster.mMonsterLevel = (nLevel) <= 1 ? 1 : nLevel;
 					}
 					else
 					{
