@@ -2470,9 +2470,8 @@ public class GameMain : MonoBehaviour {
 		{
 			return;
 		}
-		string tmp = state.ToString();
 
-		switch( tmp )
+		switch( state.ToString() )
 		{
 		case "attack":
 			if ( DM.HeroManager[0].Stat.CharacterState == DefineEnum.CharacterState.ATTACK || DM.HeroManager[0].Stat.CharacterState == DefineEnum.CharacterState.ATTACKING )
