@@ -207,11 +207,11 @@ public class CoinObject : MonoBehaviour
 				m_dMovingTime = percent * 60;
 			}
 
-			double yy = Math.Sin (percent * 100 / 100 * Math.PI) * (fRand * m_dMovingTime);
+			double fY = Math.Sin (percent * 100 / 100 * Math.PI) * (fRand * m_dMovingTime);
 			
-			float xx = (float)yy * fXRand;
+			float fX = (float)fY * fXRand;
 
-			transform.localPosition = new Vector3 (StartLocation.x + xx, StartLocation.y + (float)yy, StartLocation.z);
+			transform.localPosition = new Vector3 (StartLocation.x + fX, StartLocation.y + (float)fY, StartLocation.z);
 
 
 

@@ -72,9 +72,9 @@ public class ItemObject : MonoBehaviour
                 m_dMovingTime = 1.0f * 60;
             else
                 m_dMovingTime = percent * 1.0f * 60;
-            double gap = System.Math.Sin((100 * percent / 100) * 3.14159265358979323846) * (fRand * m_dMovingTime);
-            float xx = (float)gap * fXRand;
-            gameObject.transform.localPosition = new Vector3(StartLocation.x + xx, StartLocation.y + (float)gap, StartLocation.z);
+            double fY = System.Math.Sin((100 * percent / 100) * 3.14159265358979323846) * (fRand * m_dMovingTime);
+            float fX = (float)fY * fXRand;
+            gameObject.transform.localPosition = new Vector3(StartLocation.x + fX, StartLocation.y + (float)fY, StartLocation.z);
             yield return null;
         }
         percent = 0f;

@@ -121,8 +121,8 @@ public class RuneObject : MonoBehaviour {
 			double fY = System.Math.Sin((100.0f * percent/100.0f)*System.Math.PI) * (fRand * (m_dMovingTime));
 
 
-			float XX = (float)fY * fXRand;
-			transform.localPosition = new Vector3(StartLocation.x + XX, StartLocation.y + (float)fY, StartLocation.z);
+			float fX = (float)fY * fXRand;
+			transform.localPosition = new Vector3(StartLocation.x + fX, StartLocation.y + (float)fY, StartLocation.z);
 
 			yield return 0;
 		}

@@ -48,8 +48,8 @@ public class TicketObject : MonoBehaviour
 		while (percent < 1)
 		{
 			percent = (float)Util.instance.GetTimePercent(StartTime, 0.3f);
-			double gap = System.Math.Sin(Mathf.Min(percent, 1f) * System.Math.PI) * (fRand * Mathf.Min(percent, 1f) * 60f);
-			transform.localPosition = new Vector3(StartLocation.x, StartLocation.y + (float)gap, StartLocation.z);
+			double fY = System.Math.Sin(Mathf.Min(percent, 1f) * System.Math.PI) * (fRand * Mathf.Min(percent, 1f) * 60f);
+			transform.localPosition = new Vector3(StartLocation.x, StartLocation.y + (float)fY, StartLocation.z);
 			yield return null;
 		}
 
