@@ -72,7 +72,7 @@ public class ItemObject : MonoBehaviour
                 m_dMovingTime = 1.0f * 60;
             else
                 m_dMovingTime = percent * 1.0f * 60;
-            double fY = System.Math.Sin((100 * percent / 100) * 3.14159265358979323846) * (fRand * m_dMovingTime);
+            double fY = System.Math.Sin((100 * percent / 100) * System.Math.PI) * (fRand * m_dMovingTime);
             float fX = (float)fY * fXRand;
             gameObject.transform.localPosition = new Vector3(StartLocation.x + fX, StartLocation.y + (float)fY, StartLocation.z);
             yield return null;
