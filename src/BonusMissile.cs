@@ -163,7 +163,7 @@ public class BonusMissile : MonoBehaviour
 		
 		if(ArrivalObject != null)
 		{
-			MonsterObject ob = ((GameObject)ArrivalObject.gameObject).GetComponent<MonsterObject>();
+			MonsterObject ob = ArrivalObject.gameObject.GetComponent<MonsterObject>();
 			
 			if(MiniDroneIndex == -1)
 			{
@@ -250,7 +250,7 @@ public class BonusMissile : MonoBehaviour
 		}
 		if(ArrivalObject != null)
 		{
-			MonsterObject ob = ((GameObject)ArrivalObject.gameObject).GetComponent<MonsterObject>();
+			MonsterObject ob = ArrivalObject.gameObject.GetComponent<MonsterObject>();
 			
 			if(MiniDroneIndex == -1)
 			{

@@ -1643,7 +1643,7 @@ public class GameMain : MonoBehaviour {
 			if ( DM.m_nLastPlayWave < 5 )
 			{
 
-				AIAttackHealHpPercent = (float)((float)DM.HeroManager[0].Stat.HP / (float)DM.HeroManager[0].Stat.HPMax);
+				AIAttackHealHpPercent = (float)DM.HeroManager[0].Stat.HP / (float)DM.HeroManager[0].Stat.HPMax;
 				if( AIAttackHealHpPercent < CommonHeader.GetInstance().AIHealMinPercent )
 				{
 					LeftTouchObject[0].SetActive(true);
@@ -2156,7 +2156,7 @@ public class GameMain : MonoBehaviour {
 			}
 			DM.HeroManager[0].Stat.HP += (long)Heal;
 
-			if ( DM.mEmergencyItemUseFlag && (float)( (float)DM.HeroManager[0].Stat.HP / (float)DM.HeroManager[0].Stat.HPMax ) >= 0.2f )
+			if ( DM.mEmergencyItemUseFlag && (float)DM.HeroManager[0].Stat.HP / (float)DM.HeroManager[0].Stat.HPMax >= 0.2f )
 			{
 				DM.mEmergencyItemUseFlag = false;
 			}
@@ -2206,7 +2206,7 @@ public class GameMain : MonoBehaviour {
 	
 	public void AttackTouchProcess()
 	{
-		if( (float)(DataManager.instance.GameSpeed) >= 1 && (DataManager.instance.m_eGameState == GameState.PLAY 
+		if( DataManager.instance.GameSpeed >= 1 && (DataManager.instance.m_eGameState == GameState.PLAY 
             && DataManager.instance.HeroManager[0].Stat.HP > 0 && DataManager.instance.HeroManager[0].Stat.CharacterState != DefineEnum.CharacterState.DYING 
             && DataManager.instance.HeroManager[0].Stat.CharacterState != DefineEnum.CharacterState.DIE && DM.mTouchAttackTime >= CommonHeader.GetInstance().TouchAttackPossibleTickTime ))
 		{
@@ -3074,7 +3074,7 @@ public class GameMain : MonoBehaviour {
 			AutoAchievementTickTime = 0;
 		}
 
-		AIAttackHealHpPercent = (float)((float)DM.HeroManager[0].Stat.HP / (float)DM.HeroManager[0].Stat.HPMax);
+		AIAttackHealHpPercent = (float)DM.HeroManager[0].Stat.HP / (float)DM.HeroManager[0].Stat.HPMax;
 		if( AIAttackHealHpPercent < CommonHeader.GetInstance().AIHealMinPercent )
 		{
 			AutoHealBuff(true);

@@ -72,7 +72,7 @@ public class HeroMissile : MonoBehaviour
 		Vector3 Gap = Util.instance.UnityToUserPosition (new Vector3 (ArrivalLocation.x, ArrivalLocation.y + 0.08f, 0)) - StartLocation;
 
 
-		float TimePercent = (float)(Gap.x / 700);
+		float TimePercent = Gap.x / 700;
 
 		if (Gap.x < 0)
 		{
@@ -147,7 +147,7 @@ public class HeroMissile : MonoBehaviour
 
 		Vector3 Gap = ArrivalLocation - StartLocation;
 		
-		float TimePercent = (float)(Gap.x / 700);
+		float TimePercent = Gap.x / 700;
 		
 		if (Gap.x < 0)
 		{

@@ -248,7 +248,7 @@ public class HeroObject : MonoBehaviour
         float hpValue = (float)Stat.HP / (float)Stat.HPMax;
         if (hpValue >= 0)
         {
-            ForegroundHpBarTransform.localScale = new Vector3((float)hpValue, 1, 1);
+            ForegroundHpBarTransform.localScale = new Vector3(hpValue, 1, 1);
         }
         else
         {
