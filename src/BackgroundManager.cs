@@ -110,7 +110,7 @@ public class BackgroundManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if ((int)DM.m_eGameState == 0 || DM.m_eGameState == DefineEnum.GameState.WAIT)
+		if (DM.m_eGameState == DefineEnum.GameState.NONE || DM.m_eGameState == DefineEnum.GameState.WAIT)
 			return;
 
 

@@ -268,7 +268,7 @@ public class HeroObject : MonoBehaviour
     {
         float fDamage = 0f;
         fDamage = Stat.Att;
-        if((int)DM.eGameMode == 0)
+        if(DM.eGameMode == GameMode.Single)
         {
             //1번스킬
             if(DM.m_vHeroSkillData[0].bSkillUseFlag)
@@ -280,7 +280,7 @@ public class HeroObject : MonoBehaviour
         float fDamageCal = m_bisCritical ? (fDamage * fCrit) : fDamage;
         OnpunchFlag = DM.AttackOnePunchMonster(fDamageCal);
         DM.AttackOneMonster(fDamageCal, m_bisCritical, OnePunchRunningFlag());
-        if ((int)DM.eGameMode == 0)
+        if (DM.eGameMode == GameMode.Single)
         {
             if (DM.m_vHeroSkillData[0].bSkillUseFlag)
             {
