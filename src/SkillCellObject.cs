@@ -88,9 +88,9 @@ public class SkillCellObject : CellBase
 
 	public void GoldCheckUpdate()
 	{
-		long well = (m_SkillInfo.nSkillUnlockType == 1)? DataManager.instance.m_nMagicStone : DataManager.instance.m_nGold;
+		long playerMoney = (m_SkillInfo.nSkillUnlockType == 1)? DataManager.instance.m_nMagicStone : DataManager.instance.m_nGold;
 
-		if (well >= m_SkilLiveData.nSkillUpCost) {
+		if (playerMoney >= m_SkilLiveData.nSkillUpCost) {
 			UpgradeButtonSprite.spriteName = "ui_6";
 			UpgradeButton.normalSprite = "ui_6";
 		} else {
