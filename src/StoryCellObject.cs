@@ -60,10 +60,10 @@ public class StoryCellObject : UIReuseScrollViewCell
 			this.StorySprite.MakePixelPerfect();
 
 			//크기에 맞게 조절
-			float chagun = (float)StoryBackgroundSprite.width / (float)StorySprite.width;
-			chagun += 0.03f;
-			this.StorySprite.width = (int)(this.StorySprite.width * ( chagun ));
-			this.StorySprite.height = (int)(this.StorySprite.height * ( chagun ));
+			float scale = (float)StoryBackgroundSprite.width / (float)StorySprite.width;
+			scale += 0.03f;
+			this.StorySprite.width = (int)(this.StorySprite.width * ( scale ));
+			this.StorySprite.height = (int)(this.StorySprite.height * ( scale ));
 			Initflag = true;
 		}
 		if( m_nCellData != null )
@@ -141,10 +141,10 @@ public class StoryCellObject : UIReuseScrollViewCell
 		this.StorySprite.MakePixelPerfect();
 
 		//크기에 맞게 조절
-		float chagun = (float)StoryBackgroundSprite.width / (float)StorySprite.width;
-		chagun += 0.03f;
-		this.StorySprite.width = (int)( this.StorySprite.width * ( chagun ) );
-		this.StorySprite.height = (int)( this.StorySprite.height * ( chagun ) );
+		float scale = (float)StoryBackgroundSprite.width / (float)StorySprite.width;
+		scale += 0.03f;
+		this.StorySprite.width = (int)( this.StorySprite.width * ( scale ) );
+		this.StorySprite.height = (int)( this.StorySprite.height * ( scale ) );
 
 		if( m_nCellData.m_StoryInfo.bCompleteFlag == false && m_nCellData.m_StoryInfo.nWantedMaxCount <= MonsterKillCount )
 		{
