@@ -301,8 +301,8 @@ public class StoreCellObject : UIReuseScrollViewCell
                 DataManager.instance.FairyBuy(DefineEnum.FairyType.Healer, m_StoreData.nRewardValue);
                 break;
             case DefineEnum.PackageProductType.BossTicket:
-                int temptype = Mathf.CeilToInt((float)DataManager.instance.m_nLastPlayWave / 100f) + 1;
-                int nBuyTicketValue = DataManager.instance.vWorldBossMonsterInfo[temptype - 2].nNeedTicketValue * 2; 
+                int worldCount = Mathf.CeilToInt((float)DataManager.instance.m_nLastPlayWave / 100f) + 1;
+                int nBuyTicketValue = DataManager.instance.vWorldBossMonsterInfo[worldCount - 2].nNeedTicketValue * 2; 
                 PopupManager.instance.CreateTextPopup(string.Format(HDTextLanguage.TextManager.instance.GetText("BuyTicketText"), nBuyTicketValue));
                 DataManager.instance.AddTicket(nBuyTicketValue);
                 break;
