@@ -169,11 +169,11 @@ public class StorePowderCellObject : UIReuseScrollViewCell
 				DataManager.instance.EmergencyEscapeRefesh();
 				break;
 			case DefineEnum.PackageProductType.RuneGamble://룬조각 뽑기
-				GameObject popupObj1 = (GameObject)DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.RuneBuyPopup, DefineEnum.PopupAddType.Overlap );
+				GameObject popupObj1 = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.RuneBuyPopup, DefineEnum.PopupAddType.Overlap );
 				popupObj1.GetComponent<RuneBuyPopup>().GambleMaterial( true );
 				break;
 			case DefineEnum.PackageProductType.EquipmentMaterialGamble://재료 뽑기
-				GameObject popupObj2 = (GameObject)DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.EquipmentMaterialPopup, DefineEnum.PopupAddType.Overlap );
+				GameObject popupObj2 = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.EquipmentMaterialPopup, DefineEnum.PopupAddType.Overlap );
 				//팝업에 표시되는 재료의개수
 				int equipmentGambleCount = Mathf.CeilToInt(((float)DataManager.instance.m_nLastPlayWave / (float)CommonHeader.WorldGap));
 				popupObj2.GetComponent<EquipmentMaterialPopup>().GambleMaterial(1 * equipmentGambleCount, 5 * equipmentGambleCount );
@@ -181,7 +181,7 @@ public class StorePowderCellObject : UIReuseScrollViewCell
 			case DefineEnum.PackageProductType.GoldGamble://골드 뽑기
 				int Worldcount = Mathf.CeilToInt(((float)DataManager.instance.m_nLastPlayWave / (float)CommonHeader.WorldGap));
 				int GoldCount = Worldcount * CommonHeader.StoreAdDefaultBuyGold;
-				GameObject goldPopupObj = (GameObject)DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.GoldBuyPopup, DefineEnum.PopupAddType.Overlap );
+				GameObject goldPopupObj = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.GoldBuyPopup, DefineEnum.PopupAddType.Overlap );
 				//팝업에 표시될 골드
 				goldPopupObj.GetComponent<GoldBuyPopup>().GambleSetting(GoldCount );
 				break;

@@ -223,7 +223,7 @@ public class StoryCellObject : UIReuseScrollViewCell
 		{
 			if(m_nCellData.m_StoryInfo.nScenarioIndex !=0 )
 			{
-				GameObject storyPopUpObj = (GameObject)DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.StoryPopup, DefineEnum.PopupAddType.Overlap );
+				GameObject storyPopUpObj = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.StoryPopup, DefineEnum.PopupAddType.Overlap );
 				storyPopUpObj.GetComponent<StoryPopup>().StorySetting( m_nCellData.m_StoryInfo.nScenarioIndex - 1 );
 				DataManager.instance.GamePause( true );
 			}
