@@ -26,11 +26,11 @@ public class SaveDataPopup : PopupBase {
 
         // GetComponentInChildren also searches this object itself and yields null when no such
         // tween exists, so a prefab without one leaves the field null.
-        m_TweenPosition = GetComponentInChildren<TweenPosition>() as TweenPosition;
-        m_TweenRotation = GetComponentInChildren<TweenRotation>() as TweenRotation;
-        m_TweenScale = GetComponentInChildren<TweenScale>() as TweenScale;
-        m_TweenAlpha = GetComponentInChildren<TweenAlpha>() as TweenAlpha;
-        m_Panel = GetComponent<UIPanel>() as UIPanel;
+        m_TweenPosition = GetComponentInChildren<TweenPosition>();
+        m_TweenRotation = GetComponentInChildren<TweenRotation>();
+        m_TweenScale = GetComponentInChildren<TweenScale>();
+        m_TweenAlpha = GetComponentInChildren<TweenAlpha>();
+        m_Panel = GetComponent<UIPanel>();
 
         // FindChild returns null when no direct child is named BackgroundPanel, and reading
         // gameObject from that null throws, so the prefab has to keep that child.

@@ -55,11 +55,11 @@ public class StorePopup : PopupBase {
     protected override void InitializePopup(){
         m_MeObject = this.gameObject;
 
-        m_TweenPosition = GetComponentInChildren<TweenPosition>() as TweenPosition;
-        m_TweenRotation = GetComponentInChildren<TweenRotation>() as TweenRotation;
-        m_TweenScale = GetComponentInChildren<TweenScale>() as TweenScale;
-        m_TweenAlpha = GetComponentInChildren<TweenAlpha>() as TweenAlpha;
-        m_Panel = GetComponent<UIPanel>() as UIPanel;
+        m_TweenPosition = GetComponentInChildren<TweenPosition>();
+        m_TweenRotation = GetComponentInChildren<TweenRotation>();
+        m_TweenScale = GetComponentInChildren<TweenScale>();
+        m_TweenAlpha = GetComponentInChildren<TweenAlpha>();
+        m_Panel = GetComponent<UIPanel>();
 
         BackgroundObject = this.transform.FindChild("BackgroundPanel").gameObject;
 
