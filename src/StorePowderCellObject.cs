@@ -169,14 +169,14 @@ public class StorePowderCellObject : UIReuseScrollViewCell
 				DataManager.instance.EmergencyEscapeRefesh();
 				break;
 			case DefineEnum.PackageProductType.RuneGamble://룬조각 뽑기
-				GameObject popupObj1 = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.RuneBuyPopup, DefineEnum.PopupAddType.Overlap );
-				popupObj1.GetComponent<RuneBuyPopup>().GambleMaterial( true );
+				GameObject runePopupObj = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.RuneBuyPopup, DefineEnum.PopupAddType.Overlap );
+				runePopupObj.GetComponent<RuneBuyPopup>().GambleMaterial( true );
 				break;
 			case DefineEnum.PackageProductType.EquipmentMaterialGamble://재료 뽑기
-				GameObject popupObj2 = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.EquipmentMaterialPopup, DefineEnum.PopupAddType.Overlap );
+				GameObject materialPopupObj = DormeBex.PopupManager.instance.CreatePopup( DefineEnum.PopupType.EquipmentMaterialPopup, DefineEnum.PopupAddType.Overlap );
 				//팝업에 표시되는 재료의개수
 				int equipmentGambleCount = Mathf.CeilToInt(((float)DataManager.instance.m_nLastPlayWave / (float)CommonHeader.WorldGap));
-				popupObj2.GetComponent<EquipmentMaterialPopup>().GambleMaterial(1 * equipmentGambleCount, 5 * equipmentGambleCount );
+				materialPopupObj.GetComponent<EquipmentMaterialPopup>().GambleMaterial(1 * equipmentGambleCount, 5 * equipmentGambleCount );
 				break;
 			case DefineEnum.PackageProductType.GoldGamble://골드 뽑기
 				int Worldcount = Mathf.CeilToInt(((float)DataManager.instance.m_nLastPlayWave / (float)CommonHeader.WorldGap));
