@@ -199,12 +199,12 @@ public class SkillTabScript : MonoBehaviour
     {
     }
 
-    void CellRePosition(int selectStore)
+    void CellRePosition(int selectTab)
     {
-        for (int i = 1; i < SkillCellList[selectStore].Count; i++)
+        for (int i = 1; i < SkillCellList[selectTab].Count; i++)
         {
-            SkillCellList[selectStore][i].transform.localPosition = new Vector3(0,
-                SkillCellList[selectStore][i - 1].transform.localPosition.y - (SkillCellList[selectStore][i - 1].GetComponent<UIWidget>().height * 0.5f) - (SkillCellList[selectStore][i].GetComponent<UIWidget>().height * 0.5f), 0);
+            SkillCellList[selectTab][i].transform.localPosition = new Vector3(0,
+                SkillCellList[selectTab][i - 1].transform.localPosition.y - (SkillCellList[selectTab][i - 1].GetComponent<UIWidget>().height * 0.5f) - (SkillCellList[selectTab][i].GetComponent<UIWidget>().height * 0.5f), 0);
         }
     }
 }
