@@ -52,7 +52,7 @@ public class MissionRewardPopup : DormeBex.PopupBase
                 break;
             case DefineEnum.SpecialMissionRewardType.BuffAutoSkill:
                 RewardSprite.spriteName = "ui_store_3";
-                EquipNextSpriteSetting();
+                RewardSpriteSizeSetting();
                 break;
             case DefineEnum.SpecialMissionRewardType.BuffAutoHeal:
                 RewardSprite.spriteName = "ui_buffSprite4";
@@ -86,7 +86,7 @@ public class MissionRewardPopup : DormeBex.PopupBase
 
     protected override void StartPopup()
     {
-        EquipNextSpriteSetting();
+        RewardSpriteSizeSetting();
     }
 
     protected override void EnablePopup()
@@ -126,7 +126,7 @@ public class MissionRewardPopup : DormeBex.PopupBase
     {
     }
 
-    void EquipNextSpriteSetting()
+    void RewardSpriteSizeSetting()
     {
         RewardSprite.MakePixelPerfect();
         float NowScale = (RewardSpriteRectObject.width * 0.6f) / RewardSprite.width;
