@@ -109,19 +109,19 @@ public class SkillCellObject : CellBase
             {
                 case 23:
                     MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemWeaponMaterial, 10);                    
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemWeaponMaterial, CommonHeader.WeaponMaterialCondition);                    
                     break;
                 case 24:                    
                     MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemArmorMaterial, 10);
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemArmorMaterial, CommonHeader.ArmorMaterialCondition);
                     break;
                 case 25:                    
                     MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemShieldMaterial, 10);
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemShieldMaterial, CommonHeader.ShieldMaterialCondition);
                     break;
                 case 26:
                     MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemHelmetMaterial, 10);
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemHelmetMaterial, CommonHeader.HelmetMaterialCondition);
                     break;
                 default:
                     MaterialCountLabel.gameObject.SetActive(false);
@@ -296,19 +296,19 @@ public class SkillCellObject : CellBase
                 {
                     case 23:
                         MaterialCountLabel.gameObject.SetActive (true);
-                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemWeaponMaterial, 10);                        
+                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemWeaponMaterial, CommonHeader.WeaponMaterialCondition);                        
                         break;
                     case 24:
                         MaterialCountLabel.gameObject.SetActive (true);
-                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemArmorMaterial, 10);
+                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemArmorMaterial, CommonHeader.ArmorMaterialCondition);
                         break;
                     case 25:
                         MaterialCountLabel.gameObject.SetActive (true);
-                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemShieldMaterial, 10);
+                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemShieldMaterial, CommonHeader.ShieldMaterialCondition);
                         break;
                     case 26:
                         MaterialCountLabel.gameObject.SetActive (true);
-                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemHelmetMaterial, 10);
+                        MaterialCountLabel.text = string.Format(materialText, DM.SkillItemHelmetMaterial, CommonHeader.HelmetMaterialCondition);
                         break;
                     default:
                         MaterialCountLabel.gameObject.SetActive(false);
@@ -423,19 +423,19 @@ public class SkillCellObject : CellBase
             {
                 case 23:                    
                     MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemWeaponMaterial, 10);
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemWeaponMaterial, CommonHeader.WeaponMaterialCondition);
                     break;
                 case 24:
                 MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemArmorMaterial, 10);
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemArmorMaterial, CommonHeader.ArmorMaterialCondition);
                     break;
                 case 25:
                 MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemShieldMaterial, 10);
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemShieldMaterial, CommonHeader.ShieldMaterialCondition);
                     break;
                 case 26:
                     MaterialCountLabel.gameObject.SetActive (true);
-                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemHelmetMaterial, 10);
+                    MaterialCountLabel.text = string.Format(materialText, DM.SkillItemHelmetMaterial, CommonHeader.HelmetMaterialCondition);
                     break;
                 default:
                     MaterialCountLabel.gameObject.SetActive(false);
