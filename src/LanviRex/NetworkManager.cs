@@ -16,7 +16,7 @@ namespace LanviRex
 			{
 				if (_instance == null)
 				{
-					_instance =  FindObjectOfType(typeof(NetworkManager)as System.Type) as NetworkManager;
+					_instance =  FindObjectOfType(typeof(NetworkManager)) as NetworkManager;
 					
 					if(_instance == null)
 					{
