@@ -27,7 +27,7 @@ public class Web_RegistBossRanking : NetworkBase
 		writer.WritePropertyName("uuid");
 		writer.Write(DataManager.instance.UniqueID);
 		writer.WritePropertyName("score");
-		writer.Write(Convert.ToInt64(DataManager.instance.BossStageScore));
+		writer.Write(DataManager.instance.BossStageScore);
 		writer.WriteObjectEnd();
 		
 		return sb.ToString();
