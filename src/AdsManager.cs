@@ -34,8 +34,7 @@ public class UnityAdsWrapper : AdsWrapper
     }
     public override bool IsAvailable(AdsManager.ADProducts product)
     {
-        bool ret = Advertisement.IsReady();
-        return ret;
+        return Advertisement.IsReady();
     }
 
     public override void onPause()
