@@ -66,8 +66,7 @@ namespace EvriRen
 
             var encoding = new System.Text.UTF8Encoding();
 
-            WWW validOnServer = new WWW(URL, encoding.GetBytes(json), sendHeader);
-            return validOnServer;
+            return new WWW(URL, encoding.GetBytes(json), sendHeader);
         }
     }
 }

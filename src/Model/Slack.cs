@@ -90,9 +90,7 @@ namespace Model
 			sendHeader.Add("Content-Length", sendBytes.Length.ToString ());
 
 			string url = (channel == Channel.VOC ? VOCUrl : LOGUrl);
-			WWW validOnServer = new WWW (url, sendBytes, sendHeader);
-
-			return validOnServer;
+			return new WWW (url, sendBytes, sendHeader);
         }
     }
 }
