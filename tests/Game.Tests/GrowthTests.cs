@@ -1,5 +1,5 @@
 /*
- * [growth] tests: each growth job pressed through the host from its button (hero stats, auto
+ * Growth tests: each growth feature pressed through the host from its button (hero stats, auto
  * upgrade, skills, drones, equipment, fairies, runes, tabs, world map, stage missions,
  * achievements, story quests, tutorial), then the rules under them.
  */

@@ -1,5 +1,5 @@
 /*
- * [play] tests: a wave from the Play button to its end (spawns, taps, skills, drops, clear, loss,
+ * Play tests: a wave from the Play button to its end (spawns, taps, skills, drops, clear, loss,
  * revives, escape, potion, treasure, AI, pause) and the boss stage, each driven through the methods
  * its button calls; then the rules they rest on (damage and critical, drops, wave counters, tickets,
  * skill uses per wave). The engine runs at wall-clock pace, so the waits stay short.

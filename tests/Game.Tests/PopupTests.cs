@@ -1,6 +1,6 @@
 /*
- * [popups] tests: each popup job from its button through the booted game, and the popup stack's rules
- * (depths, keep and delete, the back key); also [start]'s text popup and toast.
+ * Popup tests: each popup from its button through the booted game, and the popup stack's rules
+ * (depths, keep and delete, the back key); also the text popup and toast.
  */
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
 /*
- * [save] tests: the progress saved on quit comes back in a freshly started game, a missing save is a
+ * Save tests: the progress saved on quit comes back in a freshly started game, a missing save is a
  * new game, the backup load, the language change, and the comeback button after 10 minutes away.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * [start] tests: the boot to the lobby (J01) and the first-run story (J43).
+ * Start tests: the boot to the lobby and the first-run story.
  */
 using System.Linq;
 using DefineEnum;

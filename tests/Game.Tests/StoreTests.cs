@@ -1,5 +1,5 @@
 /*
- * [store] tests: the store popup and its tabs, buying with magic stone and powder (each product kind
+ * Store tests: the store popup and its tabs, buying with magic stone and powder (each product kind
  * and the three draws), ads for powder, revival and buffs, real-money purchases through the billing
  * stand-ins (unpaid, and paid only where a test switches it) with the server's validation.
  */

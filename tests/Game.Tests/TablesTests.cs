@@ -1,5 +1,5 @@
 /*
- * [tables] test: loads every shipped table through LocalDataRead (which also reads Data/Text) as
+ * Tables test: loads every shipped table through LocalDataRead (which also reads Data/Text) as
  * the game does at start-up, and checks the rows the code indexes: counts, order, keys, and that
  * every text key the code and the tables ask for resolves in Korean and English.
  */

@@ -1,7 +1,7 @@
 /*
- * [web] tests: the game's web and online jobs against the game server stand-in started in the test
- * (J64 sign-in, J57 and J58 rankings, J65 logs, J36 daily reward, J59 Google Play, J62 cloud save,
- * J67 Naver Cafe), and the offline branch the game takes without GAME_SERVER_URL.
+ * Web tests: the game's web and online features against the game server stand-in started in the
+ * test (sign-in, rankings, logs, daily reward, Google Play, cloud save, Naver Cafe), and the offline
+ * branch the game takes without GAME_SERVER_URL.
  */
 using System;
 using System.IO;
