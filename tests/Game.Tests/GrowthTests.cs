@@ -47,7 +47,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J26_StatUpgradeRaisesTheLevelForGoldAndRefusesWhenShort()
+	public void StatUpgradeRaisesTheLevelForGoldAndRefusesWhenShort()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -70,7 +70,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J27_AutoUpgradeSpendsGoldOnTheCheapestStats()
+	public void AutoUpgradeSpendsGoldOnTheCheapestStats()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -86,7 +86,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J28_SkillsUnlockUpgradeAndRepeatWhileHeld()
+	public void SkillsUnlockUpgradeAndRepeatWhileHeld()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -119,7 +119,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J29_DronesOpenInOrderAndPlusDronesCostGems()
+	public void DronesOpenInOrderAndPlusDronesCostGems()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -148,7 +148,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J30_EquipmentUpgradesWithMaterialsAndOffersAnAdWhenShort()
+	public void EquipmentUpgradesWithMaterialsAndOffersAnAdWhenShort()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -176,7 +176,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J31_FairiesAreBoughtUpgradedHeldAndSwapped()
+	public void FairiesAreBoughtUpgradedHeldAndSwapped()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -214,7 +214,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J32_RunesLevelUpWithCollectedRunes()
+	public void RunesLevelUpWithCollectedRunes()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -235,7 +235,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J33_TabsSetTheActiveTabAndTheHideButtonSlidesThePanel()
+	public void TabsSetTheActiveTabAndTheHideButtonSlidesThePanel()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -262,7 +262,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J09_WorldMapPagesMoveAndAnOpenStageIsChosen()
+	public void WorldMapPagesMoveAndAnOpenStageIsChosen()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -293,7 +293,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J39_StageMissionRewardIsClaimedOnce()
+	public void StageMissionRewardIsClaimedOnce()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -314,7 +314,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J41_AchievementIsToastedClaimedAndMovesToItsNextOrder()
+	public void AchievementIsToastedClaimedAndMovesToItsNextOrder()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -358,7 +358,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J44_StoryQuestCompletesIntoTheGoldBonusAndGoesToItsWave()
+	public void StoryQuestCompletesIntoTheGoldBonusAndGoesToItsWave()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -386,7 +386,7 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void J45_TutorialStartsAfterTheWelcomeStoryOfANewGame()
+	public void TutorialStartsAfterTheWelcomeStoryOfANewGame()
 	{
 		using (TestGame game = new TestGame())
 		{
