@@ -126,23 +126,23 @@ public class GrowthTests
 			DataManager dm = DataManager.instance;
 			dm.m_nGold = 1000000;
 			Tab(game, "Drone", "ClickSkillStatButton");
-			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
-			Assert.True(dm.GetMiniDroneUnlockFlag((MiniDroneType)0));
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == MiniDroneType.Drone0, "DroneUpgrade");
+			Assert.True(dm.GetMiniDroneUnlockFlag(MiniDroneType.Drone0));
 			Assert.True(dm.GM.MiniDroneObjects[0].activeSelf);
 			long gold = dm.m_nGold;
-			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
-			Assert.Equal(2, dm.GetMiniDroneInfo((MiniDroneType)0).nDroneLevel);
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == MiniDroneType.Drone0, "DroneUpgrade");
+			Assert.Equal(2, dm.GetMiniDroneInfo(MiniDroneType.Drone0).nDroneLevel);
 			Assert.DoesNotContain("LevelUpCompleteLabel", game.Do("screen"));
 			Assert.True(dm.m_nGold < gold);
 
 			// 앞 드론 레벨이 모자라면 토스트로 거절.
-			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)1, "DroneUpgrade");
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == MiniDroneType.Drone1, "DroneUpgrade");
 			game.Do("wait 0.1");
-			Assert.False(dm.GetMiniDroneUnlockFlag((MiniDroneType)1));
+			Assert.False(dm.GetMiniDroneUnlockFlag(MiniDroneType.Drone1));
 			Assert.Contains("popup ToastPopup(Clone)", game.Do("screen"));
 
 			dm.m_nMagicStone = 1000;
-			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)10, "DroneUpgrade");
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == MiniDroneType.DronePlus0, "DroneUpgrade");
 			Assert.Equal(1000 - CommonHeader.MiniDronePlusCostValue[0], dm.m_nMagicStone);
 		}
 	}
@@ -420,10 +420,10 @@ public class GrowthTests
 			Assert.Equal(next + dm.GetHeroStatToUpgradeCostData(HeroStatType.Att, 1), dm.GetHowManyGoldStatUpgrade(HeroStatType.Att, 2));
 			Assert.Equal(0, dm.GetHowManyStatUpgradeToGold(HeroStatType.Att, next - 1));
 
-			dm.BuyMiniDrone((MiniDroneType)0);
-			int droneCost = dm.GetMiniDroneLevelUpCost((MiniDroneType)0, 0);
-			dm.BuyMiniDrone((MiniDroneType)0);
-			Assert.True(dm.GetMiniDroneLevelUpCost((MiniDroneType)0, 0) > droneCost);
+			dm.BuyMiniDrone(MiniDroneType.Drone0);
+			int droneCost = dm.GetMiniDroneLevelUpCost(MiniDroneType.Drone0, 0);
+			dm.BuyMiniDrone(MiniDroneType.Drone0);
+			Assert.True(dm.GetMiniDroneLevelUpCost(MiniDroneType.Drone0, 0) > droneCost);
 
 			int fairyCost = dm.GetFairyUpgradePrice(FairyType.Healer, 0);
 			dm.LevelupFairy(FairyType.Healer, 0);
@@ -445,11 +445,11 @@ public class GrowthTests
 			dm.m_nLastPlayWave = 40;
 			dm.m_nGold = 0;
 			Tab(game, "Drone", "ClickSkillStatButton");
-			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)0, "DroneUpgrade");
-			Assert.False(dm.GetMiniDroneUnlockFlag((MiniDroneType)0));
-			dm.BuyMiniDrone((MiniDroneType)0);
-			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == (MiniDroneType)10, "DroneUpgrade");
-			Assert.False(dm.GetMiniDroneUnlockFlag((MiniDroneType)10));
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == MiniDroneType.Drone0, "DroneUpgrade");
+			Assert.False(dm.GetMiniDroneUnlockFlag(MiniDroneType.Drone0));
+			dm.BuyMiniDrone(MiniDroneType.Drone0);
+			Tap<DroneCellObject>(game, c => c.mDroneInfo.eDroneType == MiniDroneType.DronePlus0, "DroneUpgrade");
+			Assert.False(dm.GetMiniDroneUnlockFlag(MiniDroneType.DronePlus0));
 			game.Do("wait 0.1");
 			Assert.Contains("popup GotoStorePopup(Clone)", game.Do("screen"));
 
